@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Static entry points for boss attacks; each forwards to the GridManager or BossManager singleton.
+/// </summary>
+public class BossSkillManager
+{
+    public static Dictionary<int[,], int> fireOld = new Dictionary<int[,], int>(
+        );
+
+    public static void BossSkillFire(int n = 1)
+    {
+        Yishimu.SingleTonMono<GridManager>.Instance.BossSkillFire(n);
+    }
+
+    public static void BossSkillWater(int r = 1, int c = 1)
+    {
+        List<int> l_row = new List<int>();
+        List<int> l_col = new List<int>();
+
+
+        int tag = 0;
+
+        for (int i = 0; i < r; i++)
+        {
+            // Random.Range with ints excludes the upper bound, so row and column indices fall in
+            // 0..6; duplicates can occur.
+            tag = Random.Range(0, 7);
+            l_row.Add(tag);
+        }
+        for (int i = 0; i < c; i++)
+        {
+            tag = Random.Range(0, 7);
+            l_col.Add(tag);
+        }
+        Yishimu.SingleTonMono<GridManager>.Instance.BossSkillWater(l_row, l_col);
+        // The board change is applied before its visual effect is played on the same row and
+        // column lists.
+        Yishimu.SingleTonMono<GridManager>.Instance.BossSkillWaterEffect(l_row, l_col);
+    }
+
+    public static void BossSkillPlayer(int n = 1)
+    {
+        Yishimu.SingleTonMono<BossManager>.Instance.UseBossSkill(n);
+    }
+
+    public static void BossSkillAddBlood(int n = 1)
+    {
+        int tag = 0;
+        // Picks one of the first six colours (indices 0..5).
+        string color = COLOR_DEFINE.Color[Random.Range(0, 6)];
+        // The grid reports a value through tag, which is then passed to Cure to heal the boss.
+        Yishimu.SingleTonMono<GridManager>.Instance.BossSkillAddBlood(color, out tag);
+        Yishimu.SingleTonMono<BossManager>.Instance.Cure(tag);
+    }
+
+    public static void BossSkillIce(int n = 1)
+    {
+        Yishimu.SingleTonMono<GridManager>.Instance.BossSkillIce(n);
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DrawButton : MonoBehaviour {
+
+    public void ButtonClick()
+    {
+        
+    }
+}

@@ -1,0 +1,47 @@
+using UnityEngine;
+using System.Collections;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+
+/// <summary>
+/// Loads the Main scene additively in the background and drives a progress bar.
+/// </summary>
+public class SceneController : MonoBehaviour
+{
+    AsyncOperation ass;
+    public GameObject someThing;
+    public Slider slider;
+    bool isCan;
+
+    // Use this for initialization
+    void Start ()
+    {
+        StartCoroutine(loadScene());
+    }
+   
+	// Update is called once per frame
+	void Update ()
+    {
+        // The load progress stops at 0.9 until activation is allowed, so dividing by 0.8 fills the
+        // slider before the load finishes. Slider.value clamps the value to the slider's range.
+        slider.value = ass.progress / 0.8f;
+	}
+
+    IEnumerator loadScene()
+    {
+
+
+        ass = SceneManager.LoadSceneAsync("Main",LoadSceneMode.Additive);
+        // Activation is held back, so the scene stays loaded but inactive until AllowActive is
+        // called.
+        ass.allowSceneActivation = false;
+        yield return ass;
+        someThing.SetActive(false);
+    }
+
+    void AllowActive()
+    {
+        ass.allowSceneActivation = true;
+    }
+}
