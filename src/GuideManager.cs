@@ -3,6 +3,7 @@ using Yishimu;
 
 public class GuideManager : SingleTonMono<GuideManager>
 {
+    public class GUIDE_PHASE { public const int GUIDE_MOVE_BOX = 0; }
     public Transform maskTra;
 	public static string GUIDE_ID = "GuideId";
     public static string GUIDE_ISFINISH = "GUIDEISFINISH";

@@ -1,0 +1,176 @@
+// Plain stand-in for Unity's UI: Graphic, Image, Text, Button, Slider, Toggle, ScrollRect,
+// InputField, Canvas, GraphicRaycaster and mesh effects. Nothing is drawn; the values are kept.
+using System.Collections.Generic;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine
+{
+    public class Canvas : Behaviour
+    {
+        public bool overrideSorting;
+        public int sortingOrder;
+    }
+
+    public class SpriteRenderer : Component
+    {
+        public Sprite sprite;
+    }
+}
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    public class UnityEvent
+    {
+        List<UnityAction> listeners = new List<UnityAction>();
+
+        public void AddListener(UnityAction call) { listeners.Add(call); }
+
+        public void Invoke()
+        {
+            foreach (UnityAction call in listeners.ToArray()) call();
+        }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public enum TextAnchor { UpperCenter, MiddleCenter }
+
+    public class Graphic : Behaviour
+    {
+        public Color color = Color.white;
+
+        public RectTransform rectTransform { get { return transform as RectTransform; } }
+    }
+
+    public class Image : Graphic
+    {
+        public Sprite sprite;
+        float _fillAmount = 1;
+
+        public float fillAmount
+        {
+            get { return _fillAmount; }
+            set { _fillAmount = Mathf.Clamp01(value); }
+        }
+    }
+
+    public class Text : Graphic
+    {
+        public string text = "";
+        public TextAnchor alignment;
+    }
+
+    public class Button : Behaviour, IPointerClickHandler
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+        public void OnPointerClick(PointerEventData eventData) { onClick.Invoke(); }
+    }
+
+    public class Slider : Behaviour
+    {
+        public float minValue = 0;
+        public float maxValue = 1;
+        float _value;
+
+        public float value
+        {
+            get { return _value; }
+            set { _value = Mathf.Clamp(value, minValue, maxValue); }
+        }
+    }
+
+    public class Toggle : Behaviour
+    {
+        public bool isOn;
+    }
+
+    public class ScrollRect : Behaviour
+    {
+        public float horizontalNormalizedPosition;
+    }
+
+    public class InputField : Behaviour
+    {
+        /// <summary>The Text that shows what was typed.</summary>
+        public Text textComponent;
+        public TouchScreenKeyboardType keyboardType;
+        string _text = "";
+
+        public string text
+        {
+            get { return _text; }
+            set
+            {
+                _text = value ?? "";
+                if (textComponent != null) textComponent.text = _text;
+            }
+        }
+    }
+
+    public class GraphicRaycaster : Behaviour { }
+
+    public struct UIVertex
+    {
+        public Vector3 position;
+        public Color32 color;
+    }
+
+    public class VertexHelper
+    {
+        readonly List<UIVertex> vertices = new List<UIVertex>();
+
+        public int currentVertCount { get { return vertices.Count; } }
+
+        public void AddVert(UIVertex v) { vertices.Add(v); }
+
+        public void PopulateUIVertex(ref UIVertex vertex, int i) { vertex = vertices[i]; }
+
+        public void SetUIVertex(UIVertex vertex, int i) { vertices[i] = vertex; }
+    }
+
+    public abstract class BaseMeshEffect : MonoBehaviour
+    {
+        public bool IsActive() { return isActiveAndEnabled; }
+
+        public abstract void ModifyMesh(VertexHelper vh);
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public class PointerEventData
+    {
+        public PointerEventData(EventSystem eventSystem) { }
+    }
+
+    public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
+
+    public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
+
+    public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
+
+    public interface IPointerExitHandler { void OnPointerExit(PointerEventData eventData); }
+
+    public interface IBeginDragHandler { void OnBeginDrag(PointerEventData eventData); }
+
+    public interface IEndDragHandler { void OnEndDrag(PointerEventData eventData); }
+
+    public class EventSystem
+    {
+        public static EventSystem current { get; } = new EventSystem();
+
+        /// <summary>True when the mouse is over an active object with a collider.</summary>
+        public bool IsPointerOverGameObject()
+        {
+            RaycastHit hit;
+            return Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit);
+        }
+    }
+}

@@ -1,0 +1,76 @@
+// Plain stand-in for Unity's WWW, AsyncOperation and SceneManager. WWW sends an HTTP GET only
+// through the proxy named by the http_proxy setting, never straight to the address in the code;
+// with no proxy it fails with an error. Scenes are not written: a scene load holds at 0.9 until
+// allowSceneActivation is set, then completes.
+using System;
+using System.Net;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+    public class WWW : IDisposable
+    {
+        readonly Task<string> request;
+        string _error;
+
+        public WWW(string url)
+        {
+            Uri proxy = Proxy();
+            if (proxy == null)
+            {
+                _error = "Cannot resolve destination host: no network";
+                return;
+            }
+            HttpClient client = new HttpClient(new HttpClientHandler { Proxy = new WebProxy(proxy), UseProxy = true });
+            client.Timeout = TimeSpan.FromSeconds(10);
+            request = client.GetStringAsync(url);
+        }
+
+        internal static Uri Proxy()
+        {
+            string proxy = Environment.GetEnvironmentVariable("http_proxy");
+            return string.IsNullOrEmpty(proxy) ? null : new Uri(proxy);
+        }
+
+        public bool isDone { get { return request == null || request.IsCompleted; } }
+
+        public string error
+        {
+            get
+            {
+                if (_error == null && request != null && request.IsFaulted) _error = request.Exception.InnerException.Message;
+                return _error;
+            }
+        }
+
+        public string text { get { return request != null && request.IsCompletedSuccessfully ? request.Result : ""; } }
+
+        public void Dispose() { }
+    }
+
+    public class AsyncOperation : YieldInstruction
+    {
+        public bool allowSceneActivation = true;
+
+        public float progress { get { return allowSceneActivation ? 1f : 0.9f; } }
+
+        public bool isDone { get { return allowSceneActivation; } }
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode { Single, Additive }
+
+    public static class SceneManager
+    {
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return new AsyncOperation(); }
+    }
+}
+
+namespace UnityEngine.Networking
+{
+    // The game imports this namespace and calls nothing from it.
+    internal static class Unused { }
+}

@@ -1,0 +1,59 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// A fresh game for each test: its own data folder, no objects, no singletons, no proxy.
+/// </summary>
+public static class Scene
+{
+    public static string Fresh()
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", folder);
+        Environment.SetEnvironmentVariable("http_proxy", null);
+        Engine.Reset();
+        ForgetSingletons();
+        STATE_DEFINE.State = string.Empty;
+        return folder;
+    }
+
+    /// <summary>As after a restart: the same data folder, nothing in memory.</summary>
+    public static void Restart()
+    {
+        Engine.Reset();
+        ForgetSingletons();
+    }
+
+    static void ForgetSingletons()
+    {
+        foreach (Type type in typeof(GameControl).Assembly.GetTypes())
+            for (Type t = type; t != null; t = t.BaseType)
+                if (t.IsGenericType && !t.ContainsGenericParameters && t.Namespace == "Yishimu" && t.Name.StartsWith("SingleTon"))
+                    t.GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+    }
+
+    /// <summary>A new active object carrying T.</summary>
+    public static T Add<T>(string name) where T : Component
+    {
+        return new GameObject(name).AddComponent<T>();
+    }
+
+    /// <summary>A new UI object (RectTransform) carrying T, under the parent if one is given.</summary>
+    public static T Ui<T>(string name, Transform parent = null) where T : Component
+    {
+        GameObject go = new GameObject(name);
+        go.AddComponent<RectTransform>();
+        if (parent != null) go.transform.SetParent(parent, false);
+        return go.AddComponent<T>();
+    }
+
+    public static void Frames(int n)
+    {
+        Engine.Run(n);
+    }
+}
