@@ -59,7 +59,6 @@ public class GameScene
         mainControl.stbPanel = Panel("StaminaShop", mainControl.bPanel.transform);
         mainControl.dibPanel = Panel("DiamondShop", mainControl.bPanel.transform);
         mainControl.gobPanel = Panel("GoldShop", mainControl.bPanel.transform);
-        mainControl.guideObject = new GameObject[] { Panel("GuideHand", t), Panel("GuideText", t) };
         mainControl.waittingPanel = Panel("WaittingPanel", t);
 
         mainData.stText = Ui<Text>("StaminaText", t);
@@ -127,6 +126,8 @@ public class GameScene
         guide.maskTra = Panel("GuideMask", go.transform).transform;
         guide.Guide = Panel("Guide", go.transform);
         guide.GuideSprite = Panel("GuideSprite", go.transform);
+        // The guide's pointer and text, which MainControl opens and closes and the guide hides when done.
+        mainControl.guideObject = new GameObject[] { guide.Guide, guide.GuideSprite };
         // One highlighted element and one hint per step of the tutorial.
         guide.UIArray = new GameObject[21];
         guide.guideArray = new GameObject[21];

@@ -86,8 +86,9 @@ public static class Program
 
         static int SavedStamina()
         {
-            Mono.Data.Sqlite.SqliteDataReader reader = SingleTon<DBManager>.Instance.db.ReadTable("user", new string[] { "stamina" }, new string[] { "id" }, new string[] { "=" }, new string[] { "1" });
-            return reader.Read() ? reader.GetInt32(0) : -1;
+            // Closed at once, so that the read holds no lock on the file.
+            using (Mono.Data.Sqlite.SqliteDataReader reader = SingleTon<DBManager>.Instance.db.ReadTable("user", new string[] { "stamina" }, new string[] { "id" }, new string[] { "=" }, new string[] { "1" }))
+                return reader.Read() ? reader.GetInt32(0) : -1;
         }
 
         static void Say(string message, ref string last, string now)

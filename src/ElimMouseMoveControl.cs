@@ -441,9 +441,9 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
 
     /// <summary>
     /// CheckRope returns false when a rope block (BLOCK_CC1/CC2/CC3, with or without the +300 lock
-    /// offset) stands between two cells. On success it records the direction in lightRotation: 0
-    /// right, 4 left, 1 and 5 vertical, 2, 3, 6 and 7 diagonal. Horizontal moves test CC1/CC2 and
-    /// vertical moves test CC1/CC3 on the lower-index cell.
+    /// offset) stands between two cells; co/cn are rows and ro/rn columns. On success it records the
+    /// direction in lightRotation: 0 down, 4 up, 1 and 5 sideways, 2, 3, 6 and 7 diagonal. Vertical
+    /// moves test CC1/CC2 and sideways moves test CC1/CC3 on the lower-index cell.
     /// </summary>
     bool CheckRope(int co, int ro, int cn, int rn)
     {

@@ -15,7 +15,8 @@ using System.Linq;
 /// </summary>
 public class GridManager : SingleTonMono<GridManager>
 {
-	public enum Block { BLOCK_CC2 = 5, BLOCK_CC3 = 6, BLOCK_CC1 = 7 }
+	// CheckRope gets (row, col) and tests CC2 on vertical steps, CC3 on sideways ones: 6 rope below, 5 rope to the right, 7 both.
+	public enum Block { BLOCK_CC2 = 6, BLOCK_CC3 = 5, BLOCK_CC1 = 7 }
 	/// <summary>
 	/// One array per row. Each holds seven cell objects, and their child order matters: child 0 is
 	/// the colour block and child 1 is any overlay.

@@ -130,6 +130,7 @@ public class MainDataControl : SingleTonMono<MainDataControl> {
                 AddRequestList();
                 AddPanel1List();
                 SingleTon<UserManager>.Instance.InitRobotData();
+                SingleTon<UserManager>.Instance.InitUserData();
             } else {
                 GetPanel2List();
             }

@@ -62,14 +62,14 @@ public class SkillChangePanel : SingleTonMono<SkillChangePanel>
                     Resources.Load<Sprite>("Textures/new/store/" + spriteName);
             }
         }
-        // Four slots are taken by equipped skills, so the spare count is owned-4. Skills that are
-        // neither equipped nor already listed are added here, so newly bought skills show up.
-        if (Yishimu.SingleTon<UserManager>.Instance.skillList.Count - 4 > count)
+        // The spare count is owned minus equipped. Skills that are neither equipped nor already
+        // listed are added here, so newly bought skills show up.
+        if (Yishimu.SingleTon<UserManager>.Instance.skillList.Count - SingleTonMono<UserPanel>._instance.usingSkill.Count > count)
         {
             s.Clear();
             s.AddRange(SingleTonMono<UserPanel>._instance.usingSkill);
             s.AddRange(SingleTonMono<RefreshSkillPet>.Instance.skillChangePanel);
-            count = Yishimu.SingleTon<UserManager>.Instance.skillList.Count - 4;
+            count = Yishimu.SingleTon<UserManager>.Instance.skillList.Count - SingleTonMono<UserPanel>._instance.usingSkill.Count;
             skillParents.GetComponent<RectTransform>().sizeDelta = new Vector2(160 * count + 40 * (count - 1), 273);
             skillParents.transform.localPosition = new Vector3(-417 + 160 * count + 40 * (count - 1), 0, 0);
             for (int i = 0; i < Yishimu.SingleTon<UserManager>.Instance.skillList.Count; i++)

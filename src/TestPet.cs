@@ -70,7 +70,7 @@ public class TestPet : SingleTonMono<TestPet>
             skillText.text = skill;
         }
     }
-    float nowTimes;
+    int nowTimes;
     int laveTime;
     int hours;
     int mins;

@@ -16,6 +16,9 @@ namespace UnityEngine
 
         public void Stop() { isPlaying = false; }
 
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
+        /// <summary>Stand-in only, not Unity API: the clip of the last PlayOneShot, as nothing is heard.</summary>
+        public AudioClip lastOneShot;
+
+        public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; }
     }
 }

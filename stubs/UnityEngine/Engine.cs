@@ -134,9 +134,9 @@ namespace UnityEngine
             Walk(go, now);
         }
 
+        // The object itself is walked even when it was just set inactive; its inactive children are skipped.
         static void Walk(GameObject go, bool activating)
         {
-            if (!go.activeSelf) return;
             foreach (Component c in go.components.ToArray())
             {
                 MonoBehaviour mb = c as MonoBehaviour;
@@ -148,7 +148,8 @@ namespace UnityEngine
                 }
                 else if (mb.awoken && mb.enabled) Call(mb, "OnDisable", new object[0]);
             }
-            foreach (Transform child in go.transform.children.ToArray()) Walk(child.gameObject, activating);
+            foreach (Transform child in go.transform.children.ToArray())
+                if (child.gameObject.activeSelf) Walk(child.gameObject, activating);
         }
 
         internal static void ScheduleDestroy(Object obj, float time)

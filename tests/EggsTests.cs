@@ -1,0 +1,141 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>Job 11: eggs refreshed by server time, bought, opened, rewards saved (DrawPanel).</summary>
+public class EggsTests
+{
+    static readonly int[] Cost = { 300, 800, 1500 };
+
+    static int TodayKey { get { DateTime n = DateTime.Now; return n.Year * 365 + n.Month * 30 + n.Day; } }
+
+    static void SetGold(int gold)
+    {
+        Daily.Db.UpdateValues("user", new string[] { "gold" }, new string[] { gold.ToString() }, "id", "=", "1");
+        Daily.U.InitUserData();
+    }
+
+    static int Owned()
+    {
+        Daily.U.InitItemData();
+        Daily.U.InitSkillData();
+        Daily.U.InitPetData();
+        return Daily.U.itemList.Sum(i => i.quantity) + Daily.U.skillList.Count + Daily.U.upDB.Count;
+    }
+
+    static DrawPanel Shop(out GameObject sure, out GameObject refreshSure)
+    {
+        Daily.Main();
+        DrawPanel d = Daily.Eggs(out sure, out refreshSure);
+        d.gameObject.SetActive(true);
+        return d;
+    }
+
+    [Fact]
+    public void FirstServerTimeRerollsEggsThenBuyingOneOpensItAndSavesWhatItShows()
+    {
+        Scene.Fresh();
+        using (Daily.Online())
+        {
+            Daily.Start(db => db.UpdateValues("user", new string[] { "gold" }, new string[] { "5000" }, "id", "=", "1"));
+            int stamina = Daily.U.vo.stamina;
+            GameObject sure, x;
+            DrawPanel d = Shop(out sure, out x);
+            Daily.Wait(() => PlayerPrefs.HasKey("eggId2"));
+            Assert.Equal(TodayKey, PlayerPrefs.GetInt("lastDay"));
+            int type = PlayerPrefs.GetInt("eggId0");
+            Assert.Equal(type.ToString(), d.eggs[0].name);
+            Assert.Equal(Cost[type].ToString(), d.price[0].text);
+            Assert.Equal(5, d.eggs[0].transform.parent.childCount);
+
+            Engine.Click(d.eggs[0]);
+            Assert.True(d.showReward[type].activeSelf);
+            Engine.Click(sure);
+            Scene.Frames(1);
+            Assert.Equal(2, PlayerPrefs.GetInt("open0"));
+            Assert.False(d.eggs[0].GetComponent<Button>().enabled);
+            Assert.Equal(4, d.eggs[0].transform.parent.childCount);
+            Assert.True(d.showRewardPanel.activeSelf);
+            string[] shown = d.rewards.Where(r => r.activeSelf).Select(r => r.transform.GetChild(0).GetComponent<Text>().text).ToArray();
+            int draws = type == 2 ? 2 : 1;
+            Assert.Equal(draws + 1, shown.Length);
+            int duplicates = shown.Take(draws).Count(s => s.Contains("已拥有"));
+            Daily.U.InitUserData();
+            Assert.Equal(5000 - Cost[type] + duplicates * (int)(0.8f * Cost[type]), Daily.U.vo.money);
+            Assert.Equal(stamina + int.Parse(shown[draws].Substring(2)), Daily.U.vo.stamina);
+            Assert.True(Owned() >= draws - duplicates);
+        }
+    }
+
+    [Fact]
+    public void OfflineSavedEggsComeBackOpenedOneStaysShutAndBuyingNeedsTheTypesPrice()
+    {
+        Scene.Fresh();
+        int[] ids = { 0, 2, 1 };
+        for (int i = 0; i < 3; i++) PlayerPrefs.SetInt("eggId" + i, ids[i]);
+        PlayerPrefs.SetInt("open2", 2);
+        Daily.Start();
+        int stamina = Daily.U.vo.stamina;
+        GameObject sure, x;
+        DrawPanel d = Shop(out sure, out x);
+        Scene.Frames(60);
+        Assert.Equal("0,2,1", string.Join(",", d.eggs.Select(e => e.name)));
+        Assert.Equal("1500", d.price[1].text);
+        Assert.False(d.eggs[2].GetComponent<Button>().enabled);
+        Assert.Same(d.clipsSprite[1], d.eggs[2].GetComponent<Image>().sprite);
+        Assert.Equal(4, d.eggs[2].transform.parent.childCount);
+
+        Engine.Click(d.eggs[1]);
+        Engine.Click(sure);
+        Assert.True(d.goldNotice.activeSelf);
+        Assert.NotEqual(2, PlayerPrefs.GetInt("open1"));
+        Assert.Equal(0, Owned());
+
+        Engine.Click(d.eggs[0]);
+        Engine.Click(sure);
+        Daily.U.InitUserData();
+        Assert.Equal(700, Daily.U.vo.money);
+        Assert.InRange(Daily.U.vo.stamina, stamina + 1, stamina + 2);
+        Assert.Equal(1, Owned());
+        Assert.Equal(2, PlayerPrefs.GetInt("open0"));
+    }
+
+    [Fact]
+    public void SameDayPollKeepsEggsPaidRefreshCosts998AndOlderStoredDayRerolls()
+    {
+        Scene.Fresh();
+        for (int i = 0; i < 3; i++) PlayerPrefs.SetInt("eggId" + i, 0);
+        PlayerPrefs.SetInt("open0", 2);
+        PlayerPrefs.SetInt("refreash1", 2);
+        PlayerPrefs.SetInt("refreash2", 2);
+        PlayerPrefs.SetInt("lastDay", TodayKey);
+        using (Daily.Online())
+        {
+            Daily.Start(db => db.UpdateValues("user", new string[] { "gold" }, new string[] { "997" }, "id", "=", "1"));
+            GameObject x, refreshSure;
+            DrawPanel d = Shop(out x, out refreshSure);
+            Daily.Wait(() => Daily.Get<int>(d, "storeTime") != 0);
+            Scene.Frames(60);
+            Assert.Equal(2, PlayerPrefs.GetInt("open0"));
+
+            Engine.Click(d.refreshButton);
+            Engine.Click(refreshSure);
+            Assert.True(d.goldNotice.activeSelf);
+            SetGold(1000);
+            Engine.Click(refreshSure);
+            Scene.Frames(1);
+            Assert.Equal(1, PlayerPrefs.GetInt("open0"));
+            Assert.False(d.refreshButton.activeSelf);
+            Assert.Equal(2, PlayerPrefs.GetInt("refreshButton"));
+            Daily.U.InitUserData();
+            Assert.Equal(2, Daily.U.vo.money);
+
+            PlayerPrefs.SetInt("lastDay", 0);
+            Daily.Wait(() => d.refreshButton.activeSelf);
+            Assert.Equal(1, PlayerPrefs.GetInt("refreshButton"));
+            Assert.Equal(TodayKey, PlayerPrefs.GetInt("lastDay"));
+        }
+    }
+}

@@ -1,0 +1,64 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Y = Yishimu;
+
+public class FirstRunTests
+{
+    [Fact]
+    public void RandomNameAndBoyAreSavedToUserRowAndReadBackAfterRestart()
+    {
+        Scene.Fresh();
+        GameScene s = StartUpHelp.Main();
+        Assert.True(s.firstPanel.gameObject.activeInHierarchy);
+        Assert.False(s.mainControl.headImage.gameObject.activeSelf);
+        Engine.Click(Engine.Find("RandomName"));
+        string name = s.firstPanel.nameText.text;
+        Assert.Contains(Y.SingleTon<JsonDataManager>.Instance.nameData, n => name.StartsWith(n.firstName + "的"));
+        Engine.Click(Engine.Find("Boy"));
+        Engine.Click(Engine.Find("Complete"));
+        Assert.False(s.firstPanel.gameObject.activeSelf);
+        Assert.False(s.firstPanel.errorPanel.activeSelf);
+        Assert.Equal("boy", s.mainControl.headImage.sprite.name);
+
+        Scene.Restart();
+        s = StartUpHelp.Main();
+        Assert.Equal(name, Y.SingleTon<UserManager>.Instance.vo.name);
+        Assert.Equal(0, Y.SingleTon<UserManager>.Instance.vo.sex);
+        Assert.False(s.firstPanel.gameObject.activeSelf);
+        Assert.Equal("boy", s.mainControl.userHeadImage.sprite.name);
+    }
+
+    [Fact]
+    public void OnCompleteRefusesEachFaultyEntryWithItsMessageAndSavesNothing()
+    {
+        Scene.Fresh();
+        GameScene s = StartUpHelp.Main();
+        InputField input = s.firstPanel.nameText.transform.parent.GetComponent<InputField>();
+        string[][] cases =
+        {
+            new[] { "", "昵称不能为空" },
+            new[] { "abc", "昵称称过短\r\n请输入2-6个汉字或4-12个英文字符" },
+            new[] { "王", "昵称称过短\r\n请输入2-6个汉字或4-12个英文字符" },
+            new[] { "abcdefghijklm", "角色名称过长\r\n请输入2-6个汉字或4-12个英文字符" },
+            new[] { "一二三四五六七", "角色名称过长\r\n请输入2-6个汉字或4-12个英文字符" },
+            new[] { "小明同学", "请选择一个头像" },
+            new[] { "ab cd", "昵称不符合规范" },
+            new[] { "我是管理员", "昵称不和谐" },
+            new[] { "TheAdmin", "昵称不和谐" },
+        };
+        foreach (string[] c in cases)
+        {
+            if (c[1] == "昵称不符合规范") s.firstPanel.GirlButton();
+            input.text = c[0];
+            s.firstPanel.OnComplete();
+            Assert.True(s.firstPanel.errorPanel.activeSelf, c[0]);
+            Assert.Equal(c[1], s.firstPanel.errorText.text);
+            s.firstPanel.CloseError();
+        }
+        Assert.Equal("和谐社会好！", s.firstPanel.nameText.text);
+        Assert.True(s.firstPanel.gameObject.activeSelf);
+        Assert.False(PlayerPrefs.HasKey("firstPanel"));
+        Assert.Equal("", StartUpHelp.Saved().name);
+    }
+}
