@@ -111,10 +111,6 @@ namespace UnityEngine
 
         internal static void Register(GameObject go) { objects.Add(go); }
 
-        internal static void RootChanged(GameObject go) { }
-
-        internal static GameObject Unregistered(string name, Type transformType) { return new GameObject(name, transformType); }
-
         internal static void Awaken(Component c)
         {
             MonoBehaviour mb = c as MonoBehaviour;

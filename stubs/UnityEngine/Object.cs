@@ -233,7 +233,7 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject src, Dictionary<object, object> map)
         {
-            GameObject dst = Engine.Unregistered(src.name, src.transform.GetType());
+            GameObject dst = new GameObject(src.name, src.transform.GetType());
             dst.layer = src.layer;
             if (!src.activeSelf) dst.RawActive(false);
             map[src] = dst;

@@ -43,7 +43,6 @@ namespace UnityEngine
             if (_parent != null) _parent.children.Remove(this);
             _parent = p;
             if (p != null) p.children.Add(this);
-            Engine.RootChanged(gameObject);
         }
 
         internal void TakeOver(Transform old)
