@@ -768,7 +768,7 @@ public class BossManager :SingleTonMono<BossManager>{
     {
         showLinkPanel.SetActive(false);
     }
-    void OnDisabled()
+    void OnDisable()
     {       
         foreach (GameObject s in skills)
         {

@@ -157,6 +157,7 @@ public sealed class LevelWorld : IDisposable
         b.chaaces1 = Ui<Image>("Chances1", mis);
         b.chances2 = Ui<Image>("Chances2", mis);
         b.bossSkillTips = Go("BossTips", mis, false);
+        b.skillInstance = Go("SkillInstance", mis, false).AddComponent<SpriteRenderer>();
 
         // The board: 7 rows of 7 cells, their layout cells, the rope slots and the prefabs.
         GridManager g = Go("Grid", mis).AddComponent<GridManager>();

@@ -26,11 +26,16 @@ public class MissionResultTests
             Assert.Equal(2, saved.missionID);
             Assert.False(w.s.mainData.locks[1].activeSelf);
 
+            // A charged skill slot is reset when the mission screen closes (BossManager.OnDisable).
+            w.boss.skills[0].GetComponent<UnityEngine.UI.Button>().enabled = true;
+            w.boss.skills[0].transform.GetChild(0).GetComponent<UnityEngine.UI.Image>().fillAmount = 0;
             Click("VQuit");
             Scene.Frames(2);
             Assert.True(w.s.basicScene.main.activeSelf);
             Assert.False(w.s.basicScene.mission.activeSelf);
             Assert.Equal("1115", w.s.mainControl.goldText.text);
+            Assert.False(w.boss.skills[0].GetComponent<UnityEngine.UI.Button>().enabled);
+            Assert.Equal(1f, w.boss.skills[0].transform.GetChild(0).GetComponent<UnityEngine.UI.Image>().fillAmount);
         }
     }
 
