@@ -68,7 +68,21 @@ public class BoardScene
         mission.level1 = Ui<Image>("Level1", root);
         mission.level2 = Ui<Image>("Level2", root);
         mission.level3 = Ui<Image>("Level3", root);
+        WireBoard();
+    }
 
+    /// <summary>The board, the boss and the skills wired under root, their prefabs under prefabs.</summary>
+    public static BoardScene Board(GameObject root, GameObject prefabs)
+    {
+        BoardScene b = new BoardScene();
+        b.root = root;
+        b.prefabs = prefabs;
+        b.WireBoard();
+        return b;
+    }
+
+    void WireBoard()
+    {
         boss = Go("BossManager", root).AddComponent<BossManager>();
         boss.pausePanel = Go("PausePanel", root);
         boss.hpSlider = Ui<Slider>("HpSlider", root);

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -134,70 +133,13 @@ public sealed class LevelWorld : IDisposable
         Btn("SureYes", pause.makeSurePanel.transform, pause.Sure);
         Btn("SureNo", pause.makeSurePanel.transform, pause.No);
 
-        BossManager b = w.boss = Go("BossManager", mis).AddComponent<BossManager>();
-        b.pausePanel = pause.pausePanel;
-        b.hpSlider = Ui<Slider>("Hp", mis);
-        for (int i = 0; i < 4; i++) Go("HpPart" + i, b.hpSlider.transform);
-        b.bgSlider = Ui<Slider>("HpBg", mis);
-        b.boss = Go("Boss", mis);
-        b.bosses = Ui<Image>("BossCount", mis);
-        b.bossHP = Ui<Text>("BossHp", mis);
-        b.effects = Go("Effects", mis, false);
-        b.nullImage = Go("NullImage", mis, false);
-        b.half = Go("Half", mis, false);
-        b.skills = new GameObject[4];
-        b.SkillLights = new Transform[4];
-        for (int i = 0; i < 4; i++)
-        {
-            b.skills[i] = Go("Skill" + i, mis);
-            b.skills[i].AddComponent<Button>();
-            for (int c = 0; c < 3; c++) Go("SkillPart" + c, b.skills[i].transform);
-            b.SkillLights[i] = Go("Light" + i, mis).transform;
-        }
-        b.chaaces1 = Ui<Image>("Chances1", mis);
-        b.chances2 = Ui<Image>("Chances2", mis);
-        b.bossSkillTips = Go("BossTips", mis, false);
-        b.skillInstance = Go("SkillInstance", mis, false).AddComponent<SpriteRenderer>();
-
-        // The board: 7 rows of 7 cells, their layout cells, the rope slots and the prefabs.
-        GridManager g = Go("Grid", mis).AddComponent<GridManager>();
-        for (int r = 1; r <= 7; r++)
-        {
-            GameObject[] row = new GameObject[7], lo = new GameObject[7];
-            Transform rt = Go("Row" + r, g.transform).transform, lt = Go("LORow" + r, g.transform).transform;
-            for (int c = 0; c < 7; c++)
-            {
-                row[c] = Go("Col" + (c + 1), rt);
-                lo[c] = Go("LO" + (c + 1), lt);
-            }
-            Field(g, "gridsRow" + r, row);
-            Field(g, "gridsLO" + r, lo);
-        }
-        for (int k = 1; k <= 13; k++)
-        {
-            GameObject[] ropes = new GameObject[7];
-            for (int c = 0; c < 7; c++) ropes[c] = Go("Rope" + k + "_" + c, g.transform);
-            Field(g, "gridsRope" + k, ropes);
-        }
-        GameObject[] los = new GameObject[16];
-        for (int i = 0; i < 16; i++) los[i] = Go("Lump" + i, hold);
-        Field(g, "LOLump", los);
-        Field(g, "ropeLump", new[] { Go("RopeRight", hold), Go("RopeDown", hold) });
-        Field(g, "BGLump", new[] { Go("BgRed", hold), Go("BgWhite", hold) });
-        GameObject[] tiles = new GameObject[6];
-        for (int i = 0; i < 6; i++) tiles[i] = Go(COLOR_DEFINE.Color[i].Replace("(Clone)", ""), hold);
-        Field(g, "colorLump", tiles);
-        Go("Elim", mis).AddComponent<ElimMouseMoveControl>();
+        w.boss = BoardScene.Board(mis.gameObject, hold.gameObject).boss;
+        w.boss.pausePanel = pause.pausePanel;
 
         Scene.Frames(1);
         Input.PressKey(KeyCode.R);
         Scene.Frames(20);
         return w;
-    }
-
-    static void Field(object o, string name, object value)
-    {
-        o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, value);
     }
 
     static GameObject Go(string name, Transform parent, bool active = true)
