@@ -3,12 +3,15 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Does the engine's part at start: builds the objects that the game's entry scripts need and wires
-/// their fields as the editor would (the scenes themselves can't be had). Everything is built under
-/// an inactive root and then activated, so every Awake runs before any Start, GameControl's first.
+/// Does the engine's part for the Main scene: builds the objects that the game's scripts need and
+/// wires their fields and listeners as the editor would (the scenes themselves can't be had). The
+/// parts of the scene are built in the files beside this one. Everything is built under an inactive
+/// root, which the scene load activates, so every Awake runs before any Start, GameControl's first.
 /// </summary>
-public class GameScene
+public partial class GameScene
 {
+    /// <summary>The Main scene once it is built.</summary>
+    public static GameScene Current;
     public GameObject root;
     public GameControl gameControl;
     public BasicScene basicScene;
@@ -16,6 +19,9 @@ public class GameScene
     public MainDataControl mainData;
     public FirstPanel firstPanel;
     public GuideManager guide;
+    // Panels that more than one part of the scene opens or wires.
+    public GameObject levelNotice, stPanel, shop, goldNotice;
+    public GameObject userPanel, signPanel, setPanel, skillShopPanel, storePanel, activityPanel, robotPanel;
     GameObject prefabs;
 
     public static GameScene Build()
@@ -40,8 +46,22 @@ public class GameScene
         s.basicScene.interlude = s.Screen("Interlude", screens);
         // A press anywhere on the start screen enters the game, as R does.
         s.basicScene.startScene.AddComponent<MainGameCon>();
+        s.levelNotice = s.Panel("LevelNotice", screens);
+        s.stPanel = s.Panel("StPanel", screens);
+        s.shop = s.Panel("Shop", screens);
+        s.goldNotice = s.Panel("GoldNotice", screens);
+        Transform main = s.basicScene.main.transform;
+        s.userPanel = s.Panel("UserPanel", main);
+        s.signPanel = s.Panel("SignPanel", main);
+        s.setPanel = s.Panel("SetPanel", main);
+        s.skillShopPanel = s.Panel("SkillShopPanel", main);
+        s.storePanel = s.Panel("StorePanel", main);
+        s.activityPanel = s.Panel("ActivityPanel", main);
+        s.robotPanel = s.Panel("RobotPanel", main);
         s.BuildMain(s.basicScene.main);
-        s.root.SetActive(true);
+        s.BuildDaily();
+        s.BuildPet();
+        s.BuildMission();
         return s;
     }
 
@@ -53,9 +73,9 @@ public class GameScene
         mainControl.goldText = Ui<Text>("GoldText", t);
         mainControl.headImage = Ui<Image>("HeadImage", t);
         mainControl.userHeadImage = Ui<Image>("UserHeadImage", t);
-        mainControl.mainLevelNotice = Panel("MainLevelNotice", t);
+        mainControl.mainLevelNotice = levelNotice;
         Ui<Image>("NoticeBackground", mainControl.mainLevelNotice.transform);
-        mainControl.bPanel = Panel("BuyPanel", t);
+        mainControl.bPanel = shop;
         mainControl.stbPanel = Panel("StaminaShop", mainControl.bPanel.transform);
         mainControl.dibPanel = Panel("DiamondShop", mainControl.bPanel.transform);
         mainControl.gobPanel = Panel("GoldShop", mainControl.bPanel.transform);

@@ -30,7 +30,9 @@ public static class Program
         reader.IsBackground = true;
         reader.Start();
 
-        GameScene scene = GameScene.Build();
+        LogoScene logo = LogoScene.Build();
+        while (GameScene.Current == null || !GameScene.Current.root.activeSelf) Engine.Step();
+        GameScene scene = GameScene.Current;
         UserData vo = SingleTon<UserManager>.Instance.vo;
         Console.WriteLine("saved data loaded: user " + vo.id + " \"" + vo.name + "\", level " + vo.level + ", gold " + vo.money + ", stamina " + vo.stamina
             + "; tables loaded: " + SingleTon<JsonDataManager>.Instance.levelData.Count + " levels, " + SingleTon<JsonDataManager>.Instance.itemList.Count + " items, "

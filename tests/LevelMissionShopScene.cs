@@ -136,6 +136,7 @@ public sealed class LevelWorld : IDisposable
         w.boss = BoardScene.Board(mis.gameObject, hold.gameObject).boss;
         w.boss.pausePanel = pause.pausePanel;
 
+        s.root.SetActive(true);
         Scene.Frames(1);
         Input.PressKey(KeyCode.R);
         Scene.Frames(20);

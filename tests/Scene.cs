@@ -22,6 +22,15 @@ public static class Scene
         return folder;
     }
 
+    /// <summary>The game as it starts: the Logo scene, then frames until the Main scene is loaded and active.</summary>
+    public static GameScene Start()
+    {
+        LogoScene.Build();
+        for (int i = 0; i < 200 && (GameScene.Current == null || !GameScene.Current.root.activeSelf); i++) Engine.Step();
+        Engine.Step();
+        return GameScene.Current;
+    }
+
     /// <summary>As after a restart: the same data folder, nothing in memory.</summary>
     public static void Restart()
     {

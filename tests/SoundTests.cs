@@ -6,7 +6,7 @@ public class SoundTests
 {
     static ButtonManager Build(out GameScene s)
     {
-        s = GameScene.Build();
+        s = Scene.Start();
         ButtonManager menu = MenuTests.Menu(s.basicScene.main.transform);
         Input.PressKey(KeyCode.R);
         Scene.Frames(2);

@@ -11,7 +11,7 @@ public class StaminaTests
     static void SavedGame(int stamina, int rewardST, int secondsAway)
     {
         Scene.Fresh();
-        GameScene.Build();
+        Scene.Start();
         StartUpHelp.SetUser("stamina", stamina);
         StartUpHelp.SetUser("rewardST", rewardST);
         if (secondsAway > 0) PlayerPrefs.SetInt("lastTimes", StartUpHelp.Now() - secondsAway);

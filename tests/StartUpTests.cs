@@ -30,7 +30,7 @@ public static class StartUpHelp
     /// <summary>Builds the scene and enters the main screen with R.</summary>
     public static GameScene Main()
     {
-        GameScene s = GameScene.Build();
+        GameScene s = Scene.Start();
         Input.PressKey(KeyCode.R);
         Scene.Frames(3);
         return s;
@@ -53,7 +53,7 @@ public class StartUpTests
     public void FirstStartLoadsUserRowAndTablesThenAPressOnTheStartScreenSwitchesToMain()
     {
         Scene.Fresh();
-        GameScene s = GameScene.Build();
+        GameScene s = Scene.Start();
         Scene.Frames(2);
         UserManager u = Y.SingleTon<UserManager>.Instance;
         JsonDataManager j = Y.SingleTon<JsonDataManager>.Instance;
@@ -83,7 +83,7 @@ public class StartUpTests
         BuyStPanel shop = Scene.Add<BuyStPanel>("BuyStPanel");
         shop.BuySt1();
         Scene.Restart();
-        GameScene.Build();
+        Scene.Start();
         Assert.Equal(500, Y.SingleTon<UserManager>.Instance.vo.money);
         Assert.Equal(33, Y.SingleTon<UserManager>.Instance.vo.stamina);
     }

@@ -33,6 +33,7 @@ namespace UnityEngine
             invokes.Clear();
             destroys.Clear();
             QuitRequested = false;
+            SceneManagement.SceneManager.Reset();
             Time.time = 0;
             Time.frameCount = 0;
             Input.EndFrame();
@@ -43,6 +44,7 @@ namespace UnityEngine
         {
             Time.frameCount++;
             Time.time += FrameTime;
+            SceneManagement.SceneManager.Activate();
             foreach (MonoBehaviour mb in pendingStart.ToArray())
             {
                 if (mb.destroyed) { pendingStart.Remove(mb); continue; }

@@ -1,8 +1,10 @@
 // Plain stand-in for Unity's WWW, AsyncOperation and SceneManager. WWW sends an HTTP GET only
 // through the proxy named by the http_proxy setting, never straight to the address in the code;
-// with no proxy it fails with an error. Scenes are not written: a scene load holds at 0.9 until
-// allowSceneActivation is set, then completes.
+// with no proxy it fails with an error. Scenes are not written: a scene load builds the scene
+// through the builder the host registered under its name, holds it inactive at 0.9 until
+// allowSceneActivation is set, then activates it in the next frame.
 using System;
+using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -52,10 +54,11 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool allowSceneActivation = true;
+        internal GameObject scene;
 
-        public float progress { get { return allowSceneActivation ? 1f : 0.9f; } }
+        public float progress { get { return isDone ? 1f : 0.9f; } }
 
-        public bool isDone { get { return allowSceneActivation; } }
+        public bool isDone { get; internal set; }
     }
 }
 
@@ -65,7 +68,32 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return new AsyncOperation(); }
+        static readonly Dictionary<string, Func<GameObject>> builders = new Dictionary<string, Func<GameObject>>();
+        static readonly List<AsyncOperation> loading = new List<AsyncOperation>();
+
+        /// <summary>Stand-in only: the host's builder of a scene, which gives its root object inactive.</summary>
+        public static void Register(string sceneName, Func<GameObject> build) { builders[sceneName] = build; }
+
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
+        {
+            AsyncOperation op = new AsyncOperation();
+            op.scene = builders[sceneName]();
+            loading.Add(op);
+            return op;
+        }
+
+        /// <summary>At the start of a frame: activates each loaded scene whose activation is allowed.</summary>
+        internal static void Activate()
+        {
+            foreach (AsyncOperation op in loading.FindAll(o => o.allowSceneActivation))
+            {
+                loading.Remove(op);
+                op.scene.SetActive(true);
+                op.isDone = true;
+            }
+        }
+
+        internal static void Reset() { loading.Clear(); }
     }
 }
 
