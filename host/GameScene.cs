@@ -59,6 +59,7 @@ public partial class GameScene
         s.activityPanel = s.Panel("ActivityPanel", main);
         s.robotPanel = s.Panel("RobotPanel", main);
         s.BuildMain(s.basicScene.main);
+        s.BuildMenu();
         s.BuildDaily();
         s.BuildPet();
         s.BuildMission();
