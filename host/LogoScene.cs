@@ -11,6 +11,7 @@ public class LogoScene
 {
     public GameObject root, logoPanel, loading;
     public Slider slider;
+    public Image logo;
 
     public static LogoScene Build()
     {
@@ -26,8 +27,8 @@ public class LogoScene
         controller.someThing = s.loading;
         s.logoPanel = GameScene.Ui<Image>("LogoPanel", s.root.transform).gameObject;
         Logo logo = s.logoPanel.AddComponent<Logo>();
-        logo.logo = GameScene.Ui<Image>("Logo", s.logoPanel.transform);
-        logo.logo.color = new Color(1, 1, 1, 0);
+        logo.logo = s.logo = GameScene.Ui<Image>("Logo", s.logoPanel.transform);
+        s.logo.color = new Color(1, 1, 1, 0);
         logo.sc = controller.gameObject;
         s.root.SetActive(true);
         return s;

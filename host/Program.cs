@@ -1,19 +1,30 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Text;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Yishimu;
 
 /// <summary>
-/// The start: builds the game's objects, then runs frames until Application.Quit. Each line on
-/// standard input is one frame's input: a key name presses that key, an object's name clicks its
-/// Button, "wait N" lets N seconds pass; the end of input quits. With --fast the frames run as fast
-/// as they can instead of in real time.
+/// The start: builds the Logo scene (which loads the Main scene), then runs frames until
+/// Application.Quit. Each line on standard input is one frame's input: a key name presses that key;
+/// an object's name or path (Row2/Column3) clicks it; "drag A B C" presses on A, moves over each next
+/// one (an object or an x,y point) a frame each and releases on the last; "press NAME" and
+/// "release NAME" hold a pointer down and let it go; "type NAME TEXT" fills an input field;
+/// "set NAME VALUE" moves a slider; "wait N" lets N seconds pass; "look" prints the screen. The end of
+/// input quits. With --fast the frames run as fast as they can instead of in real time.
 /// </summary>
 public static class Program
 {
+    static readonly Queue<Action> frames = new Queue<Action>();
+    static Watch watch;
+
     public static int Main(string[] args)
     {
         return Run(Console.In, Array.IndexOf(args, "--fast") >= 0);
@@ -30,60 +41,224 @@ public static class Program
         reader.IsBackground = true;
         reader.Start();
 
-        LogoScene logo = LogoScene.Build();
-        while (GameScene.Current == null || !GameScene.Current.root.activeSelf) Engine.Step();
-        GameScene scene = GameScene.Current;
-        UserData vo = SingleTon<UserManager>.Instance.vo;
-        Console.WriteLine("saved data loaded: user " + vo.id + " \"" + vo.name + "\", level " + vo.level + ", gold " + vo.money + ", stamina " + vo.stamina
-            + "; tables loaded: " + SingleTon<JsonDataManager>.Instance.levelData.Count + " levels, " + SingleTon<JsonDataManager>.Instance.itemList.Count + " items, "
-            + SingleTon<JsonDataManager>.Instance.petData.Count + " pets, " + SingleTon<JsonDataManager>.Instance.skillList.Count + " skills");
-        Watch watch = new Watch(scene);
-        int idle = 0;
+        LogoScene logo = Begin();
         while (!Engine.QuitRequested)
         {
             string line;
-            if (idle > 0) idle--;
-            else if (fast ? lines.TryTake(out line, Timeout.Infinite) : lines.TryTake(out line)) idle = Apply(line);
+            if (frames.Count > 0) { }
+            else if (fast ? lines.TryTake(out line, Timeout.Infinite) : lines.TryTake(out line)) Apply(line);
             else if (lines.IsCompleted) Application.Quit();
-            Engine.Step();
-            watch.Report();
+            Frame();
             if (!fast) Thread.Sleep((int)(Engine.FrameTime * 1000));
         }
         // As the engine does on quit: every object is disabled and destroyed.
-        UnityEngine.Object.DestroyImmediate(scene.root);
+        UnityEngine.Object.DestroyImmediate(logo.root);
+        if (GameScene.Current != null) UnityEngine.Object.DestroyImmediate(GameScene.Current.root);
         Console.WriteLine("quit");
         return 0;
     }
 
-    /// <summary>Applies one line of input; gives the count of frames to run before the next line.</summary>
-    static int Apply(string line)
+    /// <summary>Builds the Logo scene, where the game begins, and starts reporting what changes.</summary>
+    public static LogoScene Begin()
     {
-        KeyCode key;
-        if (line.StartsWith("wait ")) return (int)(float.Parse(line.Substring(5)) / Engine.FrameTime);
-        if (Enum.TryParse(line, true, out key)) Input.PressKey(key);
-        else if (Engine.Find(line) != null && Engine.Find(line).GetComponent<Button>() != null) Engine.Click(Engine.Find(line));
-        else if (line.Length > 0) Console.WriteLine("no key or button named " + line);
-        return 0;
+        frames.Clear();
+        LogoScene logo = LogoScene.Build();
+        watch = new Watch(logo);
+        return logo;
     }
 
-    /// <summary>Prints what a player would see change: the stamina shown, the panels and messages of the first screens.</summary>
+    /// <summary>Applies one line of input as the start does and runs the frames it takes.</summary>
+    public static void Play(string line)
+    {
+        Apply(line);
+        do Frame(); while (frames.Count > 0 && !Engine.QuitRequested);
+    }
+
+    static void Frame()
+    {
+        if (frames.Count > 0) frames.Dequeue()();
+        Engine.Step();
+        watch.Report();
+    }
+
+    /// <summary>Turns one line of input into the actions of the frames it takes, the first one's included.</summary>
+    static void Apply(string line)
+    {
+        string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        string verb = words.Length > 0 ? words[0] : "";
+        string rest = words.Length > 1 ? line.Substring(line.IndexOf(' ')).Trim() : "";
+        KeyCode key;
+        GameObject go = words.Length > 1 ? Find(words[1]) : null;
+        if (verb == "wait")
+        {
+            for (int i = (int)(float.Parse(rest, CultureInfo.InvariantCulture) / Engine.FrameTime); i > 0; i--) frames.Enqueue(() => { });
+        }
+        else if (verb == "look") Console.Write(Look());
+        else if (verb == "drag" && words.Length > 2) Drag(words.Skip(1).ToArray());
+        else if ((verb == "press" || verb == "release") && go != null)
+        {
+            if (verb == "press") frames.Enqueue(() => Down(go));
+            else frames.Enqueue(() => Up(go, true));
+        }
+        else if (verb == "type" && go != null && go.GetComponent<InputField>() != null && words.Length > 2)
+            go.GetComponent<InputField>().text = rest.Substring(words[1].Length).Trim();
+        else if (verb == "set" && go != null && go.GetComponent<Slider>() != null && words.Length > 2)
+            go.GetComponent<Slider>().value = float.Parse(words[2], CultureInfo.InvariantCulture);
+        else if (words.Length == 1 && !char.IsDigit(line[0]) && Enum.TryParse(line, true, out key)) frames.Enqueue(() => Input.PressKey(key));
+        else if (Find(line) != null)
+        {
+            GameObject target = Find(line);
+            frames.Enqueue(() => Down(target));
+            frames.Enqueue(() => Up(target, true));
+        }
+        else if (line.Length > 0) Console.WriteLine("nothing to do with \"" + line + "\": no such key, object or command");
+    }
+
+    /// <summary>A pointer press on the object: its pointer-down handler, and the mouse at its position when it has a collider.</summary>
+    static void Down(GameObject go)
+    {
+        Send<IPointerDownHandler>(go, h => h.OnPointerDown(Data()));
+        if (go.GetComponent<Collider>() != null) Input.MouseDown(go.transform.position);
+    }
+
+    /// <summary>The pointer let go over the object it pressed: pointer up, then the click, as the engine sends them.</summary>
+    static void Up(GameObject go, bool click)
+    {
+        Send<IPointerUpHandler>(go, h => h.OnPointerUp(Data()));
+        if (click) Send<IPointerClickHandler>(go, h => h.OnPointerClick(Data()));
+        if (go.GetComponent<Collider>() != null) Input.MouseUp(go.transform.position);
+    }
+
+    static void Drag(string[] points)
+    {
+        GameObject pressed = Find(points[0]);
+        Vector3 start = Point(points[0]);
+        frames.Enqueue(() =>
+        {
+            Input.MouseDown(start);
+            if (pressed == null) return;
+            Send<IPointerDownHandler>(pressed, h => h.OnPointerDown(Data()));
+            Send<IBeginDragHandler>(pressed, h => h.OnBeginDrag(Data()));
+        });
+        for (int i = 1; i < points.Length; i++)
+        {
+            Vector3 p = Point(points[i]);
+            frames.Enqueue(() =>
+            {
+                Input.MouseMove(p);
+                if (pressed != null) Send<IDragHandler>(pressed, h => h.OnDrag(Data()));
+            });
+        }
+        Vector3 end = Point(points[points.Length - 1]);
+        frames.Enqueue(() =>
+        {
+            Input.MouseUp(end);
+            if (pressed == null) return;
+            Send<IEndDragHandler>(pressed, h => h.OnEndDrag(Data()));
+            Send<IPointerUpHandler>(pressed, h => h.OnPointerUp(Data()));
+        });
+    }
+
+    /// <summary>An object's position, or a point written x,y.</summary>
+    static Vector3 Point(string where)
+    {
+        GameObject go = Find(where);
+        if (go != null) return go.transform.position;
+        string[] xy = where.Split(',');
+        return new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0);
+    }
+
+    static PointerEventData Data() { return new PointerEventData(EventSystem.current); }
+
+    /// <summary>As the engine's event system: the event goes to the nearest object, the given one or a parent, with a handler for it.</summary>
+    static void Send<T>(GameObject go, Action<T> handle) where T : class
+    {
+        for (Transform t = go.transform; t != null; t = t.parent)
+        {
+            List<T> handlers = t.gameObject.GetComponents<T>().Where(h => ((Behaviour)(object)h).isActiveAndEnabled).ToList();
+            if (handlers.Count == 0) continue;
+            foreach (T h in handlers) handle(h);
+            return;
+        }
+    }
+
+    /// <summary>The first active object with that name, or whose path ends with the given one (Row2/Column3).</summary>
+    public static GameObject Find(string path)
+    {
+        string[] parts = path.Split('/');
+        foreach (GameObject go in Engine.AllObjects())
+        {
+            if (!go.activeInHierarchy || go.name != parts[parts.Length - 1]) continue;
+            Transform t = go.transform;
+            int i = parts.Length - 2;
+            for (; i >= 0 && t.parent != null && t.parent.name == parts[i]; i--) t = t.parent;
+            if (i < 0) return go;
+        }
+        return null;
+    }
+
+    /// <summary>Every active object, indented by depth, with what a player sees of it.</summary>
+    public static string Look()
+    {
+        StringBuilder text = new StringBuilder();
+        foreach (GameObject go in Engine.AllObjects())
+            if (go.transform.parent == null && go.activeSelf) Look(go, 0, text);
+        return text.ToString();
+    }
+
+    static void Look(GameObject go, int depth, StringBuilder text)
+    {
+        text.Append(' ', depth * 2).Append(go.name);
+        Text label = go.GetComponent<Text>();
+        Image image = go.GetComponent<Image>();
+        Slider slider = go.GetComponent<Slider>();
+        InputField field = go.GetComponent<InputField>();
+        if (label != null && label.text.Length > 0) text.Append(" \"").Append(label.text.Replace("\n", " ")).Append('"');
+        if (image != null && image.sprite != null) text.Append(" [").Append(image.sprite.name).Append(']');
+        if (image != null && image.fillAmount < 1) text.Append(" fill ").Append(image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
+        if (slider != null) text.Append(" value ").Append(slider.value.ToString("0.##", CultureInfo.InvariantCulture));
+        if (field != null) text.Append(" input \"").Append(field.text).Append('"');
+        text.AppendLine();
+        for (int i = 0; i < go.transform.childCount; i++)
+            if (go.transform.GetChild(i).gameObject.activeSelf) Look(go.transform.GetChild(i).gameObject, depth + 1, text);
+    }
+
+    /// <summary>Prints what a player would see change: the logo and loading, the stamina shown, panels shown and closed, messages.</summary>
     class Watch
     {
-        readonly GameScene scene;
-        string stamina, error, name;
-        bool firstPanel, guide;
+        readonly LogoScene logo;
+        readonly Dictionary<string, string> last = new Dictionary<string, string>();
+        bool loaded;
 
-        public Watch(GameScene scene) { this.scene = scene; }
+        public Watch(LogoScene logo)
+        {
+            this.logo = logo;
+            last["first-run panel"] = last["tutorial"] = "closed";
+        }
 
         public void Report()
         {
+            Say("logo", logo.logoPanel.activeInHierarchy ? (logo.logo.color.a < 1 ? "fading in" : "shown") : "closed");
+            Say("loading bar", logo.slider.value.ToString("0.##", CultureInfo.InvariantCulture));
+            Say("loading screen", logo.loading.activeInHierarchy ? "shown" : "closed");
+            GameScene scene = GameScene.Current;
+            if (scene == null || !scene.root.activeInHierarchy) return;
+            if (!loaded) Loaded();
+            loaded = true;
             string st = scene.mainData.stText.text;
-            if (st != stamina && st.Length > 0) Console.WriteLine("stamina " + st + " (saved: " + SavedStamina() + ")");
-            stamina = st;
-            Say("first-run panel: " + (scene.firstPanel.gameObject.activeInHierarchy ? "shown" : "closed"), ref firstPanel, scene.firstPanel.gameObject.activeInHierarchy);
-            Say("name: " + scene.firstPanel.nameText.text, ref name, scene.firstPanel.nameText.text.Length > 0 ? scene.firstPanel.nameText.text : null);
-            Say("message: " + scene.firstPanel.errorText.text, ref error, scene.firstPanel.errorPanel.activeInHierarchy ? scene.firstPanel.errorText.text : null);
-            Say("tutorial: " + (scene.guide.maskTra.gameObject.activeInHierarchy ? "shown" : "closed"), ref guide, scene.guide.maskTra.gameObject.activeInHierarchy);
+            if (st.Length > 0 && Say("stamina", st, false)) Console.WriteLine("stamina " + st + " (saved: " + SavedStamina() + ")");
+            Say("first-run panel", scene.firstPanel.gameObject.activeInHierarchy ? "shown" : "closed");
+            if (scene.firstPanel.nameText.text.Length > 0) Say("name", scene.firstPanel.nameText.text);
+            if (scene.firstPanel.errorPanel.activeInHierarchy) Say("message", scene.firstPanel.errorText.text);
+            Say("tutorial", scene.guide.maskTra.gameObject.activeInHierarchy ? "shown" : "closed");
+        }
+
+        static void Loaded()
+        {
+            UserData vo = SingleTon<UserManager>.Instance.vo;
+            Console.WriteLine("saved data loaded: user " + vo.id + " \"" + vo.name + "\", level " + vo.level + ", gold " + vo.money + ", stamina " + vo.stamina
+                + "; tables loaded: " + SingleTon<JsonDataManager>.Instance.levelData.Count + " levels, " + SingleTon<JsonDataManager>.Instance.itemList.Count + " items, "
+                + SingleTon<JsonDataManager>.Instance.petData.Count + " pets, " + SingleTon<JsonDataManager>.Instance.skillList.Count + " skills");
         }
 
         static int SavedStamina()
@@ -93,16 +268,14 @@ public static class Program
                 return reader.Read() ? reader.GetInt32(0) : -1;
         }
 
-        static void Say(string message, ref string last, string now)
+        /// <summary>Prints "what: now" when it differs from the last time; true when it did.</summary>
+        bool Say(string what, string now, bool print = true)
         {
-            if (now != last && now != null) Console.WriteLine(message);
-            last = now;
-        }
-
-        static void Say(string message, ref bool last, bool now)
-        {
-            if (now != last) Console.WriteLine(message);
-            last = now;
+            string was;
+            if (last.TryGetValue(what, out was) && was == now) return false;
+            last[what] = now;
+            if (print) Console.WriteLine(what + ": " + now);
+            return true;
         }
     }
 }

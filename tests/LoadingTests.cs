@@ -1,33 +1,27 @@
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class LoadingTests
 {
     [Fact]
-    public void LogoFadesInForTwoSecondsWhileTheLoadHoldsThenItAllowsTheLoadToFinish()
+    public void LogoFadesInWhileTheMainSceneWaitsBuiltAndInactiveThenTheLoadEndsAndHidesTheLoadingScreen()
     {
         Scene.Fresh();
-        GameObject screen = Scene.Ui<Image>("LoadingScreen").gameObject;
-        SceneController loader = Scene.Add<SceneController>("SceneController");
-        loader.someThing = screen;
-        loader.slider = Scene.Ui<Slider>("Progress", screen.transform);
-        Image logo = Scene.Ui<Image>("Logo", Scene.Ui<Image>("LogoPanel").transform);
-        logo.color = new Color(1, 1, 1, 0);
-        Logo logoControl = Scene.Add<Logo>("LogoControl");
-        logoControl.logo = logo;
-        logoControl.sc = loader.gameObject;
-
+        LogoScene logo = Program.Begin();
         Scene.Frames(30);
-        Assert.InRange(logo.color.a, 0.5f, 0.99f);
-        Assert.True(logo.transform.parent.gameObject.activeSelf);
+        Assert.InRange(logo.logo.color.a, 0.5f, 0.99f);
+        Assert.True(logo.logoPanel.activeSelf);
         // Held at 0.9 of the load, shown as 0.9 / 0.8, which the slider clamps to full.
-        Assert.Equal(1f, loader.slider.value);
-        Assert.True(screen.activeSelf);
+        Assert.Equal(1f, logo.slider.value);
+        Assert.True(logo.loading.activeSelf);
+        Assert.False(GameScene.Current.root.activeSelf);
+        Assert.Equal(0, Yishimu.SingleTon<UserManager>.Instance.vo.id);
 
         Scene.Frames(12);
-        Assert.Equal(1f, logo.color.a);
-        Assert.False(logo.transform.parent.gameObject.activeSelf);
-        Assert.False(screen.activeSelf);
+        Assert.Equal(1f, logo.logo.color.a);
+        Assert.False(logo.logoPanel.activeSelf);
+        Assert.False(logo.loading.activeSelf);
+        Assert.True(GameScene.Current.root.activeSelf && GameScene.Current.basicScene.startScene.activeSelf);
+        Assert.Equal(1, Yishimu.SingleTon<UserManager>.Instance.vo.id);
     }
 }

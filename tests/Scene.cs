@@ -25,10 +25,27 @@ public static class Scene
     /// <summary>The game as it starts: the Logo scene, then frames until the Main scene is loaded and active.</summary>
     public static GameScene Start()
     {
-        LogoScene.Build();
+        Program.Begin();
         for (int i = 0; i < 200 && (GameScene.Current == null || !GameScene.Current.root.activeSelf); i++) Engine.Step();
         Engine.Step();
         return GameScene.Current;
+    }
+
+    /// <summary>Lines typed into the start, each run as the start runs it; gives what the start printed meanwhile.</summary>
+    public static string Play(string lines)
+    {
+        StringWriter output = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(output);
+        try
+        {
+            foreach (string line in lines.Split('\n')) Program.Play(line.Trim());
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return output.ToString();
     }
 
     /// <summary>As after a restart: the same data folder, nothing in memory.</summary>

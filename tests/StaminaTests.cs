@@ -5,7 +5,7 @@ using Y = Yishimu;
 
 public class StaminaTests
 {
-    const string Readme = "R\nwait 0.5\nRandomName\nBoy\nComplete\nwait 2\nEscape\nEscape\n";
+    const string Readme = "wait 3\nR\nwait 0.5\nRandomName\nBoy\nComplete\nwait 2\nEscape\nEscape\n";
 
     /// <summary>A saved game whose user row holds the values, last stamped secondsAway ago (0: no stamp).</summary>
     static void SavedGame(int stamina, int rewardST, int secondsAway)
@@ -27,7 +27,7 @@ public class StaminaTests
         PlayerPrefs.SetInt("lastTimes", StartUpHelp.Now() - 200);
         Scene.Restart();
         string text = StartUpHelp.Host(Readme);
-        int before = text.IndexOf("stamina 20/30 (saved: 20)"), after = text.IndexOf("stamina 22/30 (saved: 22)");
+        int before = text.IndexOf("stamina 20;"), after = text.IndexOf("stamina 22/30 (saved: 22)");
         Assert.True(before >= 0 && after > before, text);
         Assert.DoesNotContain("first-run panel: shown", text);
         Assert.Equal(22, StartUpHelp.Saved().stamina);

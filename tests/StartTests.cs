@@ -4,25 +4,18 @@ using Xunit;
 public class StartTests
 {
     [Fact]
-    public void HostStartsInTheStartScreenSwitchesOnRAndQuitsOnSecondEscape()
+    public void HostBeginsAtTheLogoLoadsMainShowsEachScreenOnLookAndQuitsOnSecondEscape()
     {
         Scene.Fresh();
-        StringWriter output = new StringWriter();
-        TextWriter console = System.Console.Out;
-        System.Console.SetOut(output);
-        try
+        string text = StartUpHelp.Host("wait 3\nlook\nR\nwait 1\nlook\nEscape\nEscape\nwait 60\n");
+        string[] seen = { "logo: fading in", "loading bar: 1", "logo: closed", "saved data loaded: user 1", "in StartState", "loading screen: closed",
+            "    StartScene", "in MainState", "first-run panel: shown", "      StaminaText \"30/30\"", "quit" };
+        int at = 0;
+        foreach (string s in seen)
         {
-            Program.Run(new StringReader("R\nEscape\nEscape\nwait 60\n"), true);
+            Assert.True(text.IndexOf(s, at) >= at, s + " in order in:\n" + text);
+            at = text.IndexOf(s, at);
         }
-        finally
-        {
-            System.Console.SetOut(console);
-        }
-        string text = output.ToString();
-        Assert.Contains("saved data loaded: user 1", text);
-        Assert.True(text.IndexOf("in StartState") < text.IndexOf("in MainState"));
-        Assert.Contains("first-run panel: shown", text);
-        Assert.EndsWith("quit" + System.Environment.NewLine, text);
         Assert.True(UnityEngine.Time.time < 10);
         // Quitting disables GameControl, which stamps the time for the next start's catch-up.
         Assert.True(UnityEngine.PlayerPrefs.GetInt("lastTimes", 0) > 0);

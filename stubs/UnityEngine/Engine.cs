@@ -1,7 +1,7 @@
 // Stand-in only, not Unity API: the frame driver that the host calls. It keeps every live
 // GameObject, sends the MonoBehaviour messages in Unity's order (Awake and OnEnable on creation or
 // activation, Start before the first Update, Update, coroutines, Invoke, LateUpdate, then the
-// Destroy calls that are due at the end of the frame) and runs frames with a fixed deltaTime.
+// Destroy calls that are due at the end of the frame, then the scene loads that may activate) and runs frames with a fixed deltaTime.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -44,7 +44,6 @@ namespace UnityEngine
         {
             Time.frameCount++;
             Time.time += FrameTime;
-            SceneManagement.SceneManager.Activate();
             foreach (MonoBehaviour mb in pendingStart.ToArray())
             {
                 if (mb.destroyed) { pendingStart.Remove(mb); continue; }
@@ -67,6 +66,7 @@ namespace UnityEngine
                 destroys.Remove(due);
                 DestroyNow(due.Key);
             }
+            SceneManagement.SceneManager.Activate();
             Input.EndFrame();
         }
 
@@ -96,7 +96,8 @@ namespace UnityEngine
             return null;
         }
 
-        internal static IEnumerable<GameObject> AllObjects() { return objects.ToArray(); }
+        /// <summary>Every live object, in the order of creation.</summary>
+        public static IEnumerable<GameObject> AllObjects() { return objects.ToArray(); }
 
         static void Send(string message)
         {

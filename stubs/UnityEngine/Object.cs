@@ -146,6 +146,8 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>() { return transform.GetComponentsInChildren<T>(); }
 
+        public T[] GetComponents<T>() { return components.FindAll(c => c is T && !c.destroyed).ConvertAll(c => (T)(object)c).ToArray(); }
+
         public void SendMessage(string methodName) { SendMessage(methodName, null); }
 
         public void SendMessage(string methodName, object value)

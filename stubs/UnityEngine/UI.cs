@@ -91,9 +91,24 @@ namespace UnityEngine.UI
         public bool isOn;
     }
 
-    public class ScrollRect : Behaviour
+    /// <summary>A drag moves the content sideways: the normalized position changes by the drag's
+    /// width over the part of the content (wider than the view) that can scroll.</summary>
+    public class ScrollRect : Behaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         public float horizontalNormalizedPosition;
+        public RectTransform content;
+        float lastX;
+
+        public void OnBeginDrag(PointerEventData eventData) { lastX = Input.mousePosition.x; }
+
+        public void OnDrag(PointerEventData eventData)
+        {
+            float range = content == null ? 0 : content.sizeDelta.x - ((RectTransform)transform).sizeDelta.x;
+            if (range > 0) horizontalNormalizedPosition = Mathf.Clamp01(horizontalNormalizedPosition - (Input.mousePosition.x - lastX) / range);
+            lastX = Input.mousePosition.x;
+        }
+
+        public void OnEndDrag(PointerEventData eventData) { OnDrag(eventData); }
     }
 
     public class InputField : Behaviour
@@ -159,6 +174,8 @@ namespace UnityEngine.EventSystems
     public interface IPointerExitHandler { void OnPointerExit(PointerEventData eventData); }
 
     public interface IBeginDragHandler { void OnBeginDrag(PointerEventData eventData); }
+
+    public interface IDragHandler { void OnDrag(PointerEventData eventData); }
 
     public interface IEndDragHandler { void OnEndDrag(PointerEventData eventData); }
 

@@ -2,7 +2,7 @@
 // through the proxy named by the http_proxy setting, never straight to the address in the code;
 // with no proxy it fails with an error. Scenes are not written: a scene load builds the scene
 // through the builder the host registered under its name, holds it inactive at 0.9 until
-// allowSceneActivation is set, then activates it in the next frame.
+// allowSceneActivation is set, then activates it at the end of a frame.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -82,7 +82,7 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
-        /// <summary>At the start of a frame: activates each loaded scene whose activation is allowed.</summary>
+        /// <summary>At the end of a frame: activates each loaded scene whose activation is allowed.</summary>
         internal static void Activate()
         {
             foreach (AsyncOperation op in loading.FindAll(o => o.allowSceneActivation))
