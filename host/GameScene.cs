@@ -23,6 +23,9 @@ public partial class GameScene
     public GameObject levelNotice, stPanel, shop, goldNotice;
     public GameObject userPanel, signPanel, setPanel, skillShopPanel, storePanel, activityPanel, robotPanel;
     GameObject prefabs;
+    List<GameObject> levelButtons;
+    /// <summary>The heal effect, which removes itself after its time: the prefab for BossManager.boosCure.</summary>
+    public GameObject cureEffect;
 
     public static GameScene Build()
     {
@@ -76,29 +79,45 @@ public partial class GameScene
         mainControl.userHeadImage = Ui<Image>("UserHeadImage", t);
         mainControl.mainLevelNotice = levelNotice;
         Ui<Image>("NoticeBackground", mainControl.mainLevelNotice.transform);
-        mainControl.bPanel = shop;
-        mainControl.stbPanel = Panel("StaminaShop", mainControl.bPanel.transform);
-        mainControl.dibPanel = Panel("DiamondShop", mainControl.bPanel.transform);
-        mainControl.gobPanel = Panel("GoldShop", mainControl.bPanel.transform);
         mainControl.waittingPanel = Panel("WaittingPanel", t);
+        Button("WaittingClose", mainControl.waittingPanel.transform).onClick.AddListener(mainControl.CloseWaitting);
+        // The plus buttons beside stamina and gold on the map, and the stamina icon that opens the potions.
+        Button("StaminaIcon", t).onClick.AddListener(() => stPanel.SetActive(true));
+        Button("StaminaPlus", t).onClick.AddListener(mainControl.OpenSTBuyPanel);
+        Button("GoldPlus", t).onClick.AddListener(mainControl.OpenGoldBuyPanel);
 
         mainData.stText = Ui<Text>("StaminaText", t);
         mainData.StNoticeText = Ui<Text>("StaminaTimeText", t);
         mainData.levelText = Ui<Text>("LevelText", t);
+        mainData.levelText.gameObject.AddComponent<UITextGradient>();
         mainData.numSprite = new Sprite[10];
         for (int i = 0; i < 10; i++) mainData.numSprite[i] = Resources.Load<Sprite>("Textures/Mission/num" + i);
-        // Each level button holds its lock (child 0) and its arrow (child 1); a level button's
-        // name is its mission id, on layer 8 with a collider, as MainControl's raycast reads it.
+        // Each level button holds its lock (child 0) and its arrow (child 1), which blinks; a level
+        // button's name is its mission id. The first three, which the tutorial walks through, are
+        // buttons calling Mission1.LoadMission; the others are on layer 8 with a collider, as
+        // MainControl's raycast reads them.
         mainData.locks = new List<GameObject>();
+        levelButtons = new List<GameObject>();
         GameObject levels = Child("Levels", main);
         for (int i = 0; i < Yishimu.SingleTon<Yishimu.JsonManager>.Instance.Json2List<LevelData>("levelData").Count; i++)
         {
             GameObject button = Ui<Image>(i.ToString(), levels.transform).gameObject;
-            button.layer = 8;
-            button.AddComponent<Collider>().size = new Vector3(100, 100, 1);
             button.transform.localPosition = new Vector3(i * 150, 0, 0);
+            if (i < 3)
+            {
+                int k = i;
+                Mission1 m = button.AddComponent<Mission1>();
+                m.mainLevelNotice = levelNotice;
+                button.AddComponent<Button>().onClick.AddListener(() => m.LoadMission(k));
+            }
+            else
+            {
+                button.layer = 8;
+                button.AddComponent<Collider>().size = new Vector3(100, 100, 1);
+            }
             mainData.locks.Add(Ui<Image>("Lock", button.transform).gameObject);
-            Ui<Image>("Arrow", button.transform);
+            Ui<Image>("Arrow", button.transform).gameObject.AddComponent<BLNControl>();
+            levelButtons.Add(button);
         }
         mainData.signImage = new Image[7];
         mainData.SignImageNum = new Text[7];
@@ -116,8 +135,62 @@ public partial class GameScene
         mainData.panel2Parents = Ui<RectTransform>("SendList", t);
         mainData.panel2Grids = RobotRow("SendRow");
 
+        BuildStamina();
+        BuildShop();
         BuildFirstPanel(t);
-        BuildGuide(t);
+        BuildGuide(basicScene.transform);
+        BuildOthers(t);
+    }
+
+    /// <summary>The stamina potions: child texts, a button per potion and Quit; short of potions it opens the shop.</summary>
+    void BuildStamina()
+    {
+        StPanel st = stPanel.AddComponent<StPanel>();
+        stPanel.AddComponent<UserStMedicine>();
+        Transform t = stPanel.transform;
+        st.st = Ui<Text>("StPanelStamina", t);
+        st.st1Text = Ui<Text>("Potion1Count", t);
+        st.st2Text = Ui<Text>("Potion2Count", t);
+        st.st3Text = Ui<Text>("Potion3Count", t);
+        st.buyStPanel = shop;
+        Button("UseST1", t).onClick.AddListener(st.UseST1);
+        Button("UseST2", t).onClick.AddListener(st.UseST2);
+        Button("UseST3", t).onClick.AddListener(st.UseST3);
+        Button("StQuit", t).onClick.AddListener(st.Quit);
+    }
+
+    /// <summary>
+    /// The shop: its backdrop (child 0, which closes it), the stamina page (child 1, as StPanel and
+    /// BuyStPanel.Quit read it), the gold page and the diamond page, swiped between by BuyPanelCon;
+    /// and the gold notice that a purchase short of gold shows.
+    /// </summary>
+    void BuildShop()
+    {
+        Transform t = shop.transform;
+        BuyStPanel buy = shop.AddComponent<BuyStPanel>();
+        buy.stPanel = stPanel;
+        Button("ShopBackdrop", t).onClick.AddListener(buy.Quit);
+        mainControl.bPanel = shop;
+        mainControl.stbPanel = Panel("StaminaShop", t);
+        mainControl.gobPanel = Panel("GoldShop", t);
+        mainControl.dibPanel = Panel("DiamondShop", t);
+        BuyPanelCon pages = shop.AddComponent<BuyPanelCon>();
+        pages.b_panel = new GameObject[] { mainControl.stbPanel, mainControl.gobPanel };
+        Transform st = mainControl.stbPanel.transform;
+        Button("BuySt1", st).onClick.AddListener(buy.BuySt1);
+        Button("BuySt2", st).onClick.AddListener(buy.BuySt2);
+        Button("BuySt3", st).onClick.AddListener(buy.BuySt3);
+        Button("StaminaShopClose", st).onClick.AddListener(mainControl.CloseSTBuyPanel);
+        Button("GoldShopClose", mainControl.gobPanel.transform).onClick.AddListener(mainControl.CloseGoldBuyPanel);
+        Button("DiamondShopClose", mainControl.dibPanel.transform).onClick.AddListener(mainControl.ClosediaBuyPanel);
+        Button("ShopClose", t).onClick.AddListener(mainControl.CloseBuyPanel);
+
+        // The gold notice closes itself, or with its OK goes back to the stamina potions.
+        CloseNotice notice = goldNotice.AddComponent<CloseNotice>();
+        goldNotice.AddComponent<Button>().onClick.AddListener(notice.ShowNotice);
+        Ui<Text>("GoldNoticeText", goldNotice.transform).text = "金币不足";
+        Button("GoldNoticeClose", goldNotice.transform).onClick.AddListener(notice.Close);
+        Button("GoldNoticeOk", goldNotice.transform).onClick.AddListener(buy.CloseNotice);
     }
 
     void BuildFirstPanel(Transform parent)
@@ -131,6 +204,7 @@ public partial class GameScene
         InputField input = Ui<InputField>("NameInput", t);
         firstPanel.nameText = Ui<Text>("NameText", input.transform);
         input.textComponent = firstPanel.nameText;
+        input.onEndEdit.AddListener(text => firstPanel.Change());
         firstPanel.errorPanel = Panel("ErrorPanel", t);
         firstPanel.errorText = Ui<Text>("ErrorText", firstPanel.errorPanel.transform);
         Button("Boy", t).onClick.AddListener(firstPanel.BoyButton);
@@ -140,6 +214,12 @@ public partial class GameScene
         Button("CloseError", firstPanel.errorPanel.transform).onClick.AddListener(firstPanel.CloseError);
     }
 
+    /// <summary>
+    /// The tutorial, over every screen: its mask, pointer and text, and for each step the element
+    /// it lifts above the mask and the hint beside it. Steps whose element another part builds point
+    /// at that part's pre-made panel (the level notice for its start button and boosters, the
+    /// skills shop, the user panel) or, where there is none, at a stand-in element.
+    /// </summary>
     void BuildGuide(Transform parent)
     {
         GameObject go = Child("GuideManager", parent.gameObject);
@@ -149,14 +229,50 @@ public partial class GameScene
         guide.GuideSprite = Panel("GuideSprite", go.transform);
         // The guide's pointer and text, which MainControl opens and closes and the guide hides when done.
         mainControl.guideObject = new GameObject[] { guide.Guide, guide.GuideSprite };
-        // One highlighted element and one hint per step of the tutorial.
         guide.UIArray = new GameObject[21];
         guide.guideArray = new GameObject[21];
-        for (int i = 0; i < 21; i++)
+        for (int i = 0; i < 21; i++) guide.guideArray[i] = Panel("GuideHint" + i, go.transform);
+        // The first fights' pictures, shown with their hints; a click on one lets the player play.
+        Mission1 pictures = go.AddComponent<Mission1>();
+        pictures.mainLevelNotice = levelNotice;
+        Button("Sprite1", guide.guideArray[2].transform).onClick.AddListener(pictures.Sprite1);
+        Button("Sprite2", guide.guideArray[13].transform).onClick.AddListener(pictures.Sprite2);
+        Button("Sprite3", guide.guideArray[20].transform).onClick.AddListener(pictures.Sprite3);
+        GameObject[] steps =
         {
-            guide.UIArray[i] = Ui<Image>("GuideStep" + i, go.transform).gameObject;
-            guide.guideArray[i] = Panel("GuideHint" + i, go.transform);
+            levelButtons[0], levelNotice, guide.guideArray[2].transform.GetChild(0).gameObject, null, null, null,
+            skillShopPanel, null, null, null, userPanel, levelButtons[1], levelNotice,
+            guide.guideArray[13].transform.GetChild(0).gameObject, null, levelButtons[2], levelNotice, null, null,
+            levelNotice, guide.guideArray[20].transform.GetChild(0).gameObject,
+        };
+        for (int i = 0; i < 21; i++) guide.UIArray[i] = steps[i] != null ? steps[i] : Ui<Image>("GuideStep" + i, go.transform).gameObject;
+    }
+
+    /// <summary>
+    /// The interlude that the board closes, and the scripts of the map and effects that no other
+    /// code reaches: the test list that grows its entries on keys, the liquid effect's test on P,
+    /// and the heal effect that removes itself.
+    /// </summary>
+    void BuildOthers(Transform t)
+    {
+        basicScene.interlude.AddComponent<InterludeManager>();
+        Ui<Image>("InterludeImage", basicScene.interlude.transform);
+
+        VerticalSrcollTest list = Ui<ScrollRect>("ScrollTest", t).gameObject.AddComponent<VerticalSrcollTest>();
+        list.content = Ui<RectTransform>("ScrollTestContent", list.transform).gameObject;
+        list.objs = new GameObject[3];
+        for (int i = 0; i < 3; i++)
+        {
+            list.objs[i] = Ui<Image>("ScrollTestEntry" + i, list.content.transform).gameObject;
+            list.objs[i].GetComponent<RectTransform>().sizeDelta = new Vector2(800, 230);
         }
+
+        TESTNIANYE test = Child("NianYeTest", t.gameObject).AddComponent<TESTNIANYE>();
+        test.niaye0 = Panel("NianYeTest0", test.transform);
+        test.niaye1 = Panel("NianYeTest1", test.transform);
+
+        cureEffect = Ui<Image>("CureEffect", prefabs.transform).gameObject;
+        cureEffect.AddComponent<DestroySelf>();
     }
 
     GameObject RobotRow(string name)

@@ -30,37 +30,13 @@ public sealed class LevelWorld : IDisposable
         MainControl m = s.mainControl;
         Transform top = s.basicScene.transform, mis = s.basicScene.mission.transform;
         Transform hold = Go("Prefabs", top, false).transform;
-        s.basicScene.interlude.AddComponent<InterludeManager>();
-        w.goldNotice = Go("GoldNotice", top, false);
+        // The stamina panel, the shop and the gold notice are the start's.
+        w.goldNotice = s.goldNotice;
         Go("Draw", top, false).AddComponent<DrawPanel>().goldNotice = w.goldNotice;
-        Btn("OpenSt", s.basicScene.main.transform, () => w.stPanel.SetActive(true));
+        w.stPanel = s.stPanel;
+        w.pages = s.shop.GetComponent<BuyPanelCon>();
 
-        StPanel st = (w.stPanel = Go("StPanel", top, false)).AddComponent<StPanel>();
-        st.st = Ui<Text>("St", st.transform);
-        st.st1Text = Ui<Text>("St1", st.transform);
-        st.st2Text = Ui<Text>("St2", st.transform);
-        st.st3Text = Ui<Text>("St3", st.transform);
-        UnityAction[] uses = { st.UseST1, st.UseST2, st.UseST3 };
-        for (int i = 0; i < 3; i++) Btn("UseST" + (i + 1), st.transform, uses[i]);
-        Btn("StQuit", st.transform, st.Quit);
-
-        // The shop: child 1 the stamina page, child 2 the gold page, as StPanel and BuyStPanel.Quit read them.
-        GameObject bp = st.buyStPanel = m.bPanel = Go("Shop", top, false);
-        Go("ShopBg", bp.transform);
-        m.stbPanel = Go("StShop", bp.transform, false);
-        m.gobPanel = Go("GoldShop", bp.transform, false);
-        m.dibPanel = Go("DiaShop", bp.transform, false);
-        w.pages = bp.AddComponent<BuyPanelCon>();
-        w.pages.b_panel = new[] { m.stbPanel, m.gobPanel };
-        BuyStPanel buy = bp.AddComponent<BuyStPanel>();
-        buy.stPanel = w.stPanel;
-        UnityAction[] buys = { buy.BuySt1, buy.BuySt2, buy.BuySt3 };
-        for (int i = 0; i < 3; i++) Btn("BuySt" + (i + 1), m.stbPanel.transform, buys[i]);
-        Btn("ShopClose", bp.transform, m.CloseBuyPanel);
-        Btn("GoldNoticeOk", w.goldNotice.transform, buy.CloseNotice);
-
-        GameObject n = m.mainLevelNotice = Go("Notice", top, false);
-        Go("NoticeBg", n.transform);
+        GameObject n = s.levelNotice;
         MainLevelNotice ln = w.notice = n.AddComponent<MainLevelNotice>();
         ln.missionText = Ui<Text>("MissionText", n.transform);
         ln.stText = Ui<Text>("CostText", n.transform);
@@ -183,10 +159,11 @@ public sealed class LevelWorld : IDisposable
         Scene.Frames(1);
     }
 
-    /// <summary>Taps level button i (the host puts it at x = 150 i) and lets the notice drop in.</summary>
+    /// <summary>Clicks level button i (the first three are buttons, the others are tapped where the host puts them, x = 150 i) and lets the notice drop in.</summary>
     public static void ClickLevel(int i)
     {
-        Tap(i * 150, 0);
+        if (i < 3) Click(i.ToString());
+        else Tap(i * 150, 0);
         Scene.Frames(12);
     }
 

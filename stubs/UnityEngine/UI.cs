@@ -33,6 +33,20 @@ namespace UnityEngine.Events
             foreach (UnityAction call in listeners.ToArray()) call();
         }
     }
+
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    public class UnityEvent<T0>
+    {
+        List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (UnityAction<T0> call in listeners.ToArray()) call(arg0);
+        }
+    }
 }
 
 namespace UnityEngine.UI
@@ -113,6 +127,10 @@ namespace UnityEngine.UI
 
     public class InputField : Behaviour
     {
+        public class SubmitEvent : UnityEvent<string> { }
+
+        /// <summary>Invoked by the host when typing into the field ends.</summary>
+        public SubmitEvent onEndEdit = new SubmitEvent();
         /// <summary>The Text that shows what was typed.</summary>
         public Text textComponent;
         public TouchScreenKeyboardType keyboardType;
