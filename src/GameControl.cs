@@ -132,8 +132,8 @@ public class GameControl : SingleTonMono<GameControl>
         }
         else
         {
-            // Reached with no stamp, or at the cap. At the cap, energyTime is zeroed further down,
-            // so no time banks while full.
+            // Reached with no stamp, or at the cap. At the cap, energyTime is zeroed and the time
+            // stamped further down, so no time banks while full.
             if (energyTime >= waitTimes)
             {
                 energyTime -= waitTimes;
@@ -157,6 +157,7 @@ public class GameControl : SingleTonMono<GameControl>
         {
             energyRemindTime = "00:00";
             energyTime = 0;
+            PlayerPrefs.SetInt("lastTimes", 31536000 * (DateTime.Now.Year - 2017) + 86400 * DateTime.Now.DayOfYear + 3600 * DateTime.Now.Hour + 60 * DateTime.Now.Minute + DateTime.Now.Second);
         }
         else
         {

@@ -44,12 +44,22 @@ public class StaminaTests
         Assert.Equal("00:00", GameControl.Instance.energyRemindTime);
         Assert.False(s.mainData.StNoticeText.gameObject.activeSelf);
         Assert.Equal(35, StartUpHelp.Saved().stamina);
-        GameObject holder = new GameObject("Holder");
-        holder.SetActive(false);
-        StPanel st = Scene.Ui<StPanel>("StPanel", holder.transform);
-        st.st = Scene.Ui<Text>("St"); st.st1Text = Scene.Ui<Text>("St1"); st.st2Text = Scene.Ui<Text>("St2"); st.st3Text = Scene.Ui<Text>("St3");
-        holder.SetActive(true);
-        Assert.Equal("35/35", st.st.text);
+        Engine.Click(Engine.Find("StaminaIcon"));
+        Assert.Equal("35/35", s.stPanel.GetComponent<StPanel>().st.text);
+    }
+
+    [Fact]
+    public void TimeSpentAtTheCapIsNotCountedOnceStaminaDrops()
+    {
+        // Full since the last stamp an hour ago, and full for a while on the map.
+        SavedGame(30, 0, 3600);
+        GameScene s = StartUpHelp.Main();
+        Scene.Frames(40);
+        // As a level that costs 5 spends it.
+        Y.SingleTon<UserManager>.Instance.vo.stamina = 25;
+        Scene.Frames(40);
+        Assert.Equal(25, StartUpHelp.Saved().stamina);
+        Assert.Equal("25/30", s.mainData.stText.text);
     }
 
     [Fact]
