@@ -9,20 +9,19 @@ public class FirstRunTests
     public void RandomNameAndBoyAreSavedToUserRowAndReadBackAfterRestart()
     {
         Scene.Fresh();
-        GameScene s = StartUpHelp.Main();
-        Assert.True(s.firstPanel.gameObject.activeInHierarchy);
-        Assert.False(s.mainControl.headImage.gameObject.activeSelf);
-        Engine.Click(Engine.Find("RandomName"));
+        GameScene s = Scene.Start();
+        string text = Scene.Play("R\nwait 0.5\nRandomName\nBoy\nComplete");
+        Assert.Contains("first-run panel: shown", text);
         string name = s.firstPanel.nameText.text;
+        Assert.Contains("name: " + name, text);
         Assert.Contains(Y.SingleTon<JsonDataManager>.Instance.nameData, n => name.StartsWith(n.firstName + "的"));
-        Engine.Click(Engine.Find("Boy"));
-        Engine.Click(Engine.Find("Complete"));
-        Assert.False(s.firstPanel.gameObject.activeSelf);
+        Assert.Contains("first-run panel: closed", text);
         Assert.False(s.firstPanel.errorPanel.activeSelf);
         Assert.Equal("boy", s.mainControl.headImage.sprite.name);
 
         Scene.Restart();
-        s = StartUpHelp.Main();
+        s = Scene.Start();
+        Scene.Play("R\nwait 0.5");
         Assert.Equal(name, Y.SingleTon<UserManager>.Instance.vo.name);
         Assert.Equal(0, Y.SingleTon<UserManager>.Instance.vo.sex);
         Assert.False(s.firstPanel.gameObject.activeSelf);
@@ -30,11 +29,11 @@ public class FirstRunTests
     }
 
     [Fact]
-    public void OnCompleteRefusesEachFaultyEntryWithItsMessageAndSavesNothing()
+    public void CompleteRefusesEachFaultyEntryWithItsMessageAndSavesNothing()
     {
         Scene.Fresh();
-        GameScene s = StartUpHelp.Main();
-        InputField input = s.firstPanel.nameText.transform.parent.GetComponent<InputField>();
+        GameScene s = Scene.Start();
+        Scene.Play("R\nwait 0.5");
         string[][] cases =
         {
             new[] { "", "昵称不能为空" },
@@ -49,16 +48,24 @@ public class FirstRunTests
         };
         foreach (string[] c in cases)
         {
-            if (c[1] == "昵称不符合规范") s.firstPanel.GirlButton();
-            input.text = c[0];
-            s.firstPanel.OnComplete();
+            if (c[1] == "昵称不符合规范") Scene.Play("Girl");
+            Scene.Play("type NameInput " + c[0] + "\nComplete");
             Assert.True(s.firstPanel.errorPanel.activeSelf, c[0]);
             Assert.Equal(c[1], s.firstPanel.errorText.text);
-            s.firstPanel.CloseError();
+            Scene.Play("CloseError");
         }
         Assert.Equal("和谐社会好！", s.firstPanel.nameText.text);
         Assert.True(s.firstPanel.gameObject.activeSelf);
         Assert.False(PlayerPrefs.HasKey("firstPanel"));
         Assert.Equal("", StartUpHelp.Saved().name);
+
+        // Once typing ends, the field drops the spaces, and the name is taken.
+        Scene.Play("type NameInput 小 明");
+        InputField input = s.firstPanel.nameText.transform.parent.GetComponent<InputField>();
+        input.onEndEdit.Invoke(input.text);
+        Assert.Equal("小明", s.firstPanel.nameText.text);
+        Scene.Play("Complete");
+        Assert.Equal("小明", StartUpHelp.Saved().name);
+        Assert.Equal(1, StartUpHelp.Saved().sex);
     }
 }

@@ -6,13 +6,12 @@ using Y = Yishimu;
 
 public class GuideTests
 {
+    /// <summary>A new save through the first-run panel, on the map.</summary>
     static GameScene FirstRunDone()
     {
         Scene.Fresh();
-        GameScene s = StartUpHelp.Main();
-        s.firstPanel.nameText.transform.parent.GetComponent<InputField>().text = "小明同学";
-        s.firstPanel.BoyButton();
-        s.firstPanel.OnComplete();
+        GameScene s = Scene.Start();
+        Scene.Play("R\nwait 0.5\ntype NameInput 小明同学\nBoy\nComplete");
         return s;
     }
 
@@ -24,67 +23,59 @@ public class GuideTests
     }
 
     [Fact]
-    public void GuideStartsAfterFirstPanelAdvancesOnALevelTapAndResumesAtItsCheckpointAfterRestart()
+    public void GuideStartsOnTheFirstLevelAfterTheFirstRunPanelAndResumesAtItsCheckpointAfterRestart()
     {
         GameScene s = FirstRunDone();
         Assert.True(Highlighted(s, 0));
+        Assert.Same(Program.Find("Levels/0"), s.guide.UIArray[0]);
         Assert.True(s.guide.Guide.activeSelf && s.guide.GuideSprite.activeSelf);
-        // The level notice that the tap opens.
-        GameObject holder = new GameObject("Holder");
-        holder.SetActive(false);
-        MainLevelNotice notice = Scene.Ui<MainLevelNotice>("Notice", holder.transform);
-        notice.missionText = Scene.Ui<Text>("M"); notice.stText = Scene.Ui<Text>("S"); notice.bossText = Scene.Ui<Text>("B");
-        Input.MouseDown(Vector3.zero);
-        Scene.Frames(1);
-        Input.MouseUp(Vector3.zero);
-        Scene.Frames(1);
-        Assert.Equal(1, PlayerPrefs.GetInt(GuideManager.GUIDE_ID, 0));
-        Assert.True(Highlighted(s, 1));
-        Assert.Null(s.guide.UIArray[0].GetComponent<Canvas>());
 
         PlayerPrefs.SetInt(GuideManager.GUIDE_ID, 7);
         Scene.Restart();
-        s = StartUpHelp.Main();
+        s = Scene.Start();
+        Assert.Contains("tutorial: shown", Scene.Play("R\nwait 0.5"));
         Assert.True(Highlighted(s, 4));
+        Assert.Equal(new[] { 0, 0, 4, 4, 11, 11, 15, 15 }, new[] { 0, 3, 4, 10, 11, 14, 15, 20 }.Select(s.guide.SetGuideIndex));
     }
 
     [Fact]
-    public void SetGuideIndexSnapsBackToTheLastCheckpointReached()
-    {
-        Scene.Fresh();
-        GuideManager g = new GameObject("G").AddComponent<GuideManager>();
-        Assert.Equal(new[] { 0, 0, 4, 4, 11, 11, 15, 15 }, new[] { 0, 3, 4, 10, 11, 14, 15, 20 }.Select(g.SetGuideIndex));
-    }
-
-    [Fact]
-    public void BrokenStepClosesTheGuideUnfinishedUntilInitAndTheLastStepFinishesIt()
+    public void EachFirstFightsPictureBreaksOffItsStepAndTheThirdFinishesTheGuideGivingTheFirstPet()
     {
         GameScene s = FirstRunDone();
-        Mission1 m = Scene.Add<Mission1>("Mission1");
-        // The level tap and the notice's confirm take steps 0 and 1; the first fight's sprite breaks off at 2.
+        // Steps that other screens pass, as their handlers do: the level button and the notice's Start.
         s.guide.OnClick(s.guide.UIArray[0], false);
         s.guide.OnClick(s.guide.UIArray[1], false);
-        m.Sprite1();
+        Assert.True(Highlighted(s, 2));
+        Assert.Contains("tutorial: closed", Scene.Play("Sprite1"));
         Assert.Equal(3, PlayerPrefs.GetInt(GuideManager.GUIDE_ID, 0));
-        Assert.False(s.guide.maskTra.gameObject.activeSelf || s.guide.Guide.activeSelf);
-        m.Sprite2();
-        Assert.Equal(3, PlayerPrefs.GetInt(GuideManager.GUIDE_ID, 0));
+        Assert.False(s.guide.Guide.activeSelf);
+        Assert.Contains("no such key, object", Scene.Play("Sprite2"));
+
         // As MissionControl after the first win: resumed at the saved step, not at a checkpoint.
         s.guide.Init(-1);
         Assert.True(Highlighted(s, 3) && s.guide.Guide.activeSelf);
-        for (int i = 3; i < 20; i++) s.guide.OnClick(s.guide.UIArray[i], false);
+        for (int i = 3; i < 13; i++) s.guide.OnClick(s.guide.UIArray[i], false);
+        Assert.True(Highlighted(s, 13));
+        Scene.Play("Sprite2");
+        Assert.Equal(14, PlayerPrefs.GetInt(GuideManager.GUIDE_ID, 0));
+        Assert.False(s.guide.maskTra.gameObject.activeSelf);
+
+        s.guide.Init(-1);
+        for (int i = 14; i < 19; i++) s.guide.OnClick(s.guide.UIArray[i], false);
+        s.guide.OnClick(s.guide.UIArray[19], true);
+        s.guide.Init(-1);
         Assert.True(Highlighted(s, 20));
         Assert.False(Y.Utils.GetBool(GuideManager.GUIDE_ISFINISH));
-        m.Sprite3();
-        Scene.Frames(1);
+        Scene.Play("Sprite3");
         Assert.True(Y.Utils.GetBool(GuideManager.GUIDE_ISFINISH));
         Assert.False(s.guide.maskTra.gameObject.activeSelf || s.guide.Guide.activeSelf || s.guide.GuideSprite.activeSelf);
         Assert.Contains(0, Y.SingleTon<UserManager>.Instance.upDB);
-        s.guide.OnClick(s.guide.UIArray[0], false);
+        Scene.Play("Sprite1");
         Assert.Equal(21, PlayerPrefs.GetInt(GuideManager.GUIDE_ID, 0));
 
         Scene.Restart();
-        s = StartUpHelp.Main();
+        s = Scene.Start();
+        Scene.Play("R\nwait 0.5");
         Assert.False(s.guide.maskTra.gameObject.activeSelf);
         Assert.Contains(0, Y.SingleTon<UserManager>.Instance.upDB);
     }

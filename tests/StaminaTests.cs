@@ -44,7 +44,7 @@ public class StaminaTests
         Assert.Equal("00:00", GameControl.Instance.energyRemindTime);
         Assert.False(s.mainData.StNoticeText.gameObject.activeSelf);
         Assert.Equal(35, StartUpHelp.Saved().stamina);
-        Engine.Click(Engine.Find("StaminaIcon"));
+        Scene.Play("StaminaIcon");
         Assert.Equal("35/35", s.stPanel.GetComponent<StPanel>().st.text);
     }
 
