@@ -188,7 +188,6 @@ public partial class GameScene
         // The gold notice closes itself, or with its OK goes back to the stamina potions.
         CloseNotice notice = goldNotice.AddComponent<CloseNotice>();
         goldNotice.AddComponent<Button>().onClick.AddListener(notice.ShowNotice);
-        Ui<Text>("GoldNoticeText", goldNotice.transform).text = "金币不足";
         Button("GoldNoticeClose", goldNotice.transform).onClick.AddListener(notice.Close);
         Button("GoldNoticeOk", goldNotice.transform).onClick.AddListener(buy.CloseNotice);
     }
@@ -231,7 +230,8 @@ public partial class GameScene
         mainControl.guideObject = new GameObject[] { guide.Guide, guide.GuideSprite };
         guide.UIArray = new GameObject[21];
         guide.guideArray = new GameObject[21];
-        for (int i = 0; i < 21; i++) guide.guideArray[i] = Panel("GuideHint" + i, go.transform);
+        // The hints are the guide's, so they go when it closes.
+        for (int i = 0; i < 21; i++) guide.guideArray[i] = Panel("GuideHint" + i, guide.Guide.transform);
         // The first fights' pictures, shown with their hints; a click on one lets the player play.
         Mission1 pictures = go.AddComponent<Mission1>();
         pictures.mainLevelNotice = levelNotice;
