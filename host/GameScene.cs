@@ -95,11 +95,12 @@ public partial class GameScene
         // Each level button holds its lock (child 0) and its arrow (child 1), which blinks; a level
         // button's name is its mission id. The first three, which the tutorial walks through, are
         // buttons calling Mission1.LoadMission; the others are on layer 8 with a collider, as
-        // MainControl's raycast reads them.
+        // MainControl's raycast reads them. The last one, past the level table, is the next
+        // chapter's, which shows the waiting panel.
         mainData.locks = new List<GameObject>();
         levelButtons = new List<GameObject>();
         GameObject levels = Child("Levels", main);
-        for (int i = 0; i < Yishimu.SingleTon<Yishimu.JsonManager>.Instance.Json2List<LevelData>("levelData").Count; i++)
+        for (int i = 0; i <= Yishimu.SingleTon<Yishimu.JsonManager>.Instance.Json2List<LevelData>("levelData").Count; i++)
         {
             GameObject button = Ui<Image>(i.ToString(), levels.transform).gameObject;
             button.transform.localPosition = new Vector3(i * 150, 0, 0);

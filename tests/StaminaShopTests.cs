@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using Y = Yishimu;
 
-/// <summary>Job 12: the stamina potions, the stamina shop and its swiped pages, from the map.</summary>
+/// <summary>Job 12: the stamina potions, the stamina shop and its swiped pages, from the map; and the map's waiting panel.</summary>
 public class StaminaShopTests
 {
     /// <summary>A returning player (first panel seen, guide done) on the map, with the saved stamina and potions 3, 4, 5.</summary>
@@ -124,5 +124,16 @@ public class StaminaShopTests
         Scene.Play("wait 0.5\ndrag 300,1000 600,1000");
         Assert.Equal(0, pages.isActive);
         Assert.True(Shown("StaminaShop"));
+    }
+
+    [Fact]
+    public void TheNextChaptersLevelShowsTheWaitingPanelUntilItIsClosed()
+    {
+        GameScene s = Map(30);
+        Scene.Play("6");
+        Assert.True(s.mainControl.waittingPanel.activeSelf);
+        Assert.False(s.levelNotice.activeSelf);
+        Scene.Play("WaittingClose");
+        Assert.False(s.mainControl.waittingPanel.activeSelf);
     }
 }
