@@ -24,8 +24,6 @@ public partial class GameScene
     public GameObject userPanel, signPanel, setPanel, skillShopPanel, storePanel, activityPanel, robotPanel;
     GameObject prefabs;
     List<GameObject> levelButtons;
-    /// <summary>The heal effect, which removes itself after its time: the prefab for BossManager.boosCure.</summary>
-    public GameObject cureEffect;
 
     public static GameScene Build()
     {
@@ -250,9 +248,8 @@ public partial class GameScene
     }
 
     /// <summary>
-    /// The interlude that the board closes, and the scripts of the map and effects that no other
-    /// code reaches: the test list that grows its entries on keys, the liquid effect's test on P,
-    /// and the heal effect that removes itself.
+    /// The interlude that the board closes, and the test scripts of the map that no other code
+    /// reaches: the list that grows its entries on keys and the liquid effect's test on P.
     /// </summary>
     void BuildOthers(Transform t)
     {
@@ -271,9 +268,6 @@ public partial class GameScene
         TESTNIANYE test = Child("NianYeTest", t.gameObject).AddComponent<TESTNIANYE>();
         test.niaye0 = Panel("NianYeTest0", test.transform);
         test.niaye1 = Panel("NianYeTest1", test.transform);
-
-        cureEffect = Ui<Image>("CureEffect", prefabs.transform).gameObject;
-        cureEffect.AddComponent<DestroySelf>();
     }
 
     GameObject RobotRow(string name)

@@ -25,21 +25,17 @@ public class UiEffectTests
     }
 
     [Fact]
-    public void MapArrowsBlinkTheHealEffectGoesTheTestKeysPlayTheLiquidAndGrowTheListAndTheInterludeCloses()
+    public void MapArrowsBlinkTheTestKeysPlayTheLiquidAndGrowTheListAndTheInterludeCloses()
     {
         GameScene s = Map();
         Image arrow = Program.Find("Levels/0/Arrow").GetComponent<Image>();
         arrow.color = new Color(1, 0.5f, 0, 0.3f);
-        // As BossManager.Cure shows it.
-        GameObject cure = Object.Instantiate(s.cureEffect);
         float low = 1, high = 0;
         for (int frame = 1; frame <= 60; frame++)
         {
             Scene.Frames(1);
             if (frame > 30) low = System.Math.Min(low, arrow.color.a);
             else high = System.Math.Max(high, arrow.color.a);
-            if (frame == 30) Assert.True(cure != null);
-            if (frame == 32) Assert.True(cure == null);
         }
         // The arrow blinks between alpha 0.35 and 0.65 and keeps its colour.
         Assert.InRange(high, 0.649f, 0.651f);
@@ -70,13 +66,14 @@ public class UiEffectTests
     }
 
     [Fact]
-    public void MissionEffectsStepSpinAndPlayTheLiquidOverFrames()
+    public void MissionEffectsStepSpinPlayTheLiquidAndDestroyThemselvesOverFrames()
     {
         Scene.Fresh();
         LightLinkCon link = Scene.Ui<Image>("Link").gameObject.AddComponent<LightLinkCon>();
         Sprite[] lights = { new Sprite(), new Sprite(), new Sprite() };
         link.lights.AddRange(lights);
         Transform spin = Scene.Add<SkillInstanceRotate>("SkillInstance").transform;
+        GameObject spark = Scene.Add<DestroySelf>("Spark").gameObject;
         // NianYe plays when its object is enabled, its fields set as the editor would beforehand.
         GameObject holder = new GameObject("NianYe");
         holder.SetActive(false);
@@ -94,6 +91,8 @@ public class UiEffectTests
             if (shown.Count == 0 || shown[shown.Count - 1] != link.GetComponent<Image>().sprite) shown.Add(link.GetComponent<Image>().sprite);
             if (frame == 5) Assert.InRange(nianYe.nianye0.transform.localScale.x, 0.01f, 0.99f);
             if (frame == 20) Assert.Equal(60f, spin.eulerAngles.z, 2);
+            if (frame == 30) Assert.True(spark != null);
+            if (frame == 32) Assert.True(spark == null);
         }
         Assert.Equal(new List<Sprite> { null, lights[0], lights[1], lights[2], lights[0], lights[1], lights[2], lights[0] }, shown.GetRange(0, 8));
         Assert.Equal(180f, spin.eulerAngles.z, 2);
