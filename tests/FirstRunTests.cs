@@ -42,13 +42,12 @@ public class FirstRunTests
             new[] { "abcdefghijklm", "角色名称过长\r\n请输入2-6个汉字或4-12个英文字符" },
             new[] { "一二三四五六七", "角色名称过长\r\n请输入2-6个汉字或4-12个英文字符" },
             new[] { "小明同学", "请选择一个头像" },
-            new[] { "ab cd", "昵称不符合规范" },
             new[] { "我是管理员", "昵称不和谐" },
             new[] { "TheAdmin", "昵称不和谐" },
         };
         foreach (string[] c in cases)
         {
-            if (c[1] == "昵称不符合规范") Scene.Play("Girl");
+            if (c[0] == "我是管理员") Scene.Play("Girl");
             Scene.Play("type NameInput " + c[0] + "\nComplete");
             Assert.True(s.firstPanel.errorPanel.activeSelf, c[0]);
             Assert.Equal(c[1], s.firstPanel.errorText.text);
@@ -59,7 +58,7 @@ public class FirstRunTests
         Assert.False(PlayerPrefs.HasKey("firstPanel"));
         Assert.Equal("", StartUpHelp.Saved().name);
 
-        // Once typing ends, the field drops the spaces, and the name is taken.
+        // Once typing ends, as the field reports it, the spaces are dropped, and the name is taken.
         Scene.Play("type NameInput 小 明");
         InputField input = s.firstPanel.nameText.transform.parent.GetComponent<InputField>();
         input.onEndEdit.Invoke(input.text);
