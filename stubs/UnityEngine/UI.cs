@@ -1,4 +1,4 @@
-// Plain stand-in for Unity's UI: Graphic, Image, Text, Button, Slider, Toggle, ScrollRect,
+// Plain stand-in for Unity's UI: Graphic, Image, Text, Button, Slider, Toggle, ToggleGroup, ScrollRect,
 // InputField, Canvas, GraphicRaycaster and mesh effects. Nothing is drawn; the values are kept.
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -31,6 +31,20 @@ namespace UnityEngine.Events
         public void Invoke()
         {
             foreach (UnityAction call in listeners.ToArray()) call();
+        }
+    }
+
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    public class UnityEvent<T0>
+    {
+        List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (UnityAction<T0> call in listeners.ToArray()) call(arg0);
         }
     }
 }
@@ -86,10 +100,37 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Toggle : Behaviour
+    /// <summary>A click turns it on or off (in a group: on, turning the group's others off); each change calls onValueChanged.</summary>
+    public class Toggle : Behaviour, IPointerClickHandler
     {
-        public bool isOn;
+        public class ToggleEvent : UnityEvent<bool> { }
+
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        public ToggleGroup group;
+        bool _isOn;
+
+        public bool isOn
+        {
+            get { return _isOn; }
+            set
+            {
+                if (value == _isOn) return;
+                _isOn = value;
+                if (value && group != null)
+                    foreach (Toggle other in group.transform.GetComponentsInChildren<Toggle>())
+                        if (other != this && other.group == group) other.isOn = false;
+                onValueChanged.Invoke(value);
+            }
+        }
+
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            if (group == null || !isOn) isOn = !isOn;
+        }
     }
+
+    /// <summary>Groups the toggles under it that name it: one of them on at a time.</summary>
+    public class ToggleGroup : Behaviour { }
 
     /// <summary>A drag moves the content sideways: the normalized position changes by the drag's
     /// width over the part of the content (wider than the view) that can scroll.</summary>
