@@ -11,10 +11,9 @@ public class EggsTests
 
     static int TodayKey { get { DateTime n = DateTime.Now; return n.Year * 365 + n.Month * 30 + n.Day; } }
 
-    static void SetGold(int gold)
+    static void Gold(SQLiteHelper db, int gold)
     {
-        Daily.Db.UpdateValues("user", new string[] { "gold" }, new string[] { gold.ToString() }, "id", "=", "1");
-        Daily.U.InitUserData();
+        db.UpdateValues("user", new string[] { "gold" }, new string[] { gold.ToString() }, "id", "=", "1");
     }
 
     static int Owned()
@@ -25,24 +24,23 @@ public class EggsTests
         return Daily.U.itemList.Sum(i => i.quantity) + Daily.U.skillList.Count + Daily.U.upDB.Count;
     }
 
-    static DrawPanel Shop(out GameObject sure, out GameObject refreshSure)
+    // Until the menu bar is built, the store is opened as its button opens it.
+    static DrawPanel Store(GameScene s)
     {
-        Daily.Main();
-        DrawPanel d = Daily.Eggs(out sure, out refreshSure);
-        d.gameObject.SetActive(true);
-        return d;
+        s.storePanel.SetActive(true);
+        return s.storePanel.GetComponent<DrawPanel>();
     }
 
     [Fact]
     public void FirstServerTimeRerollsEggsThenBuyingOneOpensItAndSavesWhatItShows()
     {
         Scene.Fresh();
+        Daily.Save(db => Gold(db, 5000));
         using (Daily.Online())
         {
-            Daily.Start(db => db.UpdateValues("user", new string[] { "gold" }, new string[] { "5000" }, "id", "=", "1"));
+            GameScene s = Daily.Map();
             int stamina = Daily.U.vo.stamina;
-            GameObject sure, x;
-            DrawPanel d = Shop(out sure, out x);
+            DrawPanel d = Store(s);
             Daily.Wait(() => PlayerPrefs.HasKey("eggId2"));
             Assert.Equal(TodayKey, PlayerPrefs.GetInt("lastDay"));
             int type = PlayerPrefs.GetInt("eggId0");
@@ -51,21 +49,24 @@ public class EggsTests
             Assert.Equal(5, d.eggs[0].transform.parent.childCount);
 
             Engine.Click(d.eggs[0]);
-            Assert.True(d.showReward[type].activeSelf);
-            Engine.Click(sure);
+            Assert.True(Engine.Find("EggPreview" + type) != null);
+            Daily.Click("BuyEgg");
             Scene.Frames(1);
             Assert.Equal(2, PlayerPrefs.GetInt("open0"));
             Assert.False(d.eggs[0].GetComponent<Button>().enabled);
             Assert.Equal(4, d.eggs[0].transform.parent.childCount);
-            Assert.True(d.showRewardPanel.activeSelf);
+            Assert.True(Engine.Find("ShowReward") != null);
             string[] shown = d.rewards.Where(r => r.activeSelf).Select(r => r.transform.GetChild(0).GetComponent<Text>().text).ToArray();
             int draws = type == 2 ? 2 : 1;
             Assert.Equal(draws + 1, shown.Length);
-            int duplicates = shown.Take(draws).Count(s => s.Contains("已拥有"));
+            int duplicates = shown.Take(draws).Count(t => t.Contains("已拥有"));
             Daily.U.InitUserData();
             Assert.Equal(5000 - Cost[type] + duplicates * (int)(0.8f * Cost[type]), Daily.U.vo.money);
+            Assert.Equal(Daily.U.vo.money.ToString(), s.mainControl.goldText.text);
             Assert.Equal(stamina + int.Parse(shown[draws].Substring(2)), Daily.U.vo.stamina);
             Assert.True(Owned() >= draws - duplicates);
+            Daily.Click("CloseReward");
+            Assert.Null(Engine.Find("ShowReward"));
         }
     }
 
@@ -76,11 +77,10 @@ public class EggsTests
         int[] ids = { 0, 2, 1 };
         for (int i = 0; i < 3; i++) PlayerPrefs.SetInt("eggId" + i, ids[i]);
         PlayerPrefs.SetInt("open2", 2);
-        Daily.Start();
+        GameScene s = Daily.Map();
         int stamina = Daily.U.vo.stamina;
-        GameObject sure, x;
-        DrawPanel d = Shop(out sure, out x);
-        Scene.Frames(60);
+        DrawPanel d = Store(s);
+        Scene.Frames(2);
         Assert.Equal("0,2,1", string.Join(",", d.eggs.Select(e => e.name)));
         Assert.Equal("1500", d.price[1].text);
         Assert.False(d.eggs[2].GetComponent<Button>().enabled);
@@ -88,13 +88,13 @@ public class EggsTests
         Assert.Equal(4, d.eggs[2].transform.parent.childCount);
 
         Engine.Click(d.eggs[1]);
-        Engine.Click(sure);
-        Assert.True(d.goldNotice.activeSelf);
+        Daily.Click("BuyEgg");
+        Assert.True(s.goldNotice.activeSelf);
         Assert.NotEqual(2, PlayerPrefs.GetInt("open1"));
         Assert.Equal(0, Owned());
 
         Engine.Click(d.eggs[0]);
-        Engine.Click(sure);
+        Daily.Click("BuyEgg");
         Daily.U.InitUserData();
         Assert.Equal(700, Daily.U.vo.money);
         Assert.InRange(Daily.U.vo.stamina, stamina + 1, stamina + 2);
@@ -111,23 +111,24 @@ public class EggsTests
         PlayerPrefs.SetInt("refreash1", 2);
         PlayerPrefs.SetInt("refreash2", 2);
         PlayerPrefs.SetInt("lastDay", TodayKey);
+        Daily.Save(db => Gold(db, 997));
         using (Daily.Online())
         {
-            Daily.Start(db => db.UpdateValues("user", new string[] { "gold" }, new string[] { "997" }, "id", "=", "1"));
-            GameObject x, refreshSure;
-            DrawPanel d = Shop(out x, out refreshSure);
+            GameScene s = Daily.Map();
+            DrawPanel d = Store(s);
             Daily.Wait(() => Daily.Get<int>(d, "storeTime") != 0);
             Scene.Frames(60);
             Assert.Equal(2, PlayerPrefs.GetInt("open0"));
 
-            Engine.Click(d.refreshButton);
-            Engine.Click(refreshSure);
-            Assert.True(d.goldNotice.activeSelf);
-            SetGold(1000);
-            Engine.Click(refreshSure);
+            Daily.Click("RefreshEggs");
+            Daily.Click("SureRefresh");
+            Assert.True(s.goldNotice.activeSelf);
+            Daily.U.vo.money = 1000;
+            Daily.Click("SureRefresh");
             Scene.Frames(1);
             Assert.Equal(1, PlayerPrefs.GetInt("open0"));
             Assert.False(d.refreshButton.activeSelf);
+            Assert.Null(Engine.Find("RefreshSure"));
             Assert.Equal(2, PlayerPrefs.GetInt("refreshButton"));
             Daily.U.InitUserData();
             Assert.Equal(2, Daily.U.vo.money);

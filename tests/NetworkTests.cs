@@ -3,9 +3,10 @@ using System.IO;
 using System.Threading;
 using Xunit;
 
+/// <summary>Job 18: string content from the game's server, reachability (NetWorkManager, TestPools).</summary>
 public class NetworkTests
 {
-    /// <summary>Adds NetWorkManager and TestPools and runs frames until the log holds the line (at most 5 s of waiting); gives the log.</summary>
+    /// <summary>Starts the game and runs frames until the log holds the line (at most 5 s of waiting); gives the log.</summary>
     static string Run(string until)
     {
         StringWriter log = new StringWriter();
@@ -13,8 +14,7 @@ public class NetworkTests
         Console.SetOut(log);
         try
         {
-            Scene.Add<NetWorkManager>("NetWorkManager");
-            Scene.Add<TestPools>("TestPools");
+            Scene.Start();
             for (int i = 0; i < 500 && !log.ToString().Contains(until); i++)
             {
                 Scene.Frames(1);
@@ -32,20 +32,12 @@ public class NetworkTests
     public void RequestReachesTheServerThroughTheProxyAndLogsItsTextAndTestPoolsSeesWifi()
     {
         Scene.Fresh();
-        StandInServer.Server server = new StandInServer.Server(0);
-        server.Start();
-        try
+        using (Daily.Online())
         {
-            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + server.Port);
             string log = Run("string content");
             Assert.Contains("string content from the stand-in server", log);
             Assert.Contains("使用Wi-Fi！！！", log);
             Assert.DoesNotContain("没有联网", log);
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("http_proxy", null);
-            server.Stop();
         }
     }
 
