@@ -129,8 +129,8 @@ public class SignPanel : MonoBehaviour
     }
 
     /// <summary>
-    /// The player counts as signed whenever the current time string equals the saved stTime or is
-    /// null, and the saved stTime is the time string from the last sign-in.
+    /// The player counts as signed when the current time string equals the saved stTime, the time
+    /// string from the last sign-in; offline (null) the next day shows and Sign refuses it.
     /// </summary>
     private void CheckSign()
     {
@@ -139,7 +139,7 @@ public class SignPanel : MonoBehaviour
             Debug.Log("网络不佳不可以签到");
         }
         //检查是否签过到
-        if (strTodayTime != null && strTodayTime != SingleTon<UserManager>.Instance.vo.stTime)
+        if (strTodayTime == null || strTodayTime != SingleTon<UserManager>.Instance.vo.stTime)
         {
             isOver = false;
         }

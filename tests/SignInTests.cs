@@ -58,4 +58,23 @@ public class SignInTests
             Assert.Equal(1, PlayerPrefs.GetInt("DATA"));
         }
     }
+
+    [Fact]
+    public void OfflineFirstRunShowsTheWeekAndRefusesSignInWithItsMessage()
+    {
+        Scene.Fresh();
+        GameScene s = Daily.Map();
+        Assert.Null(Yishimu.SingleTonMono<SignTimeManager>.Instance.timeNow);
+        string log = Daily.Log(() => Open(s));
+        Assert.DoesNotContain("Exception", log);
+        Assert.True(Part(s, 1, 1).activeSelf);
+        Assert.False(Part(s, 1, 3).activeSelf);
+        Assert.True(Part(s, 7, 6).activeSelf);
+        log += Daily.Log(() => Daily.Click("Sign1"));
+        Assert.Contains("网络不佳不可以签到", log);
+        Assert.Equal(1000, Gold());
+        Assert.Equal("", Daily.U.vo.stTime);
+        Assert.False(PlayerPrefs.HasKey("DATA"));
+        Assert.Null(Engine.Find("ShowReward"));
+    }
 }
