@@ -55,13 +55,6 @@ public class SignPanel : MonoBehaviour
             todayNow = Utils.GetInt("DATA");
         }
 
-        if (todayNow == 7)
-        {
-            // This runs on every enable while the day is 7, not once per week, so WEEKID can
-            // advance more than once if the panel is opened repeatedly on day 7.
-            Utils.SetInt("WEEKID", (weekID + 1) % WEEK);
-        }
-
         SignCon();
     }
 
@@ -172,6 +165,10 @@ public class SignPanel : MonoBehaviour
             // DATA is saved only after a successful sign-in, which is why OnEnableCover adds 1 to
             // it for the next day.
             Utils.SetInt("DATA", todayNow);
+            if (todayNow == 7)
+            {
+                Utils.SetInt("WEEKID", (weekID + 1) % WEEK);
+            }
             isOver = true;
             SingleTon<UserManager>.Instance.vo.stTime = todayTime;
             SingleTon<DBManager>.Instance.db.UpdateValues("user", new string[] { "stTime" }, new string[] { todayTime }, "id", "=", "1");

@@ -77,4 +77,35 @@ public class SignInTests
         Assert.False(PlayerPrefs.HasKey("DATA"));
         Assert.Null(Engine.Find("ShowReward"));
     }
+
+    [Fact]
+    public void Day7OpenedTwicePaysRow7AndTurnsTheWeekOnceSoTheNextDay1PaysRow8()
+    {
+        Scene.Fresh();
+        PlayerPrefs.SetInt("DATA", 6);
+        SignedOn("2000-01-01");
+        using (Daily.Online())
+        {
+            GameScene s = Daily.Map();
+            Open(s);
+            Open(s);
+            Daily.Click("Sign7");
+            Assert.Equal(1300, Gold());
+            Daily.U.InitSkillData();
+            Assert.Equal(new[] { 1 }, Daily.U.skillList);
+            Assert.Equal(1, PlayerPrefs.GetInt("WEEKID"));
+            Open(s);
+            Assert.Equal(1, PlayerPrefs.GetInt("WEEKID"));
+
+            // The next day: the last sign-in is no longer today's.
+            Scene.Restart();
+            SignedOn("2000-01-02");
+            s = Daily.Map();
+            Open(s);
+            Assert.True(Part(s, 1, 1).activeSelf);
+            Daily.Click("Sign1");
+            Assert.Equal(1600, Gold());
+            Assert.Equal(1, PlayerPrefs.GetInt("DATA"));
+        }
+    }
 }
