@@ -12,7 +12,11 @@ public partial class GameScene
 
         // The owned pets as pages; Quit takes the player back to the map.
         GameObject page = Ui<Image>("PetPage", pet).gameObject;
-        page.AddComponent<ScrollRect>();
+        ScrollRect pages = page.AddComponent<ScrollRect>();
+        // A page as wide as the view for each pet of the table, so that a drag moves the list.
+        ((RectTransform)page.transform).sizeDelta = new Vector2(1000, 600);
+        pages.content = Ui<RectTransform>("Pages", page.transform);
+        pages.content.sizeDelta = new Vector2(1000 * Yishimu.SingleTon<Yishimu.JsonManager>.Instance.Json2List<PetData>("pet").Count, 600);
         PetPage petPage = page.AddComponent<PetPage>();
         petPage.inputFiled = Ui<InputField>("PageInput", page.transform);
         petPage.inputFiled.textComponent = Ui<Text>("PageInputText", petPage.inputFiled.transform);

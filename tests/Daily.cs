@@ -34,8 +34,7 @@ static class Daily
     {
         GameScene s = Scene.Start();
         if (Environment.GetEnvironmentVariable("http_proxy") != null) Wait(() => SingleTonMono<SignTimeManager>.Instance.timeNow != null);
-        Input.PressKey(KeyCode.R);
-        Scene.Frames(3);
+        Scene.Play("R\nwait 0.1");
         return s;
     }
 
@@ -56,8 +55,6 @@ static class Daily
         finally { Console.SetOut(console); }
         return log.ToString();
     }
-
-    public static void Click(string name) { Engine.Click(Engine.Find(name)); }
 
     public static T Get<T>(object o, string field)
     {

@@ -48,10 +48,9 @@ public class EggsTests
             Assert.Equal(Cost[type].ToString(), d.price[0].text);
             Assert.Equal(5, d.eggs[0].transform.parent.childCount);
 
-            Engine.Click(d.eggs[0]);
+            Scene.Play("Slot0/" + type);
             Assert.True(Engine.Find("EggPreview" + type) != null);
-            Daily.Click("BuyEgg");
-            Scene.Frames(1);
+            Scene.Play("BuyEgg");
             Assert.Equal(2, PlayerPrefs.GetInt("open0"));
             Assert.False(d.eggs[0].GetComponent<Button>().enabled);
             Assert.Equal(4, d.eggs[0].transform.parent.childCount);
@@ -65,7 +64,7 @@ public class EggsTests
             Assert.Equal(Daily.U.vo.money.ToString(), s.mainControl.goldText.text);
             Assert.Equal(stamina + int.Parse(shown[draws].Substring(2)), Daily.U.vo.stamina);
             Assert.True(Owned() >= draws - duplicates);
-            Daily.Click("CloseReward");
+            Scene.Play("CloseReward");
             Assert.Null(Engine.Find("ShowReward"));
         }
     }
@@ -87,14 +86,14 @@ public class EggsTests
         Assert.Same(d.clipsSprite[1], d.eggs[2].GetComponent<Image>().sprite);
         Assert.Equal(4, d.eggs[2].transform.parent.childCount);
 
-        Engine.Click(d.eggs[1]);
-        Daily.Click("BuyEgg");
+        Scene.Play("Slot1/2");
+        Scene.Play("BuyEgg");
         Assert.True(s.goldNotice.activeSelf);
         Assert.NotEqual(2, PlayerPrefs.GetInt("open1"));
         Assert.Equal(0, Owned());
 
-        Engine.Click(d.eggs[0]);
-        Daily.Click("BuyEgg");
+        Scene.Play("Slot0/0");
+        Scene.Play("BuyEgg");
         Daily.U.InitUserData();
         Assert.Equal(700, Daily.U.vo.money);
         Assert.InRange(Daily.U.vo.stamina, stamina + 1, stamina + 2);
@@ -120,12 +119,11 @@ public class EggsTests
             Scene.Frames(60);
             Assert.Equal(2, PlayerPrefs.GetInt("open0"));
 
-            Daily.Click("RefreshEggs");
-            Daily.Click("SureRefresh");
+            Scene.Play("RefreshEggs");
+            Scene.Play("SureRefresh");
             Assert.True(s.goldNotice.activeSelf);
             Daily.U.vo.money = 1000;
-            Daily.Click("SureRefresh");
-            Scene.Frames(1);
+            Scene.Play("SureRefresh");
             Assert.Equal(1, PlayerPrefs.GetInt("open0"));
             Assert.False(d.refreshButton.activeSelf);
             Assert.Null(Engine.Find("RefreshSure"));

@@ -14,8 +14,8 @@ public class FriendsTests
         return s.robotPanel.GetComponent<RobotPanel>();
     }
 
-    /// <summary>Clicks a row's button: each row holds its head, its message, then its buttons.</summary>
-    static void Click(Transform list, int row, int button) { Engine.Click(list.GetChild(row).GetChild(1 + button).gameObject); }
+    /// <summary>Clicks the button of the list's row at that index (a row is named by the friend's id).</summary>
+    static void Click(Transform list, int row, string button) { Scene.Play(list.name + "/" + list.GetChild(row).name + "/" + button); }
 
     static string Names(Transform list) { return string.Join(",", list.Cast<Transform>().Select(c => c.name)); }
 
@@ -56,7 +56,7 @@ public class FriendsTests
             Assert.All(Daily.U.robotList, r => Assert.Equal(0, r.sent));
 
             int requests = m.robotRequestParents.childCount;
-            Click(m.robotRequestParents, 0, 1);
+            Click(m.robotRequestParents, 0, "Agree");
             Assert.Equal(requests - 1, m.robotRequestParents.childCount);
             Assert.Equal(218 * (requests - 1) - 10, ((RectTransform)m.robotRequestParents).sizeDelta.y);
             Daily.U.InitUntreated();
@@ -65,14 +65,14 @@ public class FriendsTests
             Assert.Contains(0, Daily.U.robotIdList);
 
             // A tab shows its list and hides the others.
-            Daily.Click("GiftsTab");
+            Scene.Play("GiftsTab");
             Assert.Null(Engine.Find("RequestsPanel"));
             int gift = int.Parse(m.panel1Parents.GetChild(0).name);
-            Click(m.panel1Parents, 0, 1);
+            Click(m.panel1Parents, 0, "Receive");
             Assert.Null(Engine.Find("RobotTips"));
-            Daily.Click("SendGiftsTab");
+            Scene.Play("SendGiftsTab");
             Assert.Null(Engine.Find("GiftsPanel"));
-            Click(m.panel2Parents, 0, 1);
+            Click(m.panel2Parents, 0, "Send");
             Daily.U.InitUserData();
             Daily.U.InitUnreceived();
             Daily.U.InitRobotData();
@@ -100,9 +100,9 @@ public class FriendsTests
             Assert.Equal("2,3", Names(m.panel1Parents));
             Assert.Equal("3,4", Names(m.panel2Parents));
 
-            Click(m.robotRequestParents, 0, 2);
+            Click(m.robotRequestParents, 0, "Disagree");
             Assert.Equal("1", Names(m.robotRequestParents));
-            Click(m.robotRequestParents, 0, 1);
+            Click(m.robotRequestParents, 0, "Agree");
             Assert.True(m.requestTips.activeSelf);
             Daily.U.InitUntreated();
             Daily.U.InitRobotData();
@@ -110,16 +110,16 @@ public class FriendsTests
             Assert.Equal(new[] { 2, 3, 4, 1 }, Daily.U.robotIdList);
 
             int stamina = Daily.U.vo.stamina;
-            Daily.Click("GiftsTab");
-            Click(m.panel1Parents, 0, 1);
-            Click(m.panel1Parents, 0, 1);
+            Scene.Play("GiftsTab");
+            Click(m.panel1Parents, 0, "Receive");
+            Click(m.panel1Parents, 0, "Receive");
             Assert.Equal("3", Names(m.panel1Parents));
             Assert.Contains("上限", robots.panel1Tips.transform.GetChild(0).GetComponent<Text>().text);
-            Daily.Click("CloseRobotTips");
+            Scene.Play("CloseRobotTips");
             Assert.False(robots.panel1Tips.activeSelf);
-            Daily.Click("SendGiftsTab");
-            Click(m.panel2Parents, 0, 1);
-            Click(m.panel2Parents, 0, 1);
+            Scene.Play("SendGiftsTab");
+            Click(m.panel2Parents, 0, "Send");
+            Click(m.panel2Parents, 0, "Send");
             Assert.Equal("4", Names(m.panel2Parents));
             Assert.True(robots.panel1Tips.activeSelf);
             Daily.U.InitUserData();

@@ -11,26 +11,19 @@ public class PetJobTests
     {
         Daily.Save(db => db.UpdateValues("user", new[] { "gold" }, new[] { gold.ToString() }, "id", "=", "1"));
         Daily.Map();
-        Daily.Click("OpenPets");
-        Scene.Frames(2);
+        Scene.Play("OpenPets\nwait 0.1");
         return SingleTonMono<NewPetPanel>.Instance;
     }
 
     static void Buy(int id)
     {
-        Daily.Click("Lock" + id);
-        Daily.Click("BuyPetSure");
+        Scene.Play("Lock" + id);
+        Scene.Play("BuyPetSure");
     }
 
     static bool Locked(NewPetPanel shop, int id) { return shop.pets[id].transform.GetChild(1).gameObject.activeSelf; }
 
-    static void Swipe(float from, float to)
-    {
-        Input.MouseDown(new Vector3(from, 0, 0));
-        Scene.Frames(1);
-        Input.MouseUp(new Vector3(to, 0, 0));
-        Scene.Frames(1);
-    }
+    static void Swipe(float from, float to) { Scene.Play("drag " + from + ",0 " + to + ",0"); }
 
     [Fact]
     public void BoughtPetsArePaidSavedShownAndFirstFightsThenQuitGoesBackToTheMap()
@@ -40,13 +33,13 @@ public class PetJobTests
         GameScene s = GameScene.Current;
         Assert.True(s.basicScene.pet.activeSelf);
         Assert.False(s.basicScene.main.activeSelf);
-        Daily.Click("NextPage");
+        Scene.Play("NextPage");
         Scene.Frames(17);
         Assert.Equal(0.2f, shop.scroll.horizontalNormalizedPosition, 4);
 
-        Daily.Click("Lock1");
+        Scene.Play("Lock1");
         Assert.Contains("1000", shop.priceText.text);
-        Daily.Click("BuyPetSure");
+        Scene.Play("BuyPetSure");
         Assert.Equal("1000", s.mainControl.goldText.text);
         Assert.False(Locked(shop, 1));
         Assert.Equal(Color.white, shop.pets[1].transform.GetChild(0).GetChild(0).GetComponent<Image>().color);
@@ -59,8 +52,7 @@ public class PetJobTests
         // Level 1 has one pet slot: the first pet bought fights, the second waits.
         Assert.Equal(new[] { 1 }, Daily.U.vo.fightPets);
 
-        Daily.Click("QuitPets");
-        Scene.Frames(2);
+        Scene.Play("QuitPets\nwait 0.1");
         Assert.True(s.basicScene.main.activeSelf);
         Assert.False(s.basicScene.pet.activeSelf);
 
@@ -95,14 +87,14 @@ public class PetJobTests
 
         for (int i = 0; i < 4; i++)
         {
-            Daily.Click("NextPage");
+            Scene.Play("NextPage");
             Scene.Frames(17);
         }
         Assert.Equal(5, shop.currentIndex);
         Assert.Null(Engine.Find("NextPage"));
         Swipe(300, 100);
         Assert.Equal(5, shop.currentIndex);
-        Daily.Click("LastPage");
+        Scene.Play("LastPage");
         Scene.Frames(17);
         Swipe(100, 300);
         Scene.Frames(17);
@@ -111,10 +103,7 @@ public class PetJobTests
         Assert.Equal(0.6f, shop.scroll.horizontalNormalizedPosition, 4);
 
         // Leaving and coming back starts at the first page.
-        Daily.Click("QuitPets");
-        Scene.Frames(2);
-        Daily.Click("OpenPets");
-        Scene.Frames(2);
+        Scene.Play("QuitPets\nwait 0.1\nOpenPets\nwait 0.1");
         Assert.Equal(0, shop.currentIndex);
         Assert.Equal(0f, shop.scroll.horizontalNormalizedPosition);
     }
@@ -127,7 +116,7 @@ public class PetJobTests
         Buy(0);
         Assert.True(GameScene.Current.goldNotice.activeSelf);
         Assert.True(Locked(shop, 0));
-        Daily.Click("CancelPet");
+        Scene.Play("CancelPet");
         Assert.False(shop.buyPanel.activeSelf);
         Daily.U.InitUserData();
         Daily.U.InitPetData();
@@ -143,9 +132,8 @@ public class PetJobTests
         PetScreen(0);
         PetPage page = SingleTonMono<PetPage>.Instance;
         Assert.Equal("1/5", page.nowPage.text);
-        // A drag leaves the list where it was let go; its end snaps it.
-        page.GetComponent<ScrollRect>().horizontalNormalizedPosition = 0.6f;
-        page.OnEndDrag(null);
+        // Dragged 3000 of its 5000 scrollable width, the list snaps to the nearest page.
+        Scene.Play("drag PetPage -3000,0");
         Assert.Equal(0.5f, page.GetComponent<ScrollRect>().horizontalNormalizedPosition);
         Assert.Equal("3/5", page.nowPage.text);
         Assert.Equal("3", page.current.text);
@@ -156,7 +144,7 @@ public class PetJobTests
     {
         Scene.Fresh();
         PetScreen(0);
-        Daily.Click("PetInfo");
+        Scene.Play("PetInfo");
         TestPet t = SingleTonMono<TestPet>.Instance;
         Assert.True(t.gameObject.activeInHierarchy);
         Text times = t.times.GetComponent<Text>();
@@ -177,7 +165,7 @@ public class PetJobTests
         Assert.False(t.times.activeSelf);
         Assert.False(t.hatchButton.activeSelf);
         Assert.True(t.skillPanel.activeSelf);
-        Daily.Click("ClosePetInfo");
+        Scene.Play("ClosePetInfo");
         Assert.False(t.gameObject.activeSelf);
     }
 }

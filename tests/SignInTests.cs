@@ -36,7 +36,7 @@ public class SignInTests
             Assert.Equal(Daily.Today, Yishimu.SingleTonMono<SignTimeManager>.Instance.timeNow);
             Open(s);
             Assert.True(Part(s, 1, 1).activeSelf);
-            Daily.Click("Sign1");
+            Scene.Play("Sign1");
             Assert.Equal(1200, Gold());
             Assert.Equal("1200", s.mainControl.goldText.text);
             Assert.Equal(Daily.Today, Daily.U.vo.stTime);
@@ -44,16 +44,16 @@ public class SignInTests
             Assert.True(Part(s, 1, 3).activeSelf);
             Assert.True(Engine.Find("ShowReward") != null);
             Assert.Equal("X 200", Engine.Find("Reward0").transform.GetChild(0).GetComponent<Text>().text);
-            Daily.Click("CloseReward");
+            Scene.Play("CloseReward");
             Assert.Null(Engine.Find("ShowReward"));
-            Daily.Click("Sign1");
+            Scene.Play("Sign1");
             Assert.Equal(1200, Gold());
 
             Scene.Restart();
             s = Daily.Map();
             Open(s);
             Assert.True(Part(s, 1, 3).activeSelf);
-            Daily.Click("Sign1");
+            Scene.Play("Sign1");
             Assert.Equal(1200, Gold());
             Assert.Equal(1, PlayerPrefs.GetInt("DATA"));
         }
@@ -70,7 +70,7 @@ public class SignInTests
         Assert.True(Part(s, 1, 1).activeSelf);
         Assert.False(Part(s, 1, 3).activeSelf);
         Assert.True(Part(s, 7, 6).activeSelf);
-        log += Daily.Log(() => Daily.Click("Sign1"));
+        log += Scene.Play("Sign1");
         Assert.Contains("网络不佳不可以签到", log);
         Assert.Equal(1000, Gold());
         Assert.Equal("", Daily.U.vo.stTime);
@@ -89,7 +89,7 @@ public class SignInTests
             GameScene s = Daily.Map();
             Open(s);
             Open(s);
-            Daily.Click("Sign7");
+            Scene.Play("Sign7");
             Assert.Equal(1300, Gold());
             Daily.U.InitSkillData();
             Assert.Equal(new[] { 1 }, Daily.U.skillList);
@@ -103,7 +103,7 @@ public class SignInTests
             s = Daily.Map();
             Open(s);
             Assert.True(Part(s, 1, 1).activeSelf);
-            Daily.Click("Sign1");
+            Scene.Play("Sign1");
             Assert.Equal(1600, Gold());
             Assert.Equal(1, PlayerPrefs.GetInt("DATA"));
         }
