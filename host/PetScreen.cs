@@ -7,6 +7,7 @@ public partial class GameScene
     void BuildPet()
     {
         Transform pet = basicScene.pet.transform;
+        int count = Yishimu.SingleTon<Yishimu.JsonManager>.Instance.Json2List<PetData>("pet").Count;
         // The map's button to the pet screen: MainState switches to PetState on the next frame.
         Button("OpenPets", basicScene.main.transform).onClick.AddListener(mainControl.OpenPetPanel);
 
@@ -16,7 +17,7 @@ public partial class GameScene
         // A page as wide as the view for each pet of the table, so that a drag moves the list.
         ((RectTransform)page.transform).sizeDelta = new Vector2(1000, 600);
         pages.content = Ui<RectTransform>("Pages", page.transform);
-        pages.content.sizeDelta = new Vector2(1000 * Yishimu.SingleTon<Yishimu.JsonManager>.Instance.Json2List<PetData>("pet").Count, 600);
+        pages.content.sizeDelta = new Vector2(1000 * count, 600);
         PetPage petPage = page.AddComponent<PetPage>();
         petPage.inputFiled = Ui<InputField>("PageInput", page.transform);
         petPage.inputFiled.textComponent = Ui<Text>("PageInputText", petPage.inputFiled.transform);
@@ -24,7 +25,7 @@ public partial class GameScene
         petPage.current = Ui<Text>("CurrentPage", page.transform);
         Button("QuitPets", page.transform).onClick.AddListener(petPage.Quit);
 
-        BuildPetShop(pet);
+        BuildPetShop(pet, count);
 
         // One pet's details: an egg's countdown or a grown pet's stats.
         GameObject info = Panel("PetPanel", pet);
@@ -49,13 +50,12 @@ public partial class GameScene
 
     /// <summary>The pet shop: a pet per page, named by its id, with its icon (child 0, its image under it) and its lock
     /// (child 1), whose click asks to buy it; the buy prompt, the page buttons and the mask that holds input while a page turns.</summary>
-    void BuildPetShop(Transform parent)
+    void BuildPetShop(Transform parent, int count)
     {
         GameObject go = Ui<Image>("PetShop", parent).gameObject;
         NewPetPanel petShop = go.AddComponent<NewPetPanel>();
         petShop.scroll = go.AddComponent<ScrollRect>();
         petShop.petParents = Ui<Image>("Pets", go.transform).transform;
-        int count = Yishimu.SingleTon<Yishimu.JsonManager>.Instance.Json2List<PetData>("pet").Count;
         petShop.pets = new GameObject[count];
         for (int i = 0; i < count; i++)
         {
