@@ -73,10 +73,11 @@ public class FriendsTests
             Scene.Play("SendGiftsTab");
             Assert.Null(Engine.Find("GiftsPanel"));
             Click(m.panel2Parents, 0, "Send");
+            // A gift received and one sent each add one to the stamina shown.
+            Assert.Equal(stamina + 2, Daily.U.vo.stamina);
             Daily.U.InitUserData();
             Daily.U.InitUnreceived();
             Daily.U.InitRobotData();
-            Assert.Equal(stamina + 1, Daily.U.vo.stamina);
             Assert.Equal(1, Daily.U.vo.receiveSt);
             Assert.Equal(1, Daily.U.vo.sendSt);
             Assert.DoesNotContain(gift, Daily.U.UnreceivedList);
@@ -122,11 +123,11 @@ public class FriendsTests
             Click(m.panel2Parents, 0, "Send");
             Assert.Equal("4", Names(m.panel2Parents));
             Assert.True(robots.panel1Tips.activeSelf);
+            Assert.Equal(stamina + 2, Daily.U.vo.stamina);
             Daily.U.InitUserData();
             Daily.U.InitUnreceived();
             Daily.U.InitRobotData();
             Assert.Equal(new[] { 5, 8 }, new[] { Daily.U.vo.receiveSt, Daily.U.vo.sendSt });
-            Assert.Equal(stamina + 1, Daily.U.vo.stamina);
             Assert.Equal(new[] { 3 }, Daily.U.UnreceivedList);
             Assert.Equal(new[] { 1, 1, 0, 0 }, Daily.U.robotList.Select(r => r.sent));
         }
