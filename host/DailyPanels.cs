@@ -70,6 +70,8 @@ public partial class GameScene
             d.clipsSprite[i] = Resources.Load<Sprite>("Textures/new/store/eggClip" + i);
             d.showReward[i] = Panel("EggPreview" + i, d.eggSurePanel.transform);
         }
+        // The prompt to buy an egg shows over the eggs.
+        d.eggSurePanel.transform.SetAsLastSibling();
         Button("BuyEgg", d.eggSurePanel.transform).onClick.AddListener(d.SureClick);
         Button("CancelEgg", d.eggSurePanel.transform).onClick.AddListener(d.CloseClick);
         d.tipssSprites = new Sprite[] { Resources.Load<Sprite>("Textures/new/store/tips0"), Resources.Load<Sprite>("Textures/new/store/tips1") };
