@@ -1,0 +1,168 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Yishimu;
+
+/// <summary>
+/// The game as the start builds it, played on the map and the mission screen as a player would:
+/// level buttons pressed at their place, buttons clicked, tiles dragged over.
+/// </summary>
+public static class MissionHelp
+{
+    public static GameScene S;
+    static StringWriter log;
+
+    /// <summary>A returning player (first panel seen, guide done) on the map; what the game printed is kept for Log.</summary>
+    public static GameScene Map()
+    {
+        Scene.Fresh();
+        Utils.SetBool(GuideManager.GUIDE_ISFINISH, true);
+        PlayerPrefs.SetInt("firstPanel", 1);
+        log = new StringWriter();
+        Console.SetOut(log);
+        S = Scene.Start();
+        Input.PressKey(KeyCode.R);
+        Scene.Frames(3);
+        return S;
+    }
+
+    /// <summary>What the scripts printed since Map, exceptions they threw among it.</summary>
+    public static string Log { get { return log.ToString(); } }
+
+    /// <summary>Changes a saved value as earlier play would have, and reloads it.</summary>
+    public static void Save(string table, string col, object value, int id = 1)
+    {
+        SingleTon<DBManager>.Instance.db.UpdateValues(table, new[] { col }, new[] { value.ToString() }, "id", "=", id.ToString());
+        SingleTon<UserManager>.Instance.InitUserData();
+        SingleTon<UserManager>.Instance.InitItemData();
+    }
+
+    /// <summary>The user row and item quantities as saved, read back by a fresh UserManager.</summary>
+    public static UserManager Saved()
+    {
+        UserManager u = new UserManager();
+        u.InitUserData();
+        u.InitItemData();
+        SingleTon<MovementsForm>.Instance.UpdateUserSkill(SingleTon<UserManager>.Instance.vo);
+        return u;
+    }
+
+    public static void Click(string name) { Engine.Click(Engine.Find(name)); }
+
+    public static bool Shown(string name) { return Engine.Find(name) != null; }
+
+    public static void Wait(float seconds) { Scene.Frames((int)(seconds / Engine.FrameTime + 0.5f)); }
+
+    /// <summary>A press and release at the point, a frame each.</summary>
+    public static void Tap(Vector3 p)
+    {
+        Input.MouseDown(p);
+        Scene.Frames(1);
+        Input.MouseUp(p);
+        Scene.Frames(1);
+    }
+
+    /// <summary>Presses level button i (named by its mission id) on the map and lets the notice drop in.</summary>
+    public static void Level(int i)
+    {
+        Tap(Engine.Find(i.ToString()).transform.position);
+        Scene.Frames(12);
+    }
+
+    /// <summary>Opens level i from the map, starts it and lets the board fill.</summary>
+    public static void Play(int i)
+    {
+        Level(i);
+        Click("Start");
+        Scene.Frames(30);
+    }
+
+    public static GameObject Cell(int i, int j) { return S.gridManager.grids[i][j]; }
+
+    /// <summary>The colour block of a cell (child 0), or null.</summary>
+    public static GameObject Tile(int i, int j) { return Cell(i, j).transform.childCount > 0 ? Cell(i, j).transform.GetChild(0).gameObject : null; }
+
+    public static int Code(int i, int j) { return S.gridManager.gridData[i, j]; }
+
+    /// <summary>A drag over the cells (row, column, row, column ...) from their places, a frame each, released on the last.</summary>
+    public static void Drag(params int[] path)
+    {
+        Input.MouseDown(Cell(path[0], path[1]).transform.position);
+        Scene.Frames(1);
+        for (int k = 2; k < path.Length; k += 2)
+        {
+            Input.MouseMove(Cell(path[k], path[k + 1]).transform.position);
+            Scene.Frames(1);
+        }
+        Input.MouseUp(Cell(path[path.Length - 2], path[path.Length - 1]).transform.position);
+        Scene.Frames(1);
+    }
+
+    /// <summary>Gives the tiles known colours, row by row from the top left: a digit per cell (COLOR_DEFINE index), '.' keeps it.</summary>
+    public static void Paint(string colours)
+    {
+        for (int k = 0; k < colours.Length; k++)
+            if (colours[k] != '.' && Tile(k / 7, k % 7) != null) Tile(k / 7, k % 7).name = COLOR_DEFINE.Color[colours[k] - '0'];
+    }
+
+    /// <summary>The damage the boss has taken, as its bar counts it.</summary>
+    public static int Hp { get { return (int)typeof(BossManager).GetField("currentHp", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(S.bossManager); } }
+
+    /// <summary>The skill slot's fill: 1 empty, 0 charged.</summary>
+    public static float Fill(int slot) { return S.bossManager.skills[slot].transform.GetChild(0).GetComponent<Image>().fillAmount; }
+
+    /// <summary>The rope slots holding a rope, as slot * 10 + column (slots from 0).</summary>
+    public static List<int> Ropes()
+    {
+        List<int> found = new List<int>();
+        for (int k = 0; k < 13; k++)
+            for (int j = 0; j < 7; j++)
+                if (Engine.Find("Rope" + (k + 1) + "_" + (j + 1)).transform.childCount > 0) found.Add(k * 10 + j);
+        return found;
+    }
+
+    /// <summary>Every straight line of three colour tiles that crosses no rope, as drag paths.</summary>
+    public static IEnumerable<int[]> Triples()
+    {
+        for (int i = 0; i < 7; i++)
+            for (int j = 0; j < 7; j++)
+                for (int d = 0; d < 2; d++)
+                {
+                    int[] p = { i, j, i + d, j + 1 - d, i + 2 * d, j + 2 - 2 * d };
+                    bool ok = p[4] < 7 && p[5] < 7;
+                    for (int k = 0; ok && k < 6; k += 2)
+                        ok = Tile(p[k], p[k + 1]) != null && Array.IndexOf(COLOR_DEFINE.Color, Tile(p[k], p[k + 1]).name) >= 0
+                            && (k == 4 || Code(p[k], p[k + 1]) % 100 != (d == 0 ? 5 : 6) && Code(p[k], p[k + 1]) % 100 != 7);
+                    if (ok) yield return p;
+                }
+    }
+
+    /// <summary>The cells whose code lies above lo and below hi, as row * 7 + column.</summary>
+    public static List<int> Cells(int lo, int hi)
+    {
+        return Enumerable.Range(0, 49).Where(k => Code(k / 7, k % 7) > lo && Code(k / 7, k % 7) < hi).ToList();
+    }
+
+    /// <summary>How many cells whose code lies above lo and below hi are side neighbours of the path.</summary>
+    public static int Near(int[] path, int lo, int hi)
+    {
+        return Cells(lo, hi).Count(k => Enumerable.Range(0, path.Length / 2).Any(m => Math.Abs(path[2 * m] - k / 7) + Math.Abs(path[2 * m + 1] - k % 7) == 1));
+    }
+
+    /// <summary>The colour block of every cell, row by row.</summary>
+    public static GameObject[] Snapshot()
+    {
+        return Enumerable.Range(0, 49).Select(k => Tile(k / 7, k % 7)).ToArray();
+    }
+
+    /// <summary>Gives the console back; no script may have thrown meanwhile.</summary>
+    public static void NoThrow()
+    {
+        Assert.DoesNotContain("Exception", Log);
+    }
+}
