@@ -1,0 +1,147 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static MissionHelp;
+
+/// <summary>Job 9: player skills (BossManager.UseSkill, PlayerSkillManager, MissionPanelCon).</summary>
+public class BoardPlayerSkillTests
+{
+    [Fact]
+    public void ChargedBlobBlastIsClickedThenTheTappedBlockIsBlastedAndTheSkillHitsTheBoss()
+    {
+        Map();
+        Save("user", "skillID", "1");
+        Play(1);
+        Paint("0011");
+        Drag(0, 0, 0, 1, 0, 2, 0, 3);
+        Wait(1);
+        Assert.Equal(0f, Fill(0));
+        // Not while a finger is on the board.
+        Input.MouseDown(Cell(5, 5).transform.position);
+        Scene.Frames(1);
+        Engine.Click(S.bossManager.skills[0]);
+        Assert.Equal(0f, Fill(0));
+        Input.MouseUp(Cell(5, 5).transform.position);
+        Scene.Frames(1);
+        Engine.Click(S.bossManager.skills[0]);
+        Assert.True(Shown("SkillShade"));
+        Assert.Equal(1, S.elimControl.skillType);
+        Assert.Equal(1f, Fill(0));
+        Assert.Empty(S.bossManager.finishedIndex);
+        GameObject hit = Tile(3, 3), other = Tile(3, 4);
+        Input.MouseDown(Cell(3, 3).transform.position);
+        Scene.Frames(1);
+        Input.MouseUp(Cell(3, 3).transform.position);
+        Scene.Frames(1);
+        Assert.True(hit == null);
+        Wait(2);
+        Assert.Equal(0, S.elimControl.skillType);
+        Assert.NotNull(Tile(3, 3));
+        Assert.Equal(other, Tile(3, 4));
+        Assert.False(Shown("ShadeTop"));
+        // 40 from the chain, skill 1's 80; a skill spends no move.
+        Assert.Equal(120, Hp);
+        Assert.Equal(14, S.bossManager.chances);
+        NoThrow();
+    }
+
+    [Fact]
+    public void HoldingAnUnchargedSkillShowsItsLinksDoneSoFarAndAClickDoesNothing()
+    {
+        Map();
+        Save("user", "skillID", "2");
+        Play(1);
+        Paint("123");
+        Drag(0, 0, 0, 1, 0, 2);
+        Wait(1);
+        // Skill 2 is "12345": 3 of 5 linked.
+        Assert.Equal(0.4f, Fill(0), 3);
+        Engine.Click(S.bossManager.skills[0]);
+        Assert.False(S.bossManager.showLinkPanel.activeSelf);
+        Assert.False(Shown("SkillShade"));
+        SkillButtonClick button = S.bossManager.skills[0].GetComponent<SkillButtonClick>();
+        button.OnPointerDown(null);
+        Wait(0.3f);
+        Assert.True(S.bossManager.showLinkPanel.activeSelf);
+        Assert.Equal(new[] { true, true, true, true, true, false }, S.bossManager.movements.Select(m => m.gameObject.activeSelf));
+        Assert.Equal(S.bossManager.clips.Skip(1), S.bossManager.movements.Take(5).Select(m => m.sprite));
+        Assert.Equal(new[] { 1f, 1f, 1f, 0.5f, 0.5f }, S.bossManager.movements.Take(5).Select(m => m.color.a));
+        Assert.Equal(770, S.bossManager.showLinkPanel.transform.GetChild(1).GetChild(0).GetComponent<RectTransform>().sizeDelta.x);
+        button.OnPointerUp(null);
+        Wait(0.5f);
+        Assert.False(S.bossManager.showLinkPanel.activeSelf);
+        Assert.Equal(0.4f, Fill(0), 3);
+    }
+
+    [Fact]
+    public void MultiPointBlastAtACornerClearsOnlyNeighboursOnTheBoardAndRandomBlastClearsFive()
+    {
+        // Slot 0: skill 2 (multi-point), slot 1: skill 0 (random blast of 5). Level 3's first boss
+        // is not the last, so the board effect always runs.
+        Map();
+        Save("user", "skillID", "2,0");
+        Play(3);
+        Paint("12345");
+        Drag(0, 0, 0, 1, 0, 2, 0, 3, 0, 4);
+        Wait(2.5f);
+        Engine.Click(S.bossManager.skills[0]);
+        Assert.Equal(2, S.elimControl.skillType);
+        GameObject[] before = Snapshot();
+        Input.MouseDown(Cell(0, 6).transform.position);
+        Scene.Frames(1);
+        Input.MouseUp(Cell(0, 6).transform.position);
+        Wait(1);
+        Assert.Equal(new[] { 5, 6, 12, 13 }, Enumerable.Range(0, 49).Where(k => before[k] == null));
+        Assert.Equal(49, Snapshot().Count(t => t != null));
+        Assert.Equal(0, S.elimControl.skillType);
+        // The skill's 100 beats the first boss (150); the second comes.
+        Wait(4);
+        Assert.Equal(1, S.bossManager.j);
+        Assert.Equal(0, Hp);
+        Paint("......................2323");
+        Drag(3, 1, 3, 2, 3, 3, 3, 4);
+        Wait(2.5f);
+        before = Snapshot();
+        Engine.Click(S.bossManager.skills[1]);
+        Scene.Frames(1);
+        Assert.Equal(5, before.Count(t => t == null));
+        Wait(1);
+        Assert.Equal(49, Snapshot().Count(t => t != null));
+        Assert.Equal(0, S.elimControl.skillType);
+        NoThrow();
+    }
+
+    [Fact]
+    public void ColourBlastClearsSixOfItsColourAndExchangeRefillsAllOfItsColourWithOneColour()
+    {
+        // Slot 0: skill 4 (exchange 6 red), slot 1: skill 3 (blast 6 blue).
+        Map();
+        Save("user", "skillID", "4,3");
+        Play(3);
+        Paint("001122");
+        Drag(0, 0, 0, 1, 0, 2, 0, 3, 0, 4, 0, 5);
+        Wait(2.5f);
+        string reds = "2222122221222212222122222222222222222222222222222";
+        Paint(reds);
+        GameObject[] before = Snapshot();
+        Engine.Click(S.bossManager.skills[0]);
+        Wait(1);
+        var changed = Enumerable.Range(0, 49).Where(k => before[k] == null).ToList();
+        Assert.Equal(Enumerable.Range(0, 49).Where(k => reds[k] == '1'), changed);
+        Assert.Single(changed.Select(k => Tile(k / 7, k % 7).name).Distinct());
+        // The first boss (150) falls to the exchange's 150; against the second the blast still runs.
+        Wait(4);
+        Paint("......................5432");
+        Drag(3, 1, 3, 2, 3, 3, 3, 4);
+        Wait(2.5f);
+        string blues = "1111111111111100000000111111111111111111111111111";
+        Paint(blues);
+        before = Snapshot();
+        Engine.Click(S.bossManager.skills[1]);
+        Scene.Frames(1);
+        Assert.Equal(6, before.Count(t => t == null));
+        Assert.All(Enumerable.Range(0, 49).Where(k => before[k] == null), k => Assert.Equal('0', blues[k]));
+        Wait(1);
+        Assert.Equal(49, Snapshot().Count(t => t != null));
+    }
+}
