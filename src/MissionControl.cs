@@ -277,9 +277,10 @@ public class MissionControl : SingleTonMono<MissionControl>
         float nowExp = SingleTon<UserManager>.Instance.vo.currentEXP;
         int targetExp = SingleTon<UserManager>.Instance.vo.currentEXP + expNum;
 
-        // Replaying the furthest unlocked stage unlocks the next one. Unlocking stops once the
-        // last stage is reached.
-        if (currentLevel == SingleTon<UserManager>.Instance.vo.missionID - 1 && currentLevel < SingleTon<JsonDataManager>.Instance.levelData.Count - 1)
+        // Winning the furthest unlocked stage unlocks the next one. Unlocking stops once the
+        // last stage is reached; the stamina refund below reads furthest as it stood before.
+        bool furthest = currentLevel == SingleTon<UserManager>.Instance.vo.missionID - 1;
+        if (furthest && isWin && currentLevel < SingleTon<JsonDataManager>.Instance.levelData.Count - 1)
         {
             SingleTon<UserManager>.Instance.vo.missionID++;
             SingleTon<DBManager>.Instance.db.UpdateValues("user", new string[] { "missionID" },
@@ -345,7 +346,7 @@ public class MissionControl : SingleTonMono<MissionControl>
         }
 
         //体力
-        if (currentLevel == SingleTon<UserManager>.Instance.vo.missionID - 1 && isWin&&SingleTon<UserManager>.Instance.vo.stamina<SingleTonMono<GameControl>.Instance.totalST)
+        if (furthest && isWin&&SingleTon<UserManager>.Instance.vo.stamina<SingleTonMono<GameControl>.Instance.totalST)
         {
             SingleTon<UserManager>.Instance.vo.stamina += SingleTon<JsonDataManager>.Instance.levelData[currentLevel].cost;
             if (SingleTon<UserManager>.Instance.vo.stamina > SingleTonMono<GameControl>.Instance.totalST)
