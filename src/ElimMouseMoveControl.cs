@@ -253,7 +253,8 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
                             Destroy(lightLinks[i].gameObject);
                         }
                     }
-                    StartCoroutine(DelayCheck(0.1f, moveObjPos));
+                    StartCoroutine(DelayCheck(0.1f, new List<string>(moveObjPos)));
+                    moveObjPos.Clear();
                 }
                 else
                 {
@@ -789,15 +790,13 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
     }
     #endregion
     /// <summary>
-    /// The short wait lets the Destroy calls take effect before the grid refills. moveObjPos is
-    /// shared, so it is cleared only a second later, once the refresh has used it.
+    /// The short wait lets the Destroy calls take effect before the grid refills. Each chain hands
+    /// over its own copy of moveObjPos, which is emptied at once for the next chain.
     /// </summary>
     IEnumerator DelayCheck(float t, List<string> m)
     {
         yield return new WaitForSeconds(t);
         GridManager.Instance.RefreshGridS2B(m);
-        yield return new WaitForSeconds(1);
-        moveObjPos.Clear();
     }
 
     public bool FireIsEvolve

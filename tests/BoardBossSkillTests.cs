@@ -127,8 +127,7 @@ public class BoardBossSkillTests
     {
         Map();
         Play(0);
-        Input.PressKey(KeyCode.Q);
-        Scene.Frames(1);
+        Type("Q");
         var frozen = Cells(300, 400);
         Assert.Equal(3, frozen.Count);
         Assert.All(frozen, k => Assert.Equal("ice(Clone)", Cell(k / 7, k % 7).transform.GetChild(1).name));

@@ -98,4 +98,18 @@ public class BoardLinkTests
         Drag(2, 0, 2, 1, 2, 2);
         Assert.Equal(120, Hp);
     }
+
+    [Fact]
+    public void ChainsReleasedHalfASecondApartAreEachRefilled()
+    {
+        Map();
+        Play(0);
+        Paint("000....111");
+        Drag(0, 0, 0, 1, 0, 2);
+        Wait(0.5f);
+        Drag(1, 0, 1, 1, 1, 2);
+        Wait(2.5f);
+        Assert.Equal(49, Snapshot().Count(t => t != null));
+        NoThrow();
+    }
 }

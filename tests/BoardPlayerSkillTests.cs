@@ -19,20 +19,17 @@ public class BoardPlayerSkillTests
         // Not while a finger is on the board.
         Input.MouseDown(Cell(5, 5).transform.position);
         Scene.Frames(1);
-        Engine.Click(S.bossManager.skills[0]);
+        Click(S.bossManager.skills[0].name);
         Assert.Equal(0f, Fill(0));
         Input.MouseUp(Cell(5, 5).transform.position);
         Scene.Frames(1);
-        Engine.Click(S.bossManager.skills[0]);
+        Click(S.bossManager.skills[0].name);
         Assert.True(Shown("SkillShade"));
         Assert.Equal(1, S.elimControl.skillType);
         Assert.Equal(1f, Fill(0));
         Assert.Empty(S.bossManager.finishedIndex);
         GameObject hit = Tile(3, 3), other = Tile(3, 4);
-        Input.MouseDown(Cell(3, 3).transform.position);
-        Scene.Frames(1);
-        Input.MouseUp(Cell(3, 3).transform.position);
-        Scene.Frames(1);
+        TapCell(3, 3);
         Assert.True(hit == null);
         Wait(2);
         Assert.Equal(0, S.elimControl.skillType);
@@ -56,18 +53,18 @@ public class BoardPlayerSkillTests
         Wait(1);
         // Skill 2 is "12345": 3 of 5 linked.
         Assert.Equal(0.4f, Fill(0), 3);
-        Engine.Click(S.bossManager.skills[0]);
+        Click(S.bossManager.skills[0].name);
         Assert.False(S.bossManager.showLinkPanel.activeSelf);
         Assert.False(Shown("SkillShade"));
         SkillButtonClick button = S.bossManager.skills[0].GetComponent<SkillButtonClick>();
-        button.OnPointerDown(null);
+        Type("press " + button.name);
         Wait(0.3f);
         Assert.True(S.bossManager.showLinkPanel.activeSelf);
         Assert.Equal(new[] { true, true, true, true, true, false }, S.bossManager.movements.Select(m => m.gameObject.activeSelf));
         Assert.Equal(S.bossManager.clips.Skip(1), S.bossManager.movements.Take(5).Select(m => m.sprite));
         Assert.Equal(new[] { 1f, 1f, 1f, 0.5f, 0.5f }, S.bossManager.movements.Take(5).Select(m => m.color.a));
         Assert.Equal(770, S.bossManager.showLinkPanel.transform.GetChild(1).GetChild(0).GetComponent<RectTransform>().sizeDelta.x);
-        button.OnPointerUp(null);
+        Type("release " + button.name);
         Wait(0.5f);
         Assert.False(S.bossManager.showLinkPanel.activeSelf);
         Assert.Equal(0.4f, Fill(0), 3);
@@ -84,12 +81,10 @@ public class BoardPlayerSkillTests
         Paint("12345");
         Drag(0, 0, 0, 1, 0, 2, 0, 3, 0, 4);
         Wait(2.5f);
-        Engine.Click(S.bossManager.skills[0]);
+        Click(S.bossManager.skills[0].name);
         Assert.Equal(2, S.elimControl.skillType);
         GameObject[] before = Snapshot();
-        Input.MouseDown(Cell(0, 6).transform.position);
-        Scene.Frames(1);
-        Input.MouseUp(Cell(0, 6).transform.position);
+        TapCell(0, 6);
         Wait(1);
         Assert.Equal(new[] { 5, 6, 12, 13 }, Enumerable.Range(0, 49).Where(k => before[k] == null));
         Assert.Equal(49, Snapshot().Count(t => t != null));
@@ -102,7 +97,7 @@ public class BoardPlayerSkillTests
         Drag(3, 1, 3, 2, 3, 3, 3, 4);
         Wait(2.5f);
         before = Snapshot();
-        Engine.Click(S.bossManager.skills[1]);
+        Click(S.bossManager.skills[1].name);
         Scene.Frames(1);
         Assert.Equal(5, before.Count(t => t == null));
         Wait(1);
@@ -124,7 +119,7 @@ public class BoardPlayerSkillTests
         string reds = "2222122221222212222122222222222222222222222222222";
         Paint(reds);
         GameObject[] before = Snapshot();
-        Engine.Click(S.bossManager.skills[0]);
+        Click(S.bossManager.skills[0].name);
         Wait(1);
         var changed = Enumerable.Range(0, 49).Where(k => before[k] == null).ToList();
         Assert.Equal(Enumerable.Range(0, 49).Where(k => reds[k] == '1'), changed);
@@ -137,7 +132,7 @@ public class BoardPlayerSkillTests
         string blues = "1111111111111100000000111111111111111111111111111";
         Paint(blues);
         before = Snapshot();
-        Engine.Click(S.bossManager.skills[1]);
+        Click(S.bossManager.skills[1].name);
         Scene.Frames(1);
         Assert.Equal(6, before.Count(t => t == null));
         Assert.All(Enumerable.Range(0, 49).Where(k => before[k] == null), k => Assert.Equal('0', blues[k]));

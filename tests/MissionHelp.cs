@@ -26,8 +26,7 @@ public static class MissionHelp
         log = new StringWriter();
         Console.SetOut(log);
         S = Scene.Start();
-        Input.PressKey(KeyCode.R);
-        Scene.Frames(3);
+        Type("R\nwait 0.1");
         return S;
     }
 
@@ -52,34 +51,34 @@ public static class MissionHelp
         return u;
     }
 
-    public static void Click(string name) { Engine.Click(Engine.Find(name)); }
+    /// <summary>Lines typed into the start, as a player types them; what it printed goes to Log.</summary>
+    public static string Type(string lines)
+    {
+        string output = Scene.Play(lines);
+        log.Write(output);
+        return output;
+    }
+
+    /// <summary>Clicks the object of that name or path, as typing it does.</summary>
+    public static void Click(string name) { Type(name); }
 
     public static bool Shown(string name) { return Engine.Find(name) != null; }
 
-    public static void Wait(float seconds) { Scene.Frames((int)(seconds / Engine.FrameTime + 0.5f)); }
+    public static void Wait(float seconds) { Type("wait " + seconds.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
 
-    /// <summary>A press and release at the point, a frame each.</summary>
-    public static void Tap(Vector3 p)
-    {
-        Input.MouseDown(p);
-        Scene.Frames(1);
-        Input.MouseUp(p);
-        Scene.Frames(1);
-    }
+    /// <summary>A press and release at the point.</summary>
+    public static void Tap(float x, float y) { Type("drag " + x + "," + y + " " + x + "," + y); }
+
+    /// <summary>A press and release on a cell's block.</summary>
+    public static void TapCell(int i, int j) { Drag(i, j, i, j); }
 
     /// <summary>Presses level button i (named by its mission id) on the map and lets the notice drop in.</summary>
-    public static void Level(int i)
-    {
-        Tap(Engine.Find(i.ToString()).transform.position);
-        Scene.Frames(12);
-    }
+    public static void Level(int i) { Type(i + "\nwait 0.6"); }
 
     /// <summary>Opens level i from the map, starts it and lets the board fill.</summary>
     public static void Play(int i)
     {
-        Level(i);
-        Click("Start");
-        Scene.Frames(30);
+        Type(i + "\nwait 0.6\nStart\nwait 1.5");
     }
 
     public static GameObject Cell(int i, int j) { return S.gridManager.grids[i][j]; }
@@ -89,18 +88,10 @@ public static class MissionHelp
 
     public static int Code(int i, int j) { return S.gridManager.gridData[i, j]; }
 
-    /// <summary>A drag over the cells (row, column, row, column ...) from their places, a frame each, released on the last.</summary>
+    /// <summary>A drag over the cells (row, column, row, column ...) by their paths, a frame each, released on the last.</summary>
     public static void Drag(params int[] path)
     {
-        Input.MouseDown(Cell(path[0], path[1]).transform.position);
-        Scene.Frames(1);
-        for (int k = 2; k < path.Length; k += 2)
-        {
-            Input.MouseMove(Cell(path[k], path[k + 1]).transform.position);
-            Scene.Frames(1);
-        }
-        Input.MouseUp(Cell(path[path.Length - 2], path[path.Length - 1]).transform.position);
-        Scene.Frames(1);
+        Type("drag " + string.Join(" ", Enumerable.Range(0, path.Length / 2).Select(k => "Row" + (path[2 * k] + 1) + "/Column" + (path[2 * k + 1] + 1))));
     }
 
     /// <summary>Gives the tiles known colours, row by row from the top left: a digit per cell (COLOR_DEFINE index), '.' keeps it.</summary>

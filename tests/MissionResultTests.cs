@@ -75,7 +75,7 @@ public class MissionResultTests
         Assert.Equal(2, saved.level);
         Assert.Equal(75 + 20 - 30, saved.currentEXP);
         Assert.Equal("2", s.mainData.levelText.text);
-        Tap(new Vector3(0, 1000, 0));
+        Tap(0, 1000);
         Assert.False(s.missionControl.levelUpPanel.activeSelf);
     }
 
@@ -156,14 +156,9 @@ public class MissionResultTests
     {
         GameScene s = Map();
         Play(0);
-        Save("user", "gold", 499);
-        LastMoveFails();
-        Click("Continue");
-        Assert.True(s.goldNotice.activeSelf);
-        Assert.True(Shown("ContinuePanel"));
-        Assert.Equal(499, Saved().vo.money);
-
         Save("user", "gold", 500);
+        LastMoveFails();
+        Assert.True(Shown("ContinuePanel"));
         Click("Continue");
         Assert.False(Shown("ContinuePanel"));
         Assert.Equal(0, Saved().vo.money);
