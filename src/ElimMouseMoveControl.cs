@@ -602,9 +602,9 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
         }
         SkillCheck(storeStr);
         BossManager.Instance.ShowSkill(skillDic, true);    
-        // AttackRatio is applied after all additions. For example, 40 with a ratio of 1.5 gives
-        // 60, truncated toward zero.
-        damage = (int)(MovementsForm.Instance.AttackRatio * damage);
+        // AttackRatio and the pets' bonus (1 + petAttackRatio) are applied after all additions. For
+        // example, 40 with a ratio of 1.5 gives 60, truncated toward zero.
+        damage = (int)(MovementsForm.Instance.AttackRatio * (1 + MovementsForm.Instance.petAttackRatio) * damage);
         List<GameObject> finalMoveObj = new List<GameObject>();
         for (int i = 0; i < moveObj.Count; i++)
         {

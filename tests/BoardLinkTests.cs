@@ -112,4 +112,16 @@ public class BoardLinkTests
         Assert.Equal(49, Snapshot().Count(t => t != null));
         NoThrow();
     }
+
+    [Fact]
+    public void AnEquippedPetsAttackBonusScalesAChainsDamage()
+    {
+        // Pet 4 adds 5% to attacks; its bonus is set when RefreshSkillPet starts.
+        Map("fightPets=4");
+        Assert.NotNull(RefreshSkillPet.Instance);
+        Play(0);
+        Paint("000");
+        Drag(0, 0, 0, 1, 0, 2);
+        Assert.Equal(31, Hp);
+    }
 }

@@ -17,12 +17,18 @@ public static class MissionHelp
     public static GameScene S;
     static StringWriter log;
 
-    /// <summary>A returning player (first panel seen, guide done) on the map; what the game printed is kept for Log.</summary>
-    public static GameScene Map()
+    /// <summary>
+    /// A returning player (first panel seen, guide done) on the map, the user row saved with the
+    /// given "column=value" pairs before the start; what the game printed is kept for Log.
+    /// </summary>
+    public static GameScene Map(params string[] saved)
     {
         Scene.Fresh();
         Utils.SetBool(GuideManager.GUIDE_ISFINISH, true);
         PlayerPrefs.SetInt("firstPanel", 1);
+        if (saved.Length > 0) SingleTon<DBManager>.Instance.init();
+        foreach (string pair in saved)
+            SingleTon<DBManager>.Instance.db.UpdateValues("user", new[] { pair.Split('=')[0] }, new[] { pair.Split('=')[1] }, "id", "=", "1");
         log = new StringWriter();
         Console.SetOut(log);
         S = Scene.Start();
