@@ -396,8 +396,8 @@ public class GridManager : SingleTonMono<GridManager>
 	}
 
 	/// <summary>
-	/// Returns num plus the number of block cells (codes 4-7) on the board, whether they are filled
-	/// or not.
+	/// Returns num plus the number of block cells (codes 4-7) on the board that hold a block, the
+	/// only cells the fire and ice loops pick.
 	/// </summary>
 	int IsHaveLump(int num)
 	{
@@ -405,7 +405,7 @@ public class GridManager : SingleTonMono<GridManager>
 		{
 			for (int j = 0; j < grids[i].Length; j++)
 			{
-				if (gridData[i, j] >= 4 && gridData[i, j] <= 7)
+				if (gridData[i, j] >= 4 && gridData[i, j] <= 7 && grids[i][j].transform.childCount > 0)
 				{
 					num++;
 				}
@@ -415,7 +415,7 @@ public class GridManager : SingleTonMono<GridManager>
 	}
 
 	/// <summary>
-	/// Sets fire to up to n random filled block cells, capped at the number of block cells. The
+	/// Sets fire to up to n random filled block cells, capped at the number of filled ones. The
 	/// else branch retries, so each counted pick lands on a valid cell.
 	/// </summary>
 	public void BossSkillFire(int n)
@@ -507,9 +507,9 @@ public class GridManager : SingleTonMono<GridManager>
 				fireE.y = j;
 				if (gridData[i, j] > 200 && gridData[i, j] < 300 && !FireEorC.Contains(fireE))
 				{
-					// This check guarantees that some neighbour has a block code. Without it, the
-					// retry below would never find a target.
-					if ((i + 1 < 7 && (gridData[i + 1, j] >= 4 && gridData[i + 1, j] <= 7)) || (i - 1 >= 0 && (gridData[i - 1, j] >= 4 && gridData[i - 1, j] <= 7)) || (j + 1 < 7 && (gridData[i, j + 1] >= 4 && gridData[i, j + 1] <= 7)) || (j - 1 >= 0 && (gridData[i, j - 1] >= 4 && gridData[i, j - 1] <= 7)))
+					// This check guarantees that some neighbour holds a block with a block code, the
+					// only kind the retry below picks. Without it, the retry would never find a target.
+					if ((i + 1 < 7 && (gridData[i + 1, j] >= 4 && gridData[i + 1, j] <= 7) && grids[i + 1][j].transform.childCount > 0) || (i - 1 >= 0 && (gridData[i - 1, j] >= 4 && gridData[i - 1, j] <= 7) && grids[i - 1][j].transform.childCount > 0) || (j + 1 < 7 && (gridData[i, j + 1] >= 4 && gridData[i, j + 1] <= 7) && grids[i][j + 1].transform.childCount > 0) || (j - 1 >= 0 && (gridData[i, j - 1] >= 4 && gridData[i, j - 1] <= 7) && grids[i][j - 1].transform.childCount > 0))
 					{
 						switch (UnityEngine.Random.Range(0, 4))
 						{
@@ -645,7 +645,7 @@ public class GridManager : SingleTonMono<GridManager>
 	}
 
 	/// <summary>
-	/// Freezes up to n random filled block cells, capped at the block-cell count. The block itself
+	/// Freezes up to n random filled block cells, capped at the filled count. The block itself
 	/// stays and gets an ice overlay; the code moves from 4-7 to 304-307.
 	/// </summary>
 	public void BossSkillIce(int n)

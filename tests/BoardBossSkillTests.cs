@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 using static MissionHelp;
@@ -150,5 +151,26 @@ public class BoardBossSkillTests
         Drag(path);
         Assert.Null(Tile(frozen[0] / 7, frozen[0] % 7));
         NoThrow();
+    }
+
+    [Fact]
+    public void FireSpreadsAndIsSetOnlyWhereABlockIsSoEmptyCellsAwaitingRefillFreezeNothing()
+    {
+        Map();
+        Play(0);
+        // An ignited corner whose two neighbours wait for their refill, as a chain just left them.
+        S.gridManager.gridData[0, 0] = 204;
+        Object.DestroyImmediate(Tile(0, 1));
+        Object.DestroyImmediate(Tile(1, 0));
+        Paint("..........................................000");
+        Assert.True(Task.Run(() => Drag(6, 0, 6, 1, 6, 2)).Wait(5000), "the chain never returned");
+        Assert.Equal(new[] { 0 }, Cells(200, 300));
+        Assert.Empty(Cells(100, 200));
+
+        // Fire for three blocks with two left on the board sets two.
+        Wait(2.5f);
+        for (int k = 1; k < 47; k++) if (Tile(k / 7, k % 7) != null) Object.DestroyImmediate(Tile(k / 7, k % 7));
+        Assert.True(Task.Run(() => Type("W")).Wait(5000), "the fire never returned");
+        Assert.Equal(new[] { 0, 47, 48 }, Cells(100, 300));
     }
 }
