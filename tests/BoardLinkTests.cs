@@ -14,6 +14,10 @@ public class BoardLinkTests
         Save("user", "skillID", "0,1,2,3");
         Play(0);
         Assert.Equal("0 /100", S.bossManager.bossHP.text);
+        Click("Boss");
+        Assert.Equal("无技能", S.bossManager.tips.text);
+        Click("CloseBossTips");
+        Assert.False(Shown("BossTips"));
         Paint("0011222");
         Drag(0, 0, 0, 1, 0, 2, 0, 3);
         for (int j = 0; j < 4; j++) Assert.Null(Tile(0, j));

@@ -56,15 +56,15 @@ public class BoardPlayerSkillTests
         Click(S.bossManager.skills[0].name);
         Assert.False(S.bossManager.showLinkPanel.activeSelf);
         Assert.False(Shown("SkillShade"));
-        SkillButtonClick button = S.bossManager.skills[0].GetComponent<SkillButtonClick>();
-        Type("press " + button.name);
+        string slot = S.bossManager.skills[0].name;
+        Type("press " + slot);
         Wait(0.3f);
         Assert.True(S.bossManager.showLinkPanel.activeSelf);
         Assert.Equal(new[] { true, true, true, true, true, false }, S.bossManager.movements.Select(m => m.gameObject.activeSelf));
         Assert.Equal(S.bossManager.clips.Skip(1), S.bossManager.movements.Take(5).Select(m => m.sprite));
         Assert.Equal(new[] { 1f, 1f, 1f, 0.5f, 0.5f }, S.bossManager.movements.Take(5).Select(m => m.color.a));
         Assert.Equal(770, S.bossManager.showLinkPanel.transform.GetChild(1).GetChild(0).GetComponent<RectTransform>().sizeDelta.x);
-        Type("release " + button.name);
+        Type("release " + slot);
         Wait(0.5f);
         Assert.False(S.bossManager.showLinkPanel.activeSelf);
         Assert.Equal(0.4f, Fill(0), 3);
