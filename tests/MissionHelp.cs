@@ -157,7 +157,7 @@ public static class MissionHelp
         return Enumerable.Range(0, 49).Select(k => Tile(k / 7, k % 7)).ToArray();
     }
 
-    /// <summary>Gives the console back; no script may have thrown meanwhile.</summary>
+    /// <summary>No script may have thrown since Map.</summary>
     public static void NoThrow()
     {
         Assert.DoesNotContain("Exception", Log);
