@@ -253,7 +253,8 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
                             Destroy(lightLinks[i].gameObject);
                         }
                     }
-                    StartCoroutine(DelayCheck(0.1f, moveObjPos));
+                    StartCoroutine(DelayCheck(0.1f, new List<string>(moveObjPos)));
+                    moveObjPos.Clear();
                 }
                 else
                 {
@@ -601,9 +602,9 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
         }
         SkillCheck(storeStr);
         BossManager.Instance.ShowSkill(skillDic, true);    
-        // AttackRatio is applied after all additions. For example, 40 with a ratio of 1.5 gives
-        // 60, truncated toward zero.
-        damage = (int)(MovementsForm.Instance.AttackRatio * damage);
+        // AttackRatio and the pets' bonus (1 + petAttackRatio) are applied after all additions. For
+        // example, 40 with a ratio of 1.5 gives 60, truncated toward zero.
+        damage = (int)(MovementsForm.Instance.AttackRatio * (1 + MovementsForm.Instance.petAttackRatio) * damage);
         List<GameObject> finalMoveObj = new List<GameObject>();
         for (int i = 0; i < moveObj.Count; i++)
         {
@@ -789,15 +790,13 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
     }
     #endregion
     /// <summary>
-    /// The short wait lets the Destroy calls take effect before the grid refills. moveObjPos is
-    /// shared, so it is cleared only a second later, once the refresh has used it.
+    /// The short wait lets the Destroy calls take effect before the grid refills. Each chain hands
+    /// over its own copy of moveObjPos, which is emptied at once for the next chain.
     /// </summary>
     IEnumerator DelayCheck(float t, List<string> m)
     {
         yield return new WaitForSeconds(t);
         GridManager.Instance.RefreshGridS2B(m);
-        yield return new WaitForSeconds(1);
-        moveObjPos.Clear();
     }
 
     public bool FireIsEvolve
