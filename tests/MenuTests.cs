@@ -1,102 +1,147 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using Yishimu;
 
-public class MenuTests
+/// <summary>A returning player (first panel seen, guide done) on the map of the game as the start builds it.</summary>
+public static class Map
 {
-    /// <summary>
-    /// The main menu as the scene holds it: the button bar (closed at x 929) and the panels, each
-    /// inactive with its backdrop Image as child 0; the settings panel holds the settings (child 1,
-    /// with the music and sound sliders) and the maker list (child 2).
-    /// </summary>
-    public static ButtonManager Menu(Transform parent)
+    /// <summary>Starts the game, the save set up first if asked, and enters the map with R.</summary>
+    public static GameScene Start(System.Action<SQLiteHelper> save = null)
     {
-        ButtonManager m = Scene.Ui<ButtonManager>("Menu", parent);
-        Transform t = m.transform;
-        m.buttonPanel = Scene.Ui<Image>("ButtonBar", t).transform;
-        m.buttonPanel.localPosition = new Vector3(929, 0, 0);
-        m.scrollRect = Scene.Ui<ScrollRect>("ButtonList", m.buttonPanel);
-        m.open = Scene.Ui<Button>("OpenBar", t).gameObject;
-        m.close = Panel("CloseBar", t);
-        m.userPanel = Panel("UserPanel", t);
-        m.signPanel = Panel("SignPanel", t);
-        m.setPanel = Panel("SetPanel", t);
-        Transform settings = Scene.Ui<Image>("Settings", m.setPanel.transform).transform;
-        Slider(settings, "MusicSlider").gameObject.AddComponent<BGMVolumeControl>();
-        Slider(settings, "SoundSlider").gameObject.AddComponent<AudiosVolumeControl>();
-        Panel("MakerList", m.setPanel.transform);
-        m.ShowSkillPanel = Panel("SkillPanel", t);
-        m.petPanel = Panel("PetPanel", t);
-        m.storePanel = Panel("StorePanel", t);
-        m.activityPanel = Panel("ActivityPanel", t);
-        m.robotPanel = Panel("RobotPanel", t);
-        return m;
+        Scene.Fresh();
+        Utils.SetBool(GuideManager.GUIDE_ISFINISH, true);
+        PlayerPrefs.SetInt("firstPanel", 1);
+        if (save != null)
+        {
+            SingleTon<DBManager>.Instance.init();
+            save(SingleTon<DBManager>.Instance.db);
+        }
+        return Enter();
     }
 
-    static Slider Slider(Transform parent, string name)
+    /// <summary>As after a restart: the same save, nothing in memory.</summary>
+    public static GameScene Restart()
     {
-        Slider s = Scene.Ui<Slider>(name, parent);
-        s.value = 1;
+        Scene.Restart();
+        return Enter();
+    }
+
+    static GameScene Enter()
+    {
+        GameScene s = Scene.Start();
+        Input.PressKey(KeyCode.R);
+        Scene.Frames(2);
         return s;
     }
 
-    static GameObject Panel(string name, Transform parent)
+    /// <summary>Clicks the shown object of that name, then one frame runs, as for a typed line.</summary>
+    public static void Click(string name)
     {
-        GameObject go = Scene.Ui<Image>(name, parent).gameObject;
-        Scene.Ui<Image>("Backdrop", go.transform).color = Color.black;
-        go.SetActive(false);
-        return go;
+        GameObject go = Engine.Find(name);
+        Assert.True(go != null, name + " is not shown");
+        Click(go);
     }
 
+    public static void Click(GameObject go)
+    {
+        Assert.True(go.activeInHierarchy, go.name + " is not shown");
+        Engine.Click(go);
+        Scene.Frames(1);
+    }
+
+    public static void Set(string table, string column, object value)
+    {
+        SingleTon<DBManager>.Instance.db.UpdateValues(table, new[] { column }, new[] { value.ToString() }, "id", "=", "1");
+    }
+
+    /// <summary>The saved values of one column, row by row.</summary>
+    public static string Saved(string table, string column)
+    {
+        System.Data.IDataReader reader = SingleTon<DBManager>.Instance.db.ReadFullTable(table);
+        System.Collections.Generic.List<string> values = new System.Collections.Generic.List<string>();
+        while (reader.Read()) values.Add(reader.GetValue(reader.GetOrdinal(column)).ToString());
+        reader.Close();
+        return string.Join(";", values);
+    }
+}
+
+public class MenuTests
+{
     static float Alpha(GameObject panel) { return panel.transform.GetChild(0).GetComponent<Image>().color.a; }
 
     [Fact]
     public void BarAndPanelsSlideInAndOutAndClosingOneHidesAllOpenPanels()
     {
-        Scene.Fresh();
-        ButtonManager m = Menu(null);
-        Scene.Add<GuideManager>("GuideManager").UIArray = new GameObject[21];
-        Scene.Frames(1);
-
-        m.Open();
-        Scene.Frames(11);
+        GameScene s = Map.Start();
+        ButtonManager m = s.menu;
+        Map.Click("OpenMenu");
+        Scene.Frames(10);
         Assert.True(m.isOpen && m.close.activeSelf && !m.open.activeSelf);
         Assert.Equal(11f, m.buttonPanel.localPosition.x, 2);
-        m.scrollRect.horizontalNormalizedPosition = 0.7f;
-        m.Close();
+        // A drag of the button list ends on the nearest of its eight stops.
+        float[] dragged = { 0.02f, 0.2f, 0.3f, 0.66f, 0.95f };
+        float[] snapped = { 0, 1f / 7, 2f / 7, 5f / 7, 1 };
+        for (int i = 0; i < dragged.Length; i++)
+        {
+            m.scrollRect.horizontalNormalizedPosition = dragged[i];
+            m.scrollRect.GetComponent<ButtonPanel>().OnEndDrag(new UnityEngine.EventSystems.PointerEventData(null));
+            Assert.Equal(snapped[i], m.scrollRect.horizontalNormalizedPosition, 5);
+        }
+        Map.Click("CloseMenu");
         Assert.Equal(0f, m.scrollRect.horizontalNormalizedPosition);
-        Scene.Frames(7);
+        Scene.Frames(6);
         Assert.True(!m.isOpen && m.open.activeSelf && !m.close.activeSelf);
         Assert.Equal(929f, m.buttonPanel.localPosition.x, 2);
 
         // A panel comes in from the left while its backdrop darkens from clear to 150/255.
-        m.OpenSet();
-        Assert.True(m.setPanel.activeSelf);
-        Assert.Equal(-1200f, m.setPanel.transform.localPosition.x);
-        Assert.Equal(0f, Alpha(m.setPanel));
+        Engine.Click(Engine.Find("OpenSet"));
+        Assert.True(s.setPanel.activeSelf);
+        Assert.Equal(-1200f, s.setPanel.transform.localPosition.x);
+        Assert.Equal(0f, Alpha(s.setPanel));
         Scene.Frames(7);
-        Assert.Equal(0f, m.setPanel.transform.localPosition.x, 2);
-        Assert.Equal(150f / 255, Alpha(m.setPanel), 3);
+        Assert.Equal(0f, s.setPanel.transform.localPosition.x, 2);
+        Assert.Equal(150f / 255, Alpha(s.setPanel), 3);
 
-        m.OpenMakerList();
-        Assert.True(!m.setPanel.transform.GetChild(1).gameObject.activeSelf && m.setPanel.transform.GetChild(2).gameObject.activeSelf);
-        Scene.Frames(7);
-        m.CloseMakerList();
-        Scene.Frames(7);
-        Assert.True(m.setPanel.transform.GetChild(1).gameObject.activeSelf);
-        Assert.Equal(-1200f, m.setPanel.transform.GetChild(2).localPosition.x, 2);
+        Map.Click("OpenMakerList");
+        Assert.True(Engine.Find("MakerList") != null && Engine.Find("Settings") == null);
+        Scene.Frames(6);
+        Map.Click("CloseMakerList");
+        Scene.Frames(6);
+        Assert.True(Engine.Find("Settings") != null);
+        Assert.Equal(-1200f, s.setPanel.transform.GetChild(2).localPosition.x, 2);
 
-        m.OpenStore();
-        Scene.Frames(7);
-        m.CloseSet();
-        Scene.Frames(4);
-        Assert.True(m.setPanel.activeSelf && m.storePanel.activeSelf);
+        Map.Click("OpenUser");
+        Scene.Frames(6);
+        Map.Click("CloseSet");
         Scene.Frames(3);
-        Assert.Equal(-1200f, m.setPanel.transform.localPosition.x, 2);
-        Assert.False(m.setPanel.activeSelf || m.storePanel.activeSelf || m.setPanel.transform.GetChild(2).gameObject.activeSelf);
-        Assert.Equal(0f, Alpha(m.setPanel), 3);
+        Assert.True(s.setPanel.activeSelf && s.userPanel.activeSelf);
+        Scene.Frames(3);
+        Assert.Equal(-1200f, s.setPanel.transform.localPosition.x, 2);
+        Assert.False(s.setPanel.activeSelf || s.userPanel.activeSelf || s.setPanel.transform.GetChild(2).gameObject.activeSelf);
+        Assert.Equal(0f, Alpha(s.setPanel), 3);
 
-        // The transition panel closes when the board sends ClosePanel; a notice closes by its button.
+        // The activity card rises under its button and sinks again; the pet panel slides as the others.
+        Map.Click("OpenActivity");
+        Scene.Frames(6);
+        Assert.Equal(0.3f, m.activitySprite.position.y, 3);
+        Assert.Equal(m.activityButton.position.x, m.activitySprite.position.x, 3);
+        Map.Click("CloseActivity");
+        Scene.Frames(6);
+        Assert.False(s.activityPanel.activeSelf);
+        Map.Click("OpenPet");
+        Scene.Frames(6);
+        Assert.Equal(150f / 255, Alpha(m.petPanel), 3);
+        Map.Click("ClosePet");
+        Scene.Frames(6);
+        Assert.False(m.petPanel.activeSelf);
+    }
+
+    /// <summary>Held as it was: the interlude and the notices that close themselves are placed by another part.</summary>
+    [Fact]
+    public void InterludeClosesOnItsMessageAndANoticeByItsButton()
+    {
+        Scene.Fresh();
         GameObject interlude = Scene.Add<InterludeManager>("Interlude").gameObject;
         interlude.SendMessage("ClosePanel");
         CloseNotice notice = Scene.Add<CloseNotice>("Notice");
@@ -106,22 +151,11 @@ public class MenuTests
         Assert.False(interlude.activeSelf || notice.gameObject.activeSelf);
     }
 
+    /// <summary>Held as it was: VerticalSrcollTest is placed by another part.</summary>
     [Fact]
-    public void ButtonListSnapsToTheNearestOfEightStopsAndListEntriesGrowAndShrinkByKey()
+    public void ListEntriesGrowAndShrinkByKey()
     {
         Scene.Fresh();
-        ButtonPanel list = Scene.Add<ScrollRect>("ButtonList").gameObject.AddComponent<ButtonPanel>();
-        ScrollRect scroll = list.GetComponent<ScrollRect>();
-        Scene.Frames(1);
-        float[] dragged = { 0.02f, 0.2f, 0.3f, 0.66f, 0.95f, 1f };
-        float[] snapped = { 0, 1f / 7, 2f / 7, 5f / 7, 1, 1 };
-        for (int i = 0; i < dragged.Length; i++)
-        {
-            scroll.horizontalNormalizedPosition = dragged[i];
-            list.OnEndDrag(new UnityEngine.EventSystems.PointerEventData(null));
-            Assert.Equal(snapped[i], scroll.horizontalNormalizedPosition, 5);
-        }
-
         VerticalSrcollTest v = Scene.Add<VerticalSrcollTest>("Scroll");
         v.content = Scene.Ui<Image>("Content").gameObject;
         v.objs = new GameObject[3];

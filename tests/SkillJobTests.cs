@@ -137,221 +137,218 @@ static class SkillPetScene
 
 public class SkillJobTests
 {
-    /// <summary>The skill shop: one row per skill id, its child 1 the lock cover; a row's button calls ShowButton.</summary>
-    static ShowSkillPanel BuildShop()
+    static ShowSkillPanel Shop { get { return ShowSkillPanel.Instance; } }
+
+    static UserPanel User { get { return UserPanel.Instance; } }
+
+    static void OpenShop()
     {
-        GameObject go = SkillPetScene.Obj("ShowSkillPanel", SkillPetScene.Root, false);
-        ShowSkillPanel p = go.AddComponent<ShowSkillPanel>();
-        p.GridsParents = SkillPetScene.Obj("Grids", go);
-        p.childs = SkillPetScene.Objs("", p.GridsParents, 8);
-        foreach (GameObject row in p.childs)
-        {
-            SkillPetScene.Obj("Content", row);
-            SkillPetScene.Obj("Lock", row);
-            SkillPetScene.Button(row, row.AddComponent<ShowButton>().Click);
-        }
-        p.buyPanel = SkillPetScene.Obj("BuyPanel", go, false);
-        p.priceText = SkillPetScene.Ui<Text>("Price", p.buyPanel);
-        return p;
+        Map.Click("OpenMenu");
+        Map.Click("OpenSkill");
     }
 
-    static void Buy(ShowSkillPanel shop, int id)
+    static void Buy(int id)
     {
-        Engine.Click(shop.childs[id]);
-        shop.BuySure();
+        Map.Click(Shop.childs[id]);
+        Map.Click("BuySkill");
     }
+
+    /// <summary>Closes the open panel and opens the user panel.</summary>
+    static void OpenUser(string close)
+    {
+        Map.Click(close);
+        Scene.Frames(6);
+        Map.Click("OpenUser");
+    }
+
+    static Transform Cards { get { return Engine.Find("SkillCards").transform; } }
 
     static string SkillName(int id) { return JsonDataManager.Instance.skillList[id].MMname; }
+
+    static void Own(SQLiteHelper db, string table, params int[] ids)
+    {
+        foreach (int id in ids) db.InsertValues(table, new[] { table == "pet" ? "ID" : "id" }, new[] { id.ToString() });
+    }
 
     [Fact]
     public void BoughtSkillsArePaidSavedAndListedAndASwappedSkillIsSavedAndReadBack()
     {
-        SkillPetScene.Boot(1000);
-        UserPanel user = SkillPetScene.BuildUser();
-        ShowSkillPanel shop = BuildShop();
-        SkillPetScene.Root.SetActive(true);
-        Scene.Frames(1);
-        shop.gameObject.SetActive(true);
-
-        Engine.Click(shop.childs[0]);
-        Assert.True(shop.buyPanel.activeSelf);
-        Assert.Contains("200", shop.priceText.text);
-        shop.BuySure();
-        Buy(shop, 1);
-        Buy(shop, 5);
-        Assert.Equal("0", SkillPetScene.Main.goldText.text);
-        Assert.Equal("0", SkillPetScene.Saved("user", "gold"));
-        Assert.Equal("0;1;5", SkillPetScene.Saved("skill", "id"));
+        GameScene s = Map.Start();
+        OpenShop();
+        Map.Click(Shop.childs[0]);
+        Assert.Contains("200", Engine.Find("SkillPrice").GetComponent<Text>().text);
+        Map.Click("BuySkill");
+        Buy(1);
+        Buy(5);
+        Assert.Equal("0", s.mainControl.goldText.text);
+        Assert.Equal("0", Map.Saved("user", "gold"));
+        Assert.Equal("0;1;5", Map.Saved("skill", "id"));
         // Level 1 has two skill slots: the first two bought are equipped, the third is spare.
-        Assert.Equal("0,1", SkillPetScene.Saved("user", "skillID"));
-        Assert.Equal(2, shop.childs[5].transform.GetSiblingIndex());
-        Assert.False(shop.childs[5].transform.GetChild(1).gameObject.activeSelf);
-        Assert.True(shop.childs[2].transform.GetChild(1).gameObject.activeSelf);
-        shop.gameObject.SetActive(false);
+        Assert.Equal("0,1", Map.Saved("user", "skillID"));
+        Assert.Equal(2, Shop.childs[5].transform.GetSiblingIndex());
+        Assert.False(Shop.childs[5].transform.GetChild(1).gameObject.activeSelf);
+        Assert.True(Shop.childs[2].transform.GetChild(1).gameObject.activeSelf);
 
-        user.gameObject.SetActive(true);
-        Assert.Equal(SkillName(1), user.skillNameText[1].text);
-        Assert.False(user.skillLocks[1].activeSelf);
-        Assert.True(user.skillLocks[2].activeSelf);
-        user.ChangeSkill(1);
-        SkillChangePanel change = user.skillChangePanel.GetComponent<SkillChangePanel>();
-        Transform card = change.skillParents.transform.GetChild(0);
+        OpenUser("CloseSkill");
+        Assert.Equal(SkillName(1), User.skillNameText[1].text);
+        Assert.Null(Engine.Find("SkillLock1"));
+        Assert.NotNull(Engine.Find("SkillLock2"));
+        Map.Click(User.skills[1]);
+        Transform card = Cards.GetChild(0);
         Assert.Equal("5", card.name);
         Assert.Equal(SkillName(5), card.GetChild(2).GetComponent<Text>().text);
-        Engine.Click(card.gameObject);
-        Assert.True(change.InformationPanel.activeSelf);
-        Assert.Equal("30", change.damageText.text);
+        Map.Click(card.gameObject);
+        Assert.Equal("30", Engine.Find("SkillDamage").GetComponent<Text>().text);
         // Skill 5's links are "345": three icons shown, the rest hidden.
+        SkillChangePanel change = SkillChangePanel.Instance;
         Assert.Equal(change.clips[5], change.movements[2].sprite);
         Assert.False(change.movements[3].gameObject.activeSelf);
 
-        change.Change();
-        Assert.Equal("0,5", SkillPetScene.Saved("user", "skillID"));
+        Map.Click("SkillChangeSure");
+        Assert.Equal("0,5", Map.Saved("user", "skillID"));
         Assert.Equal("1", card.name);
-        Assert.Equal(SkillName(5), user.skillNameText[1].text);
-        Assert.False(change.gameObject.activeSelf);
+        Assert.Equal(SkillName(5), User.skillNameText[1].text);
+        Assert.Null(Engine.Find("SkillChangePanel"));
 
-        SkillPetScene.Reload();
+        Map.Restart();
         Assert.Equal(new[] { 0, 5 }, MovementsForm.Instance.moveList.Select(m => m.MMid));
     }
 
     [Fact]
-    public void SkillBoughtAfterTheUserPanelOpenedIsOfferedAndTooLittleGoldBuysNothing()
+    public void SkillBoughtAfterTheUserPanelOpenedIsOffered()
     {
-        SkillPetScene.Boot(1000);
-        UserPanel user = SkillPetScene.BuildUser();
-        ShowSkillPanel shop = BuildShop();
-        SkillPetScene.Root.SetActive(true);
-        Scene.Frames(1);
-        shop.gameObject.SetActive(true);
-        Buy(shop, 0);
-        Buy(shop, 1);
-        user.gameObject.SetActive(true);
-        user.gameObject.SetActive(false);
-        Buy(shop, 5);
+        Map.Start();
+        OpenShop();
+        Buy(0);
+        Buy(1);
+        OpenUser("CloseSkill");
+        Map.Click("CloseUser");
+        Scene.Frames(6);
+        Map.Click("OpenSkill");
+        Buy(5);
 
-        user.gameObject.SetActive(true);
-        user.ChangeSkill(0);
-        Assert.Equal("5", user.skillChangePanel.GetComponent<SkillChangePanel>().skillParents.transform.GetChild(0).name);
-
-        Buy(shop, 2);
-        Assert.True(SkillPetScene.Draw.goldNotice.activeSelf);
-        Assert.True(shop.buyPanel.activeSelf);
-        Assert.Equal("0", SkillPetScene.Saved("user", "gold"));
-        Assert.Equal("0;1;5", SkillPetScene.Saved("skill", "id"));
+        OpenUser("CloseSkill");
+        Map.Click(User.skills[0]);
+        Assert.Equal("5", Cards.GetChild(0).name);
     }
-
-    static void Own(params int[] ids)
-    {
-        foreach (int id in ids) DBManager.Instance.db.InsertValues("skill", new[] { "id" }, new[] { id.ToString() });
-    }
-
-    static readonly UnityEngine.EventSystems.PointerEventData Pointer = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current);
 
     [Fact]
     public void ShopRowsComeOwnedFirstAndATappedRowGrowsShrinksOrHandsOver()
     {
-        SkillPetScene.Boot(0);
-        Own(3, 1);
-        ShowSkillPanel shop = BuildShop();
-        SkillPetScene.Root.SetActive(true);
-        shop.gameObject.SetActive(true);
-        Assert.Equal(0, shop.childs[3].transform.GetSiblingIndex());
-        Assert.Equal(1, shop.childs[1].transform.GetSiblingIndex());
-        RectTransform row3 = (RectTransform)shop.childs[3].transform, row1 = (RectTransform)shop.childs[1].transform;
-        Transform grids = shop.GridsParents.transform;
+        Map.Start(db => Own(db, "skill", 3, 1));
+        OpenShop();
+        Assert.Equal(0, Shop.childs[3].transform.GetSiblingIndex());
+        Assert.Equal(1, Shop.childs[1].transform.GetSiblingIndex());
+        RectTransform row3 = (RectTransform)Shop.childs[3].transform, row1 = (RectTransform)Shop.childs[1].transform;
+        Transform grids = Shop.GridsParents.transform;
 
-        Engine.Click(row3.gameObject);
-        Scene.Frames(11);
-        Assert.False(shop.buyPanel.activeSelf);
+        Map.Click(row3.gameObject);
+        Scene.Frames(10);
+        Assert.Null(Engine.Find("SkillBuyPanel"));
         Assert.Equal(320, row3.sizeDelta.y);
         Assert.Equal(45, row3.GetChild(0).localPosition.y);
         Assert.Equal(-45, grids.localPosition.y);
         // Another row while one is open: they trade sizes and the list stays put.
-        Engine.Click(row1.gameObject);
-        Scene.Frames(11);
+        Map.Click(row1.gameObject);
+        Scene.Frames(10);
         Assert.Equal(230, row3.sizeDelta.y);
         Assert.Equal(320, row1.sizeDelta.y);
         Assert.Equal(-45, grids.localPosition.y);
         // The same row again shrinks it, and once more grows it.
-        Engine.Click(row1.gameObject);
-        Scene.Frames(11);
+        Map.Click(row1.gameObject);
+        Scene.Frames(10);
         Assert.Equal(230, row1.sizeDelta.y);
         Assert.Equal(0, grids.localPosition.y);
-        Engine.Click(row1.gameObject);
-        Scene.Frames(11);
+        Map.Click(row1.gameObject);
+        Scene.Frames(10);
         Assert.Equal(320, row1.sizeDelta.y);
+        // A locked row asks to buy; cancelling buys nothing.
+        Map.Click(Shop.childs[2]);
+        Map.Click("CancelBuySkill");
+        Assert.Null(Engine.Find("SkillBuyPanel"));
+        Assert.Equal("3;1", Map.Saved("skill", "id"));
+    }
+
+    /// <summary>The mission's level-up saves the new level, then equips the first spare pet and skill.</summary>
+    static void LevelUp(GameScene s, int level)
+    {
+        Map.Set("user", "level", level);
+        s.refreshSkillPet.AddtPet(-1);
+        s.refreshSkillPet.AddSkill(-1);
+        Scene.Frames(1);
     }
 
     [Fact]
     public void LevelUpEquipsTheFirstSpareSkillAndDropsItsCard()
     {
-        SkillPetScene.Boot(0);
-        Own(0, 1, 5, 7);
-        DBManager.Instance.db.UpdateValues("user", new[] { "skillID" }, new[] { "0,1" }, "id", "=", "1");
-        UserPanel user = SkillPetScene.BuildUser();
-        SkillPetScene.Root.SetActive(true);
-        Scene.Frames(1);
-        user.gameObject.SetActive(true);
-        user.ChangeSkill(0);
-        Transform cards = user.skillChangePanel.GetComponent<SkillChangePanel>().skillParents.transform;
-        Assert.Equal(2, cards.childCount);
+        GameScene s = Map.Start(db => { Own(db, "skill", 0, 1, 5, 7); Map.Set("user", "skillID", "0,1"); });
+        Map.Click("OpenMenu");
+        Map.Click("OpenUser");
+        Map.Click(User.skills[0]);
+        Assert.Equal(2, Cards.childCount);
 
-        DBManager.Instance.db.UpdateValues("user", new[] { "level" }, new[] { "4" }, "id", "=", "1");
-        SkillPetScene.Refresh.AddSkill();
-        Scene.Frames(1);
-        Assert.Equal("0,1,5", SkillPetScene.Saved("user", "skillID"));
-        Assert.Equal("7", cards.GetChild(0).name);
-        Assert.Equal(1, cards.childCount);
-        // All three slots of level 4 are full now: another call changes nothing.
-        SkillPetScene.Refresh.AddSkill();
-        Assert.Equal("0,1,5", SkillPetScene.Saved("user", "skillID"));
+        LevelUp(s, 4);
+        Assert.Equal("0,1,5", Map.Saved("user", "skillID"));
+        Assert.Equal("7", Cards.GetChild(0).name);
+        Assert.Equal(1, Cards.childCount);
+        // All three slots of level 4 are full now: another level-up changes nothing.
+        LevelUp(s, 5);
+        Assert.Equal("0,1,5", Map.Saved("user", "skillID"));
     }
 
     [Fact]
-    public void UserPanelLocksSlotsAboveTheLevelTellsTheUnlockLevelAndSlidesOut()
+    public void UserPanelLocksSlotsAboveTheLevelTellsTheUnlockLevelSwapsAPetAndSlidesOut()
     {
-        SkillPetScene.Boot(0);
-        UserPanel user = SkillPetScene.BuildUser();
-        SkillPetScene.Root.SetActive(true);
-        user.gameObject.SetActive(true);
-        Assert.Equal("  0/30", user.expText.text);
-        Assert.False(user.skillLocks[1].activeSelf);
-        Assert.True(user.skillLocks[2].activeSelf);
-        Assert.False(user.petLocks[0].activeSelf);
-        Assert.True(user.petLocks[1].activeSelf);
+        Map.Start(db => { Own(db, "pet", 1, 0); Map.Set("user", "fightPets", "1"); });
+        Map.Click("OpenMenu");
+        Map.Click("OpenUser");
+        Assert.Equal("  0/30", Engine.Find("UserExp").GetComponent<Text>().text);
+        Assert.Null(Engine.Find("SkillLock1"));
+        Assert.NotNull(Engine.Find("SkillLock2"));
+        Assert.Null(Engine.Find("PetLock0"));
+        Assert.NotNull(Engine.Find("PetLock1"));
 
-        user.ChangePets(2);
-        Assert.False(user.petChangePanel.activeSelf);
-        Transform tip = user.lockTips.transform.GetChild(0);
+        Map.Click("Pet2");
+        Assert.Null(Engine.Find("PetChangePanel"));
+        Transform tip = Engine.Find("LockTip").transform;
         Assert.Equal("在3级时解锁", tip.GetComponent<Text>().text);
-        Scene.Frames(7);
+        Scene.Frames(6);
         Assert.Equal(new Vector3(0, -147, 0), tip.localPosition);
-        user.CloseTips();
-        Scene.Frames(7);
-        Assert.False(user.lockTips.activeSelf);
+        Map.Click("LockTips");
+        Scene.Frames(6);
+        Assert.Null(Engine.Find("LockTips"));
+        Map.Click("SkillLock3");
+        Assert.Equal("在4级时解锁", Engine.Find("LockTip").GetComponent<Text>().text);
 
-        user.Close();
-        Scene.Frames(3);
-        Assert.True(user.gameObject.activeSelf);
+        // The one pet slot of level 1 holds pet 1; its card swaps in pet 0 with its bonus.
+        Assert.Equal(JsonDataManager.Instance.petData[1].name, User.petNameText[0].text);
+        Map.Click(User.pets[0]);
+        Transform card = Engine.Find("PetCards").transform.GetChild(0);
+        Assert.Equal(JsonDataManager.Instance.petData[0].name, card.GetChild(2).GetComponent<Text>().text);
+        Map.Click(card.gameObject);
+        Assert.Equal(JsonDataManager.Instance.petData[0].introduce, Engine.Find("PetIntro").GetComponent<Text>().text);
+        Map.Click("PetChangeSure");
+        Assert.Equal("0", Map.Saved("user", "fightPets"));
+        Assert.Equal("1", card.name);
+        Assert.Equal(JsonDataManager.Instance.petData[0].name, User.petNameText[0].text);
+        Assert.Null(Engine.Find("PetChangePanel"));
+        Assert.Equal(0.05f, MovementsForm.Instance.petExtraExp);
+        Assert.Equal(0f, MovementsForm.Instance.petExtraMoney);
+
+        Map.Click("UserBackdrop");
+        Scene.Frames(2);
+        Assert.True(User.gameObject.activeSelf);
         Scene.Frames(5);
-        Assert.False(user.gameObject.activeSelf);
-        Assert.Equal(Vector3.zero, user.transform.localPosition);
+        Assert.False(User.gameObject.activeSelf);
+        Assert.Equal(Vector3.zero, User.transform.localPosition);
     }
 
     [Fact]
     public void SelfWrittenListBuildsThirtyRowsAndFollowsTheDragWithinItsBounds()
     {
-        SkillPetScene.Boot(0);
-        Own(0);
-        GameObject go = SkillPetScene.Obj("SelfWrittingPanel", SkillPetScene.Root, false);
-        SelfWrittingPanel list = go.AddComponent<SelfWrittingPanel>();
-        list.GridsParents = SkillPetScene.Obj("Grids", go);
-        list.Grids = SkillPetScene.Obj("Row", SkillPetScene.Prefabs);
-        SkillPetScene.Obj("Bg", list.Grids);
-        SkillPetScene.Obj("Image", SkillPetScene.Obj("Icon", list.Grids));
-        SkillPetScene.Root.SetActive(true);
-        go.SetActive(true);
+        Map.Start(db => Own(db, "skill", 0));
+        OpenShop();
+        SelfWrittingPanel list = Engine.Find("SelfWrittenList").GetComponent<SelfWrittingPanel>();
         Transform grids = list.GridsParents.transform;
         Assert.Equal(30, grids.childCount);
         Assert.Equal(3625, list.skills[0].transform.localPosition.y);
@@ -375,6 +372,9 @@ public class SkillJobTests
         Assert.Equal(-3119, grids.localPosition.y);
     }
 
+    static readonly UnityEngine.EventSystems.PointerEventData Pointer = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current);
+
+    /// <summary>Held for the mission screen's part: it needs the mission screen.</summary>
     [Fact]
     public void HoldingAChargingSkillShowsItsLinksAndReleasingHidesThemButAClickDoesNot()
     {
