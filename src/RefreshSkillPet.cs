@@ -173,14 +173,14 @@ public class RefreshSkillPet : SingleTonMono<RefreshSkillPet>
                 // order of the owned list.
                 usingPets.Add(changePet[0]);
 
-                // Once the change panel has been built, its entry for the chosen pet is removed;
-                // the list index is used as the child index, so petChangePanel must stay in the
-                // same order as petParents' children.
-                if (!petFrist)
+                // The chosen pet leaves the spare list whenever it is on it, and its card once the
+                // change panel has built the cards; the list index is used as the child index, so
+                // petChangePanel must stay in the same order as petParents' children.
+                if (petChangePanel.Contains(changePet[0]))
                 {
                     int destroyIndex = petChangePanel.IndexOf(changePet[0]);
                     petChangePanel.Remove(changePet[0]);
-                    Destroy(petParents.transform.GetChild(destroyIndex).gameObject);
+                    if (!petFrist) Destroy(petParents.transform.GetChild(destroyIndex).gameObject);
                 }
             }
 
@@ -243,13 +243,15 @@ public class RefreshSkillPet : SingleTonMono<RefreshSkillPet>
 
                 usingSkills.Add(changeSkill[0]);
 
+                // The skill leaves the spare list whenever it is on it (UserPanel.ShowList fills it
+                // before any card is built), and its card once the cards are built;
                 // skillChangePanel indices must line up with skillParents' children for this
                 // removal to hit the right object.
-                if (!skillFrist)
+                if (skillChangePanel.Contains(changeSkill[0]))
                 {
                     int destroyIndex = skillChangePanel.IndexOf(changeSkill[0]);
                     skillChangePanel.Remove(changeSkill[0]);
-                    Destroy(skillParents.transform.GetChild(destroyIndex).gameObject);
+                    if (!skillFrist) Destroy(skillParents.transform.GetChild(destroyIndex).gameObject);
                 }
             }
                 

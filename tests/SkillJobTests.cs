@@ -297,6 +297,42 @@ public class SkillJobTests
     }
 
     [Fact]
+    public void LevelUpBeforeTheChangePanelWasOpenedTakesTheSkillOffItsList()
+    {
+        GameScene s = Map.Start(db => { Own(db, "skill", 0, 1, 5, 7); Map.Set("user", "skillID", "0,1"); });
+        Map.Click("OpenMenu");
+        Map.Click("OpenUser");
+        LevelUp(s, 4);
+        Assert.Equal("0,1,5", Map.Saved("user", "skillID"));
+        Map.Click(User.skills[0]);
+        Assert.Equal("7", Cards.GetChild(0).name);
+        Assert.Equal(1, Cards.childCount);
+    }
+
+    [Fact]
+    public void LevelUpAfterTheChangePanelsOpenedWithNothingSpareEquipsWhatWasGainedSince()
+    {
+        GameScene s = Map.Start(db => { Own(db, "skill", 0, 1); Map.Set("user", "skillID", "0,1"); Own(db, "pet", 0); Map.Set("user", "fightPets", "0"); });
+        Map.Click("OpenMenu");
+        Map.Click("OpenUser");
+        Map.Click(User.skills[0]);
+        Map.Click("SkillChangeQuit");
+        Map.Click(User.pets[0]);
+        Map.Click("PetChangeClose");
+        Map.Click("CloseUser");
+        Scene.Frames(6);
+        Map.Click("OpenSkill");
+        Buy(5);
+        // A pet gained meanwhile, as an egg or a sign-in gives one.
+        Own(DBManager.Instance.db, "pet", 3);
+
+        LevelUp(s, 6);
+        Assert.Equal("0,3", Map.Saved("user", "fightPets"));
+        Assert.Equal("0,1,5", Map.Saved("user", "skillID"));
+        Assert.Equal(0.02f, MovementsForm.Instance.petAttackRatio);
+    }
+
+    [Fact]
     public void UserPanelLocksSlotsAboveTheLevelTellsTheUnlockLevelSwapsAPetAndSlidesOut()
     {
         Map.Start(db => { Own(db, "pet", 1, 0); Map.Set("user", "fightPets", "1"); });
