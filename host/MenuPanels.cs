@@ -24,9 +24,13 @@ public partial class GameScene
         menu.close.SetActive(false);
         menu.buttonPanel = Ui<Image>("MenuBar", t).transform;
         menu.buttonPanel.localPosition = new Vector3(929, 0, 0);
+        // The list shows part of its eight buttons; a drag scrolls it and ButtonPanel snaps it to a button.
         menu.scrollRect = Ui<ScrollRect>("MenuList", menu.buttonPanel);
         menu.scrollRect.gameObject.AddComponent<ButtonPanel>();
-        Transform list = menu.scrollRect.transform;
+        ((RectTransform)menu.scrollRect.transform).sizeDelta = new Vector2(918, 200);
+        menu.scrollRect.content = Ui<RectTransform>("MenuButtons", menu.scrollRect.transform);
+        menu.scrollRect.content.sizeDelta = new Vector2(1600, 200);
+        Transform list = menu.scrollRect.content;
         Button("OpenUser", list).onClick.AddListener(menu.OpenUser);
         Button("OpenSign", list).onClick.AddListener(menu.OpenSign);
         Button("OpenSet", list).onClick.AddListener(menu.OpenSet);

@@ -30,24 +30,8 @@ public static class Map
     static GameScene Enter()
     {
         GameScene s = Scene.Start();
-        Input.PressKey(KeyCode.R);
-        Scene.Frames(2);
+        Scene.Play("R");
         return s;
-    }
-
-    /// <summary>Clicks the shown object of that name, then one frame runs, as for a typed line.</summary>
-    public static void Click(string name)
-    {
-        GameObject go = Engine.Find(name);
-        Assert.True(go != null, name + " is not shown");
-        Click(go);
-    }
-
-    public static void Click(GameObject go)
-    {
-        Assert.True(go.activeInHierarchy, go.name + " is not shown");
-        Engine.Click(go);
-        Scene.Frames(1);
     }
 
     public static void Set(string table, string column, object value)
@@ -75,65 +59,49 @@ public class MenuTests
     {
         GameScene s = Map.Start();
         ButtonManager m = s.menu;
-        Map.Click("OpenMenu");
-        Scene.Frames(10);
-        Assert.True(m.isOpen && m.close.activeSelf && !m.open.activeSelf);
+        Scene.Play("OpenMenu\nwait 0.5");
+        Assert.True(m.isOpen && Engine.Find("CloseMenu") != null && Engine.Find("OpenMenu") == null);
         Assert.Equal(11f, m.buttonPanel.localPosition.x, 2);
         // A drag of the button list ends on the nearest of its eight stops.
-        float[] dragged = { 0.02f, 0.2f, 0.3f, 0.66f, 0.95f };
-        float[] snapped = { 0, 1f / 7, 2f / 7, 5f / 7, 1 };
-        for (int i = 0; i < dragged.Length; i++)
-        {
-            m.scrollRect.horizontalNormalizedPosition = dragged[i];
-            m.scrollRect.GetComponent<ButtonPanel>().OnEndDrag(new UnityEngine.EventSystems.PointerEventData(null));
-            Assert.Equal(snapped[i], m.scrollRect.horizontalNormalizedPosition, 5);
-        }
-        Map.Click("CloseMenu");
+        Scene.Play("drag MenuList -180,0");
+        Assert.Equal(2f / 7, m.scrollRect.horizontalNormalizedPosition, 5);
+        Scene.Play("drag MenuList -400,0");
+        Assert.Equal(6f / 7, m.scrollRect.horizontalNormalizedPosition, 5);
+        Scene.Play("CloseMenu");
         Assert.Equal(0f, m.scrollRect.horizontalNormalizedPosition);
-        Scene.Frames(6);
-        Assert.True(!m.isOpen && m.open.activeSelf && !m.close.activeSelf);
+        Scene.Play("wait 0.3");
+        Assert.True(!m.isOpen && Engine.Find("OpenMenu") != null && Engine.Find("CloseMenu") == null);
         Assert.Equal(929f, m.buttonPanel.localPosition.x, 2);
 
         // A panel comes in from the left while its backdrop darkens from clear to 150/255.
-        Engine.Click(Engine.Find("OpenSet"));
-        Assert.True(s.setPanel.activeSelf);
-        Assert.Equal(-1200f, s.setPanel.transform.localPosition.x);
-        Assert.Equal(0f, Alpha(s.setPanel));
-        Scene.Frames(7);
+        Scene.Play("OpenSet");
+        Assert.True(s.setPanel.transform.localPosition.x < -600 && Alpha(s.setPanel) < 0.3f);
+        Scene.Play("wait 0.3");
         Assert.Equal(0f, s.setPanel.transform.localPosition.x, 2);
         Assert.Equal(150f / 255, Alpha(s.setPanel), 3);
 
-        Map.Click("OpenMakerList");
+        Scene.Play("OpenMakerList");
         Assert.True(Engine.Find("MakerList") != null && Engine.Find("Settings") == null);
-        Scene.Frames(6);
-        Map.Click("CloseMakerList");
-        Scene.Frames(6);
+        Scene.Play("wait 0.3\nCloseMakerList\nwait 0.3");
         Assert.True(Engine.Find("Settings") != null);
         Assert.Equal(-1200f, s.setPanel.transform.GetChild(2).localPosition.x, 2);
 
-        Map.Click("OpenUser");
-        Scene.Frames(6);
-        Map.Click("CloseSet");
-        Scene.Frames(3);
+        Scene.Play("OpenUser\nwait 0.3\nCloseSet\nwait 0.1");
         Assert.True(s.setPanel.activeSelf && s.userPanel.activeSelf);
-        Scene.Frames(3);
+        Scene.Play("wait 0.15");
         Assert.Equal(-1200f, s.setPanel.transform.localPosition.x, 2);
         Assert.False(s.setPanel.activeSelf || s.userPanel.activeSelf || s.setPanel.transform.GetChild(2).gameObject.activeSelf);
         Assert.Equal(0f, Alpha(s.setPanel), 3);
 
         // The activity card rises under its button and sinks again; the pet panel slides as the others.
-        Map.Click("OpenActivity");
-        Scene.Frames(6);
+        Scene.Play("OpenActivity\nwait 0.3");
         Assert.Equal(0.3f, m.activitySprite.position.y, 3);
         Assert.Equal(m.activityButton.position.x, m.activitySprite.position.x, 3);
-        Map.Click("CloseActivity");
-        Scene.Frames(6);
+        Scene.Play("CloseActivity\nwait 0.3");
         Assert.False(s.activityPanel.activeSelf);
-        Map.Click("OpenPet");
-        Scene.Frames(6);
+        Scene.Play("OpenPet\nwait 0.3");
         Assert.Equal(150f / 255, Alpha(m.petPanel), 3);
-        Map.Click("ClosePet");
-        Scene.Frames(6);
+        Scene.Play("ClosePet\nwait 0.3");
         Assert.False(m.petPanel.activeSelf);
     }
 

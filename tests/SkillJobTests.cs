@@ -141,25 +141,7 @@ public class SkillJobTests
 
     static UserPanel User { get { return UserPanel.Instance; } }
 
-    static void OpenShop()
-    {
-        Map.Click("OpenMenu");
-        Map.Click("OpenSkill");
-    }
-
-    static void Buy(int id)
-    {
-        Map.Click(Shop.childs[id]);
-        Map.Click("BuySkill");
-    }
-
-    /// <summary>Closes the open panel and opens the user panel.</summary>
-    static void OpenUser(string close)
-    {
-        Map.Click(close);
-        Scene.Frames(6);
-        Map.Click("OpenUser");
-    }
+    static void Buy(int id) { Scene.Play("SkillRows/" + id + "\nBuySkill"); }
 
     static Transform Cards { get { return Engine.Find("SkillCards").transform; } }
 
@@ -174,10 +156,9 @@ public class SkillJobTests
     public void BoughtSkillsArePaidSavedAndListedAndASwappedSkillIsSavedAndReadBack()
     {
         GameScene s = Map.Start();
-        OpenShop();
-        Map.Click(Shop.childs[0]);
+        Scene.Play("OpenMenu\nOpenSkill\nSkillRows/0");
         Assert.Contains("200", Engine.Find("SkillPrice").GetComponent<Text>().text);
-        Map.Click("BuySkill");
+        Scene.Play("BuySkill");
         Buy(1);
         Buy(5);
         Assert.Equal("0", s.mainControl.goldText.text);
@@ -189,22 +170,22 @@ public class SkillJobTests
         Assert.False(Shop.childs[5].transform.GetChild(1).gameObject.activeSelf);
         Assert.True(Shop.childs[2].transform.GetChild(1).gameObject.activeSelf);
 
-        OpenUser("CloseSkill");
+        Scene.Play("CloseSkill\nwait 0.3\nOpenUser");
         Assert.Equal(SkillName(1), User.skillNameText[1].text);
         Assert.Null(Engine.Find("SkillLock1"));
         Assert.NotNull(Engine.Find("SkillLock2"));
-        Map.Click(User.skills[1]);
+        Scene.Play("UserSkills/1");
         Transform card = Cards.GetChild(0);
         Assert.Equal("5", card.name);
         Assert.Equal(SkillName(5), card.GetChild(2).GetComponent<Text>().text);
-        Map.Click(card.gameObject);
+        Scene.Play("SkillCards/5");
         Assert.Equal("30", Engine.Find("SkillDamage").GetComponent<Text>().text);
         // Skill 5's links are "345": three icons shown, the rest hidden.
         SkillChangePanel change = SkillChangePanel.Instance;
         Assert.Equal(change.clips[5], change.movements[2].sprite);
         Assert.False(change.movements[3].gameObject.activeSelf);
 
-        Map.Click("SkillChangeSure");
+        Scene.Play("SkillChangeSure");
         Assert.Equal("0,5", Map.Saved("user", "skillID"));
         Assert.Equal("1", card.name);
         Assert.Equal(SkillName(5), User.skillNameText[1].text);
@@ -218,17 +199,12 @@ public class SkillJobTests
     public void SkillBoughtAfterTheUserPanelOpenedIsOffered()
     {
         Map.Start();
-        OpenShop();
+        Scene.Play("OpenMenu\nOpenSkill");
         Buy(0);
         Buy(1);
-        OpenUser("CloseSkill");
-        Map.Click("CloseUser");
-        Scene.Frames(6);
-        Map.Click("OpenSkill");
+        Scene.Play("CloseSkill\nwait 0.3\nOpenUser\nCloseUser\nwait 0.3\nOpenSkill");
         Buy(5);
-
-        OpenUser("CloseSkill");
-        Map.Click(User.skills[0]);
+        Scene.Play("CloseSkill\nwait 0.3\nOpenUser\nUserSkills/0");
         Assert.Equal("5", Cards.GetChild(0).name);
     }
 
@@ -236,35 +212,30 @@ public class SkillJobTests
     public void ShopRowsComeOwnedFirstAndATappedRowGrowsShrinksOrHandsOver()
     {
         Map.Start(db => Own(db, "skill", 3, 1));
-        OpenShop();
+        Scene.Play("OpenMenu\nOpenSkill");
         Assert.Equal(0, Shop.childs[3].transform.GetSiblingIndex());
         Assert.Equal(1, Shop.childs[1].transform.GetSiblingIndex());
         RectTransform row3 = (RectTransform)Shop.childs[3].transform, row1 = (RectTransform)Shop.childs[1].transform;
         Transform grids = Shop.GridsParents.transform;
 
-        Map.Click(row3.gameObject);
-        Scene.Frames(10);
+        Scene.Play("SkillRows/3\nwait 0.5");
         Assert.Null(Engine.Find("SkillBuyPanel"));
         Assert.Equal(320, row3.sizeDelta.y);
         Assert.Equal(45, row3.GetChild(0).localPosition.y);
         Assert.Equal(-45, grids.localPosition.y);
         // Another row while one is open: they trade sizes and the list stays put.
-        Map.Click(row1.gameObject);
-        Scene.Frames(10);
+        Scene.Play("SkillRows/1\nwait 0.5");
         Assert.Equal(230, row3.sizeDelta.y);
         Assert.Equal(320, row1.sizeDelta.y);
         Assert.Equal(-45, grids.localPosition.y);
         // The same row again shrinks it, and once more grows it.
-        Map.Click(row1.gameObject);
-        Scene.Frames(10);
+        Scene.Play("SkillRows/1\nwait 0.5");
         Assert.Equal(230, row1.sizeDelta.y);
         Assert.Equal(0, grids.localPosition.y);
-        Map.Click(row1.gameObject);
-        Scene.Frames(10);
+        Scene.Play("SkillRows/1\nwait 0.5");
         Assert.Equal(320, row1.sizeDelta.y);
         // A locked row asks to buy; cancelling buys nothing.
-        Map.Click(Shop.childs[2]);
-        Map.Click("CancelBuySkill");
+        Scene.Play("SkillRows/2\nCancelBuySkill");
         Assert.Null(Engine.Find("SkillBuyPanel"));
         Assert.Equal("3;1", Map.Saved("skill", "id"));
     }
@@ -282,9 +253,7 @@ public class SkillJobTests
     public void LevelUpEquipsTheFirstSpareSkillAndDropsItsCard()
     {
         GameScene s = Map.Start(db => { Own(db, "skill", 0, 1, 5, 7); Map.Set("user", "skillID", "0,1"); });
-        Map.Click("OpenMenu");
-        Map.Click("OpenUser");
-        Map.Click(User.skills[0]);
+        Scene.Play("OpenMenu\nOpenUser\nUserSkills/0");
         Assert.Equal(2, Cards.childCount);
 
         LevelUp(s, 4);
@@ -300,11 +269,10 @@ public class SkillJobTests
     public void LevelUpBeforeTheChangePanelWasOpenedTakesTheSkillOffItsList()
     {
         GameScene s = Map.Start(db => { Own(db, "skill", 0, 1, 5, 7); Map.Set("user", "skillID", "0,1"); });
-        Map.Click("OpenMenu");
-        Map.Click("OpenUser");
+        Scene.Play("OpenMenu\nOpenUser");
         LevelUp(s, 4);
         Assert.Equal("0,1,5", Map.Saved("user", "skillID"));
-        Map.Click(User.skills[0]);
+        Scene.Play("UserSkills/0");
         Assert.Equal("7", Cards.GetChild(0).name);
         Assert.Equal(1, Cards.childCount);
     }
@@ -313,15 +281,7 @@ public class SkillJobTests
     public void LevelUpAfterTheChangePanelsOpenedWithNothingSpareEquipsWhatWasGainedSince()
     {
         GameScene s = Map.Start(db => { Own(db, "skill", 0, 1); Map.Set("user", "skillID", "0,1"); Own(db, "pet", 0); Map.Set("user", "fightPets", "0"); });
-        Map.Click("OpenMenu");
-        Map.Click("OpenUser");
-        Map.Click(User.skills[0]);
-        Map.Click("SkillChangeQuit");
-        Map.Click(User.pets[0]);
-        Map.Click("PetChangeClose");
-        Map.Click("CloseUser");
-        Scene.Frames(6);
-        Map.Click("OpenSkill");
+        Scene.Play("OpenMenu\nOpenUser\nUserSkills/0\nSkillChangeQuit\nUserPets/0\nPetChangeClose\nCloseUser\nwait 0.3\nOpenSkill");
         Buy(5);
         // A pet gained meanwhile, as an egg or a sign-in gives one.
         Own(DBManager.Instance.db, "pet", 3);
@@ -336,34 +296,32 @@ public class SkillJobTests
     public void UserPanelLocksSlotsAboveTheLevelTellsTheUnlockLevelSwapsAPetAndSlidesOut()
     {
         Map.Start(db => { Own(db, "pet", 1, 0); Map.Set("user", "fightPets", "1"); });
-        Map.Click("OpenMenu");
-        Map.Click("OpenUser");
+        Scene.Play("OpenMenu\nOpenUser");
         Assert.Equal("  0/30", Engine.Find("UserExp").GetComponent<Text>().text);
         Assert.Null(Engine.Find("SkillLock1"));
         Assert.NotNull(Engine.Find("SkillLock2"));
         Assert.Null(Engine.Find("PetLock0"));
         Assert.NotNull(Engine.Find("PetLock1"));
 
-        Map.Click("Pet2");
+        Scene.Play("Pet2");
         Assert.Null(Engine.Find("PetChangePanel"));
         Transform tip = Engine.Find("LockTip").transform;
         Assert.Equal("在3级时解锁", tip.GetComponent<Text>().text);
-        Scene.Frames(6);
+        Scene.Play("wait 0.3");
         Assert.Equal(new Vector3(0, -147, 0), tip.localPosition);
-        Map.Click("LockTips");
-        Scene.Frames(6);
+        Scene.Play("LockTips\nwait 0.3");
         Assert.Null(Engine.Find("LockTips"));
-        Map.Click("SkillLock3");
+        Scene.Play("SkillLock3");
         Assert.Equal("在4级时解锁", Engine.Find("LockTip").GetComponent<Text>().text);
 
         // The one pet slot of level 1 holds pet 1; its card swaps in pet 0 with its bonus.
         Assert.Equal(JsonDataManager.Instance.petData[1].name, User.petNameText[0].text);
-        Map.Click(User.pets[0]);
+        Scene.Play("UserPets/1");
         Transform card = Engine.Find("PetCards").transform.GetChild(0);
         Assert.Equal(JsonDataManager.Instance.petData[0].name, card.GetChild(2).GetComponent<Text>().text);
-        Map.Click(card.gameObject);
+        Scene.Play("PetCards/0");
         Assert.Equal(JsonDataManager.Instance.petData[0].introduce, Engine.Find("PetIntro").GetComponent<Text>().text);
-        Map.Click("PetChangeSure");
+        Scene.Play("PetChangeSure");
         Assert.Equal("0", Map.Saved("user", "fightPets"));
         Assert.Equal("1", card.name);
         Assert.Equal(JsonDataManager.Instance.petData[0].name, User.petNameText[0].text);
@@ -371,10 +329,9 @@ public class SkillJobTests
         Assert.Equal(0.05f, MovementsForm.Instance.petExtraExp);
         Assert.Equal(0f, MovementsForm.Instance.petExtraMoney);
 
-        Map.Click("UserBackdrop");
-        Scene.Frames(2);
+        Scene.Play("UserBackdrop\nwait 0.1");
         Assert.True(User.gameObject.activeSelf);
-        Scene.Frames(5);
+        Scene.Play("wait 0.2");
         Assert.False(User.gameObject.activeSelf);
         Assert.Equal(Vector3.zero, User.transform.localPosition);
     }
@@ -383,7 +340,7 @@ public class SkillJobTests
     public void SelfWrittenListBuildsThirtyRowsAndFollowsTheDragWithinItsBounds()
     {
         Map.Start(db => Own(db, "skill", 0));
-        OpenShop();
+        Scene.Play("OpenMenu\nOpenSkill\nwait 0.3");
         SelfWrittingPanel list = Engine.Find("SelfWrittenList").GetComponent<SelfWrittingPanel>();
         Transform grids = list.GridsParents.transform;
         Assert.Equal(30, grids.childCount);
@@ -391,20 +348,15 @@ public class SkillJobTests
         Assert.Equal("skill0", list.skills[7].transform.GetChild(1).GetChild(0).GetComponent<Image>().sprite.name);
         Assert.Equal(-3119, grids.localPosition.y);
 
-        Input.MouseMove(Vector3.zero);
-        list.OnPointerDown(Pointer);
-        Input.MouseMove(new Vector3(0, 100, 0));
-        Scene.Frames(3);
+        // The list follows twice the drag, within its bounds, and stays once let go.
+        Scene.Play("drag SelfWrittenList 0,100 0,100");
         Assert.Equal(-2919, grids.localPosition.y);
-        Input.MouseMove(new Vector3(0, 5000, 0));
-        Scene.Frames(3);
+        Scene.Play("drag SelfWrittenList 0,5000 0,5000");
         Assert.Equal(3119, grids.localPosition.y);
-        Input.MouseMove(new Vector3(0, -5000, 0));
-        Scene.Frames(3);
+        Scene.Play("drag SelfWrittenList 0,-5000 0,-5000");
         Assert.Equal(-3119, grids.localPosition.y);
-        list.OnPointerUp(Pointer);
-        Input.MouseMove(new Vector3(0, 100, 0));
-        Scene.Frames(3);
+        Input.MouseMove(new Vector3(0, 5000, 0));
+        Scene.Play("wait 0.2");
         Assert.Equal(-3119, grids.localPosition.y);
     }
 

@@ -6,11 +6,7 @@ public class SoundTests
 {
     static Slider Slider(string name) { return Engine.Find(name).GetComponent<Slider>(); }
 
-    static void OpenSettings()
-    {
-        Map.Click("OpenMenu");
-        Map.Click("OpenSet");
-    }
+    static void OpenSettings() { Scene.Play("OpenMenu\nOpenSet"); }
 
     [Fact]
     public void SliderVolumesAreAppliedSavedAndShownAfterRestart()
@@ -25,9 +21,7 @@ public class SoundTests
         OpenSettings();
         Assert.Equal("windowshow", audio[1].lastOneShot.name);
         Assert.Equal(1f, Slider("MusicSlider").value);
-        Slider("MusicSlider").value = 0.5f;
-        Slider("SoundSlider").value = 0;
-        Scene.Frames(1);
+        Scene.Play("set MusicSlider 0.5\nset SoundSlider 0");
         Assert.Equal(0.1f, audio[0].volume, 4);
         Assert.Equal(0f, audio[1].volume);
 
