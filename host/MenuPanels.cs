@@ -17,10 +17,11 @@ public partial class GameScene
         Transform main = basicScene.main.transform;
         menu = Ui<ButtonManager>("Menu", main);
         Transform t = menu.transform;
-        menu.open = Button("OpenMenu", t).gameObject;
-        menu.open.GetComponent<Button>().onClick.AddListener(menu.Open);
-        menu.close = Button("CloseMenu", t).gameObject;
-        menu.close.GetComponent<Button>().onClick.AddListener(menu.Close);
+        Button open = Button("OpenMenu", t), close = Button("CloseMenu", t);
+        open.onClick.AddListener(menu.Open);
+        close.onClick.AddListener(menu.Close);
+        menu.open = open.gameObject;
+        menu.close = close.gameObject;
         menu.close.SetActive(false);
         menu.buttonPanel = Ui<Image>("MenuBar", t).transform;
         menu.buttonPanel.localPosition = new Vector3(929, 0, 0);
