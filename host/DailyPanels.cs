@@ -35,7 +35,7 @@ public partial class GameScene
             Ui<Image>("Mask", card);
         }
         typeof(SignPanel).GetField("day", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(sign, day);
-        Button("CloseSign", t).onClick.AddListener(() => Object.FindObjectOfType<ButtonManager>(true).CloseSign());
+        Button("CloseSign", t).onClick.AddListener(menu.CloseSign);
     }
 
     /// <summary>The egg store: each egg sits first in its slot with three more children, so that the glow
@@ -82,7 +82,7 @@ public partial class GameScene
         d.maskeSure = Panel("RefreshSure", t);
         Button("SureRefresh", d.maskeSure.transform).onClick.AddListener(d.Sure);
         Button("CancelRefresh", d.maskeSure.transform).onClick.AddListener(d.CloseMakeSure);
-        Button("CloseStore", t).onClick.AddListener(() => Object.FindObjectOfType<ButtonManager>(true).CloseStore());
+        Button("CloseStore", t).onClick.AddListener(menu.CloseStore);
 
         d.showRewardPanel = Panel("ShowReward", basicScene.main.transform);
         for (int i = 0; i < 3; i++)
@@ -124,7 +124,7 @@ public partial class GameScene
         r.panel1Tips = Panel("RobotTips", t);
         Ui<Text>("TipText", r.panel1Tips.transform);
         Button("CloseRobotTips", r.panel1Tips.transform).onClick.AddListener(r.ClosePanel1Tips);
-        Button("CloseRobot", t).onClick.AddListener(() => Object.FindObjectOfType<ButtonManager>(true).CloseRobot());
+        Button("CloseRobot", t).onClick.AddListener(menu.CloseRobot);
 
         RowButtons(mainData.robotRequestGrids, new[] { "Agree", "Disagree" }, b => new UnityAction[] { b.RobotRequestAgree, b.RobotRequestDisagree });
         RowButtons(mainData.panel1Grids, new[] { "Receive" }, b => new UnityAction[] { b.RecievedSTButton });

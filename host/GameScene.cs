@@ -248,12 +248,11 @@ public partial class GameScene
     }
 
     /// <summary>
-    /// The interlude that the board closes, and the test scripts of the map that no other code
+    /// The interlude's picture, and the test scripts of the map that no other code
     /// reaches: the list that grows its entries on keys and the liquid effect's test on P.
     /// </summary>
     void BuildOthers(Transform t)
     {
-        basicScene.interlude.AddComponent<InterludeManager>();
         Ui<Image>("InterludeImage", basicScene.interlude.transform);
 
         VerticalSrcollTest list = Ui<ScrollRect>("ScrollTest", t).gameObject.AddComponent<VerticalSrcollTest>();
