@@ -22,6 +22,8 @@ public partial class GameScene
     // Panels that more than one part of the scene opens or wires.
     public GameObject levelNotice, stPanel, shop, goldNotice;
     public GameObject userPanel, signPanel, setPanel, skillShopPanel, storePanel, activityPanel, robotPanel;
+    /// <summary>Every panel the parts build, whose showing and closing the start reports.</summary>
+    public readonly List<GameObject> panels = new List<GameObject>();
     GameObject prefabs;
     List<GameObject> levelButtons;
 
@@ -296,6 +298,7 @@ public partial class GameScene
     {
         GameObject go = Ui<Image>(name, parent).gameObject;
         go.SetActive(false);
+        panels.Add(go);
         return go;
     }
 

@@ -101,7 +101,12 @@ public static class Program
             else frames.Enqueue(() => Up(go, true));
         }
         else if (verb == "type" && go != null && go.GetComponent<InputField>() != null && words.Length > 2)
-            go.GetComponent<InputField>().text = rest.Substring(words[1].Length).Trim();
+        {
+            // Typed, then the keyboard closed: the field ends its editing.
+            InputField field = go.GetComponent<InputField>();
+            field.text = rest.Substring(words[1].Length).Trim();
+            field.onEndEdit.Invoke(field.text);
+        }
         else if (verb == "set" && go != null && go.GetComponent<Slider>() != null && words.Length > 2)
             go.GetComponent<Slider>().value = float.Parse(words[2], CultureInfo.InvariantCulture);
         else if (words.Length == 1 && !char.IsDigit(line[0]) && Enum.TryParse(line, true, out key)) frames.Enqueue(() => Input.PressKey(key));
@@ -114,11 +119,11 @@ public static class Program
         else if (line.Length > 0) Console.WriteLine("nothing to do with \"" + line + "\": no such key, object or command");
     }
 
-    /// <summary>A pointer press on the object: its pointer-down handler, and the mouse at its position when it has a collider.</summary>
+    /// <summary>A pointer press on the object: its pointer-down handler, and the mouse at its position when it or a child has a collider (a board cell and its tile).</summary>
     static void Down(GameObject go)
     {
         Send<IPointerDownHandler>(go, h => h.OnPointerDown(Data()));
-        if (go.GetComponent<Collider>() != null) Input.MouseDown(go.transform.position);
+        if (go.transform.GetComponentInChildren<Collider>() != null) Input.MouseDown(go.transform.position);
     }
 
     /// <summary>The pointer let go over the object it pressed: pointer up, then the click, as the engine sends them.</summary>
@@ -126,7 +131,7 @@ public static class Program
     {
         Send<IPointerUpHandler>(go, h => h.OnPointerUp(Data()));
         if (click) Send<IPointerClickHandler>(go, h => h.OnPointerClick(Data()));
-        if (go.GetComponent<Collider>() != null) Input.MouseUp(go.transform.position);
+        if (go.transform.GetComponentInChildren<Collider>() != null) Input.MouseUp(go.transform.position);
     }
 
     static void Drag(string[] points)
@@ -213,7 +218,7 @@ public static class Program
         Image image = go.GetComponent<Image>();
         Slider slider = go.GetComponent<Slider>();
         InputField field = go.GetComponent<InputField>();
-        if (label != null && label.text.Length > 0) text.Append(" \"").Append(label.text.Replace("\n", " ")).Append('"');
+        if (label != null && !string.IsNullOrEmpty(label.text)) text.Append(" \"").Append(label.text.Replace("\n", " ")).Append('"');
         if (image != null && image.sprite != null) text.Append(" [").Append(image.sprite.name).Append(']');
         if (image != null && image.fillAmount < 1) text.Append(" fill ").Append(image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
         if (slider != null) text.Append(" value ").Append(slider.value.ToString("0.##", CultureInfo.InvariantCulture));
@@ -230,11 +235,7 @@ public static class Program
         readonly Dictionary<string, string> last = new Dictionary<string, string>();
         bool loaded;
 
-        public Watch(LogoScene logo)
-        {
-            this.logo = logo;
-            last["first-run panel"] = last["tutorial"] = "closed";
-        }
+        public Watch(LogoScene logo) { this.logo = logo; }
 
         public void Report()
         {
@@ -247,10 +248,26 @@ public static class Program
             loaded = true;
             string st = scene.mainData.stText.text;
             if (st.Length > 0 && Say("stamina", st, false)) Console.WriteLine("stamina " + st + " (saved: " + SavedStamina() + ")");
-            Say("first-run panel", scene.firstPanel.gameObject.activeInHierarchy ? "shown" : "closed");
+            if (scene.mainControl.goldText.text.Length > 0) Say("gold", scene.mainControl.goldText.text);
             if (scene.firstPanel.nameText.text.Length > 0) Say("name", scene.firstPanel.nameText.text);
             if (scene.firstPanel.errorPanel.activeInHierarchy) Say("message", scene.firstPanel.errorText.text);
-            Say("tutorial", scene.guide.maskTra.gameObject.activeInHierarchy ? "shown" : "closed");
+            if (scene.basicScene.mission.activeInHierarchy) Say("boss HP", scene.bossManager.bossHP.text);
+            foreach (GameObject panel in scene.panels)
+            {
+                string label = panel == scene.firstPanel.gameObject ? "first-run panel" : panel == scene.guide.maskTra.gameObject ? "tutorial" : panel.name;
+                if (!panel.activeInHierarchy) Say(label, "closed");
+                // A panel shown says what it reads.
+                else if (Say(label, "shown", false)) Console.WriteLine(label + ": shown" + Texts(panel));
+            }
+        }
+
+        /// <summary>The texts shown in the object, in order.</summary>
+        static string Texts(GameObject go)
+        {
+            StringBuilder text = new StringBuilder();
+            foreach (Text t in go.GetComponentsInChildren<Text>())
+                if (t.gameObject.activeInHierarchy && !string.IsNullOrEmpty(t.text)) text.Append(" \"").Append(t.text.Replace("\n", " ")).Append('"');
+            return text.ToString();
         }
 
         static void Loaded()
@@ -268,12 +285,15 @@ public static class Program
                 return reader.Read() ? reader.GetInt32(0) : -1;
         }
 
-        /// <summary>Prints "what: now" when it differs from the last time; true when it did.</summary>
+        /// <summary>Prints "what: now" when it differs from the last time; true when it did. What is
+        /// first seen closed, or gold first seen, is taken as it is.</summary>
         bool Say(string what, string now, bool print = true)
         {
             string was;
             if (last.TryGetValue(what, out was) && was == now) return false;
+            bool first = was == null;
             last[what] = now;
+            if (first && (now == "closed" || what == "gold")) return false;
             if (print) Console.WriteLine(what + ": " + now);
             return true;
         }

@@ -75,7 +75,11 @@ namespace UnityEngine
                 waitFor = null;
                 waitUntil = 0;
                 IEnumerator top = stack.Peek();
-                if (!top.MoveNext())
+                bool more;
+                // As in Unity, an exception in a coroutine is logged and ends that coroutine.
+                try { more = top.MoveNext(); }
+                catch (Exception e) { Debug.LogException(e); done = true; return; }
+                if (!more)
                 {
                     stack.Pop();
                     done = stack.Count == 0;
