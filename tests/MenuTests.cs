@@ -104,47 +104,4 @@ public class MenuTests
         Scene.Play("ClosePet\nwait 0.3");
         Assert.False(m.petPanel.activeSelf);
     }
-
-    /// <summary>Held as it was: the interlude and the notices that close themselves are placed by another part.</summary>
-    [Fact]
-    public void InterludeClosesOnItsMessageAndANoticeByItsButton()
-    {
-        Scene.Fresh();
-        GameObject interlude = Scene.Add<InterludeManager>("Interlude").gameObject;
-        interlude.SendMessage("ClosePanel");
-        CloseNotice notice = Scene.Add<CloseNotice>("Notice");
-        Button ok = Scene.Ui<Button>("Ok", notice.transform);
-        ok.onClick.AddListener(notice.Close);
-        Engine.Click(ok.gameObject);
-        Assert.False(interlude.activeSelf || notice.gameObject.activeSelf);
-    }
-
-    /// <summary>Held as it was: VerticalSrcollTest is placed by another part.</summary>
-    [Fact]
-    public void ListEntriesGrowAndShrinkByKey()
-    {
-        Scene.Fresh();
-        VerticalSrcollTest v = Scene.Add<VerticalSrcollTest>("Scroll");
-        v.content = Scene.Ui<Image>("Content").gameObject;
-        v.objs = new GameObject[3];
-        for (int i = 0; i < 3; i++)
-        {
-            v.objs[i] = Scene.Ui<Image>("Entry" + i, v.content.transform).gameObject;
-            ((RectTransform)v.objs[i].transform).sizeDelta = new Vector2(800, 230);
-        }
-        Scene.Frames(1);
-        // A wins over S, and the pairs of the three entries are checked apart.
-        Input.PressKey(KeyCode.A);
-        Input.PressKey(KeyCode.S);
-        Input.PressKey(KeyCode.Z);
-        Scene.Frames(12);
-        Assert.Equal(new Vector2(800, 230), ((RectTransform)v.objs[0].transform).sizeDelta);
-        Assert.Equal(320f, ((RectTransform)v.objs[1].transform).sizeDelta.y, 2);
-        Assert.Equal(320f, ((RectTransform)v.objs[2].transform).sizeDelta.y, 2);
-        Assert.Equal(-45f, v.content.transform.localPosition.y, 2);
-        Input.PressKey(KeyCode.X);
-        Scene.Frames(12);
-        Assert.Equal(230f, ((RectTransform)v.objs[2].transform).sizeDelta.y, 2);
-        Assert.Equal(0f, v.content.transform.localPosition.y, 2);
-    }
 }

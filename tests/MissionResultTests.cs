@@ -156,9 +156,16 @@ public class MissionResultTests
     {
         GameScene s = Map();
         Play(0);
-        Save("user", "gold", 500);
+        Save("user", "gold", 499);
         LastMoveFails();
         Assert.True(Shown("ContinuePanel"));
+        // 499 is short: the gold notice, the panel stays, nothing paid.
+        Click("Continue");
+        Assert.True(s.goldNotice.activeSelf);
+        Assert.True(Shown("ContinuePanel"));
+        Assert.Equal(499, Saved().vo.money);
+        Click("GoldNoticeClose");
+        Save("user", "gold", 500);
         Click("Continue");
         Assert.False(Shown("ContinuePanel"));
         Assert.Equal(0, Saved().vo.money);

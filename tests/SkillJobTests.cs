@@ -1,139 +1,7 @@
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-
-/// <summary>
-/// What the skill and pet panels need around them: the save and tables loaded as GameControl.Awake
-/// loads them, the scene singletons they call (asleep, only their fields read) and UserPanel with
-/// its two change panels, wired as the editor would.
-/// </summary>
-static class SkillPetScene
-{
-    public static GameObject Root, Prefabs, Others;
-    public static MainControl Main;
-    public static DrawPanel Draw;
-    public static RefreshSkillPet Refresh;
-
-    public static void Boot(int gold)
-    {
-        Scene.Fresh();
-        DBManager.Instance.init();
-        DBManager.Instance.db.UpdateValues("user", new[] { "gold" }, new[] { gold.ToString() }, "id", "=", "1");
-        Load();
-    }
-
-    /// <summary>As after a restart: the same save, nothing in memory.</summary>
-    public static void Reload()
-    {
-        Scene.Restart();
-        DBManager.Instance.init();
-        Load();
-    }
-
-    static void Load()
-    {
-        JsonDataManager.Instance.InitJsonData();
-        UserManager.Instance.InitUserData();
-        UserManager.Instance.InitPetData();
-        UserManager.Instance.InitSkillData();
-        Root = new GameObject("Canvas");
-        Root.SetActive(false);
-        Prefabs = Obj("Prefabs", Root, false);
-        Others = Obj("Others", Root, false);
-        Main = Others.AddComponent<MainControl>();
-        Main.goldText = Ui<Text>("Gold", Others);
-        Draw = Others.AddComponent<DrawPanel>();
-        Draw.goldNotice = Obj("GoldNotice", Others, false);
-        Others.AddComponent<GuideManager>().UIArray = new GameObject[10];
-        Refresh = Obj("RefreshSkillPet", Root).AddComponent<RefreshSkillPet>();
-    }
-
-    public static GameObject Obj(string name, GameObject parent, bool active = true)
-    {
-        GameObject go = Scene.Ui<Image>(name, parent.transform).gameObject;
-        go.SetActive(active);
-        return go;
-    }
-
-    public static T Ui<T>(string name, GameObject parent) where T : Component { return Scene.Ui<T>(name, parent.transform); }
-
-    public static T[] Many<T>(string name, GameObject parent, int n) where T : Component
-    {
-        return Enumerable.Range(0, n).Select(i => Ui<T>(name + i, parent)).ToArray();
-    }
-
-    public static GameObject[] Objs(string name, GameObject parent, int n)
-    {
-        return Many<Image>(name, parent, n).Select(i => i.gameObject).ToArray();
-    }
-
-    public static Button Button(GameObject go, UnityEngine.Events.UnityAction call)
-    {
-        Button b = go.AddComponent<Button>();
-        b.onClick.AddListener(call);
-        return b;
-    }
-
-    /// <summary>A change-panel card prefab: frame, icon, name; its button calls the card script.</summary>
-    static GameObject Card<T>(string name, System.Func<T, UnityEngine.Events.UnityAction> click) where T : Component
-    {
-        GameObject card = Obj(name, Prefabs);
-        Obj("Frame", card);
-        Obj("Icon", card);
-        Ui<Text>("Name", card);
-        Button(card, click(card.AddComponent<T>()));
-        return card;
-    }
-
-    public static UserPanel BuildUser()
-    {
-        GameObject go = Obj("UserPanel", Root, false);
-        Obj("Backdrop", go);
-        UserPanel u = go.AddComponent<UserPanel>();
-        u.name = Ui<Text>("Name", go);
-        u.level = Ui<Text>("Level", go);
-        u.expText = Ui<Text>("Exp", go);
-        u.distance = Ui<Text>("Distance", go);
-        u.skills = Objs("Skill", go, 4);
-        u.skillLocks = Objs("SkillLock", go, 4);
-        u.skillNameText = Many<Text>("SkillName", go, 4);
-        u.pets = Objs("Pet", go, 4);
-        u.petLocks = Objs("PetLock", go, 4);
-        u.petNameText = Many<Text>("PetName", go, 4);
-        u.lockTips = Obj("LockTips", go, false);
-        Ui<Text>("Tip", u.lockTips);
-
-        u.skillChangePanel = Obj("SkillChangePanel", go, false);
-        SkillChangePanel sc = u.skillChangePanel.AddComponent<SkillChangePanel>();
-        sc.movements = Many<Image>("Move", u.skillChangePanel, 6);
-        sc.clips = Enumerable.Range(0, 6).Select(i => Resources.Load<Sprite>("clip" + i)).ToArray();
-        sc.InformationPanel = Obj("Info", u.skillChangePanel, false);
-        sc.damageText = Ui<Text>("Damage", sc.InformationPanel);
-        sc.introduceText = Ui<Text>("Intro", sc.InformationPanel);
-        sc.skillInstance = Card<skillButton>("SkillCard", b => b.Click);
-        sc.skillParents = Refresh.skillParents = Obj("SkillList", u.skillChangePanel);
-
-        u.petChangePanel = Obj("PetChangePanel", go, false);
-        PetChangePanel pc = u.petChangePanel.AddComponent<PetChangePanel>();
-        pc.InformationPanel = Obj("Info", u.petChangePanel, false);
-        pc.introduceText = Ui<Text>("Intro", pc.InformationPanel);
-        pc.petInstance = Card<PetChangeButton>("PetCard", b => b.Click);
-        pc.petParents = Refresh.petParents = Obj("PetList", u.petChangePanel);
-        return u;
-    }
-
-    /// <summary>The saved values of one column, row by row.</summary>
-    public static string Saved(string table, string column)
-    {
-        var reader = (System.Data.IDataReader)typeof(SQLiteHelper).GetMethod("ReadFullTable").Invoke(DBManager.Instance.db, new object[] { table });
-        List<string> values = new List<string>();
-        while (reader.Read()) values.Add(reader.GetValue(reader.GetOrdinal(column)).ToString());
-        reader.Close();
-        return string.Join(";", values);
-    }
-}
 
 public class SkillJobTests
 {
@@ -196,7 +64,7 @@ public class SkillJobTests
     }
 
     [Fact]
-    public void SkillBoughtAfterTheUserPanelOpenedIsOffered()
+    public void SkillBoughtAfterTheUserPanelOpenedIsOfferedAndOneBeyondTheGoldShowsTheGoldNotice()
     {
         Map.Start();
         Scene.Play("OpenMenu\nOpenSkill");
@@ -206,6 +74,13 @@ public class SkillJobTests
         Buy(5);
         Scene.Play("CloseSkill\nwait 0.3\nOpenUser\nUserSkills/0");
         Assert.Equal("5", Cards.GetChild(0).name);
+        // All the gold is spent: skill 2 is refused with the gold notice, nothing paid or saved.
+        Scene.Play("CloseUser\nwait 0.3\nOpenSkill");
+        Buy(2);
+        Assert.True(GameScene.Current.goldNotice.activeSelf);
+        Assert.NotNull(Engine.Find("SkillBuyPanel"));
+        Assert.Equal("0", Map.Saved("user", "gold"));
+        Assert.Equal("0;1;5", Map.Saved("skill", "id"));
     }
 
     [Fact]
@@ -358,43 +233,5 @@ public class SkillJobTests
         Input.MouseMove(new Vector3(0, 5000, 0));
         Scene.Play("wait 0.2");
         Assert.Equal(-3119, grids.localPosition.y);
-    }
-
-    static readonly UnityEngine.EventSystems.PointerEventData Pointer = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current);
-
-    /// <summary>Held for the mission screen's part: it needs the mission screen.</summary>
-    [Fact]
-    public void HoldingAChargingSkillShowsItsLinksAndReleasingHidesThemButAClickDoesNot()
-    {
-        SkillPetScene.Boot(0);
-        BossManager boss = SkillPetScene.Others.AddComponent<BossManager>();
-        SkillPetScene.Others.AddComponent<ElimMouseMoveControl>();
-        GameObject slot = SkillPetScene.Obj("2", SkillPetScene.Root);
-        SkillPetScene.Ui<Image>("Fill", slot).fillAmount = 0.5f;
-        boss.skills = new[] { slot };
-        GameObject link = boss.showLinkPanel = SkillPetScene.Obj("LinkPanel", SkillPetScene.Root, false);
-        SkillPetScene.Obj("Back", link);
-        SkillPetScene.Obj("Bar", SkillPetScene.Obj("Frame", link));
-        boss.movements = SkillPetScene.Many<Image>("Move", link, 6);
-        boss.clips = new Sprite[6];
-        SkillButtonClick button = slot.AddComponent<SkillButtonClick>();
-        button.i = 0;
-        SkillPetScene.Root.SetActive(true);
-        Scene.Frames(1);
-
-        button.OnPointerClick(Pointer);
-        Assert.False(link.activeSelf);
-        button.OnPointerDown(Pointer);
-        Scene.Frames(3);
-        Assert.False(link.activeSelf);
-        Scene.Frames(2);
-        Assert.True(link.activeSelf);
-        // Skill 2 has five links and is half charged: three of them lit.
-        Assert.Equal(1f, boss.movements[2].color.a);
-        Assert.Equal(0.5f, boss.movements[3].color.a);
-        Assert.False(boss.movements[5].gameObject.activeSelf);
-        button.OnPointerUp(Pointer);
-        Scene.Frames(8);
-        Assert.False(link.activeSelf);
     }
 }

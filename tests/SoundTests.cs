@@ -35,30 +35,23 @@ public class SoundTests
         Assert.Equal(0.5f, PlayerPrefs.GetFloat("bgmVolume", 1));
     }
 
-    /// <summary>Held for the mission screen's part: it enters and leaves a mission.</summary>
     [Fact]
     public void MusicFollowsTheScreenAtTheSetVolume()
     {
-        GameScene s = Map.Start();
-        PausePanel pause = Scene.Add<PausePanel>("PausePanel");
-        pause.pausePanel = new GameObject("Pause");
-        pause.makeSurePanel = new GameObject("MakeSure");
-        pause.noticeImage = Scene.Ui<Image>("Notice");
-        pause.Notice = new Sprite[2];
+        MissionHelp.Map();
         AudioSource[] audio = AudioManager.Instance.GetComponentsInChildren<AudioSource>();
-        AudioManager.Instance.BGMSetVolume(0.5f);
+        OpenSettings();
+        Scene.Play("set MusicSlider 0.5\nCloseSet\nwait 0.3");
 
-        // Starting a level (the level notice sets stEnough) enters the mission screen: fight music.
-        // The mission screen's own objects are other jobs' and not built here.
-        s.mainControl.stEnough = true;
-        Scene.Frames(2);
+        // Starting a level enters the mission screen: fight music; leaving by the pause panel brings the map's back.
+        MissionHelp.Play(0);
         Assert.Equal("fightbg", audio[0].clip.name);
         Assert.True(audio[0].isPlaying);
         Assert.Equal(0.1f, audio[0].volume, 4);
-        pause.MakeSure(2);
-        pause.Sure();
-        Scene.Frames(2);
+        Scene.Play("Pause\nPauseHome\nPauseSure\nwait 0.1");
+        Assert.True(GameScene.Current.basicScene.main.activeSelf);
         Assert.Equal("gamebg", audio[0].clip.name);
+        Assert.True(audio[0].isPlaying);
         Assert.Equal(0.1f, audio[0].volume, 4);
     }
 }

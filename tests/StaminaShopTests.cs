@@ -93,10 +93,6 @@ public class StaminaShopTests
     public void StaminaCostsTheFullPriceElseTheGoldNoticeWhoseOkReopensThePotions()
     {
         GameScene s = Map(0);
-        // The store part's DrawPanel, whose gold notice BuyStPanel shows, stands here until that part lands.
-        GameObject store = new GameObject("Store");
-        store.SetActive(false);
-        store.AddComponent<DrawPanel>().goldNotice = s.goldNotice;
         Scene.Play("StaminaPlus\nBuySt3");
         Assert.True(s.goldNotice.activeSelf);
         Assert.Equal(1000, StartUpHelp.Saved().money);

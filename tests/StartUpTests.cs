@@ -80,8 +80,7 @@ public class StartUpTests
     {
         Scene.Fresh();
         StartUpHelp.Main();
-        BuyStPanel shop = Scene.Add<BuyStPanel>("BuyStPanel");
-        shop.BuySt1();
+        Scene.Play("StaminaPlus\nBuySt1");
         Scene.Restart();
         Scene.Start();
         Assert.Equal(500, Y.SingleTon<UserManager>.Instance.vo.money);

@@ -6,13 +6,6 @@ using Xunit;
 
 public class UiEffectTests
 {
-    static Image Effect(string name, Transform parent, Color color)
-    {
-        Image image = Scene.Ui<Image>(name, parent);
-        image.color = color;
-        return image;
-    }
-
     /// <summary>A returning player's map.</summary>
     static GameScene Map()
     {
@@ -68,41 +61,69 @@ public class UiEffectTests
     [Fact]
     public void MissionEffectsStepSpinPlayTheLiquidAndDestroyThemselvesOverFrames()
     {
-        Scene.Fresh();
-        LightLinkCon link = Scene.Ui<Image>("Link").gameObject.AddComponent<LightLinkCon>();
-        Sprite[] lights = { new Sprite(), new Sprite(), new Sprite() };
-        link.lights.AddRange(lights);
-        Transform spin = Scene.Add<SkillInstanceRotate>("SkillInstance").transform;
-        GameObject spark = Scene.Add<DestroySelf>("Spark").gameObject;
-        // NianYe plays when its object is enabled, its fields set as the editor would beforehand.
-        GameObject holder = new GameObject("NianYe");
-        holder.SetActive(false);
-        NianYe nianYe = holder.AddComponent<NianYe>();
-        nianYe.nianye0 = Effect("NianYe0", holder.transform, Color.white).gameObject;
-        nianYe.nianye1 = Effect("NianYe1", holder.transform, Color.red).gameObject;
-        holder.SetActive(true);
-        Assert.True(nianYe.nianye0.activeSelf && nianYe.nianye1.activeSelf);
-        Assert.Equal(0f, nianYe.nianye1.GetComponent<Image>().color.a);
-
-        List<Sprite> shown = new List<Sprite>();
-        for (int frame = 1; frame <= 60; frame++)
+        // Level 3's boss heals after three chains; the one skill slot holds skill 0 ("2323", a random blast).
+        GameScene s = MissionHelp.Map();
+        MissionHelp.Save("user", "skillID", "0");
+        MissionHelp.Play(2);
+        MissionHelp.Paint("2323");
+        // The light between two linked blocks steps through its frames while the link is held.
+        Input.MouseDown(MissionHelp.Cell(0, 0).transform.position);
+        Scene.Frames(1);
+        Input.MouseMove(MissionHelp.Cell(0, 1).transform.position);
+        Scene.Frames(1);
+        Image link = Engine.Find("LightLink(Clone)").GetComponent<Image>();
+        List<Sprite> lights = link.GetComponent<LightLinkCon>().lights, shown = new List<Sprite> { link.sprite };
+        for (int frame = 1; frame <= 40; frame++)
         {
             Scene.Frames(1);
-            if (shown.Count == 0 || shown[shown.Count - 1] != link.GetComponent<Image>().sprite) shown.Add(link.GetComponent<Image>().sprite);
-            if (frame == 5) Assert.InRange(nianYe.nianye0.transform.localScale.x, 0.01f, 0.99f);
-            if (frame == 20) Assert.Equal(60f, spin.eulerAngles.z, 2);
-            if (frame == 30) Assert.True(spark != null);
-            if (frame == 32) Assert.True(spark == null);
+            if (shown[shown.Count - 1] != link.sprite) shown.Add(link.sprite);
         }
-        Assert.Equal(new List<Sprite> { null, lights[0], lights[1], lights[2], lights[0], lights[1], lights[2], lights[0] }, shown.GetRange(0, 8));
-        Assert.Equal(180f, spin.eulerAngles.z, 2);
-        // The liquid shrinks away and springs back transparent, while the second image fades in.
-        Assert.Equal(Vector3.one, nianYe.nianye0.transform.localScale);
-        Assert.Equal(0f, nianYe.nianye0.GetComponent<Image>().color.a);
-        Assert.Equal(Color.red, nianYe.nianye1.GetComponent<Image>().color);
-        holder.SetActive(false);
-        Assert.Equal(Color.white, nianYe.nianye0.GetComponent<Image>().color);
-        Assert.False(nianYe.nianye0.activeSelf || nianYe.nianye1.activeSelf);
+        Assert.Equal(new List<Sprite> { s.elimControl.lightLink.GetComponent<Image>().sprite, lights[0], lights[1], lights[2], lights[0], lights[1], lights[2], lights[0] }, shown.GetRange(0, 8));
+        for (int j = 2; j < 4; j++)
+        {
+            Input.MouseMove(MissionHelp.Cell(0, j).transform.position);
+            Scene.Frames(1);
+        }
+        Input.MouseUp(MissionHelp.Cell(0, 3).transform.position);
+        MissionHelp.Wait(1);
+
+        // The used skill's picture spins 60 degrees a second on its way to the boss.
+        Scene.Play(s.bossManager.skills[0].name);
+        Transform spin = s.bossManager.skillInstance.transform;
+        float z = spin.eulerAngles.z;
+        Scene.Frames(20);
+        Assert.Equal(z + 60, spin.eulerAngles.z, 2);
+        Scene.Play("wait 2");
+        Assert.False(spin.gameObject.activeSelf);
+
+        // The heal's effect destroys itself 1.5 s after it starts.
+        MissionHelp.Drag(MissionHelp.Triples().First());
+        MissionHelp.Wait(2.5f);
+        MissionHelp.Drag(MissionHelp.Triples().First());
+        int frames = 0;
+        while (Engine.Find("Cure(Clone)") == null && frames++ < 100) Scene.Frames(1);
+        GameObject cure = Engine.Find("Cure(Clone)");
+        Assert.NotNull(cure);
+        Scene.Frames(29);
+        Assert.True(cure != null);
+        Scene.Frames(2);
+        Assert.True(cure == null);
+
+        // A boss's cover on a skill slot: the liquid shrinks away and springs back transparent while the stain fades in.
+        NianYe cover = s.bossManager.nianYe[0].GetComponent<NianYe>();
+        s.bossManager.UseBossSkill();
+        Assert.True(cover.nianye0.activeSelf && cover.nianye1.activeSelf);
+        Assert.Equal(0f, cover.nianye1.GetComponent<Image>().color.a);
+        Scene.Frames(5);
+        Assert.InRange(cover.nianye0.transform.localScale.x, 0.01f, 0.99f);
+        Scene.Frames(55);
+        Assert.Equal(Vector3.one, cover.nianye0.transform.localScale);
+        Assert.Equal(0f, cover.nianye0.GetComponent<Image>().color.a);
+        Assert.Equal(Color.white, cover.nianye1.GetComponent<Image>().color);
+        s.bossManager.CacheBossSkill();
+        Assert.Equal(Color.white, cover.nianye0.GetComponent<Image>().color);
+        Assert.False(cover.nianye0.activeSelf || cover.nianye1.activeSelf);
+        MissionHelp.NoThrow();
     }
 
     [Fact]
