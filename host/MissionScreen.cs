@@ -158,6 +158,10 @@ public partial class GameScene
         bossManager.effects = Ui<Image>("ChancesEffect", m).gameObject;
         bossManager.effects.SetActive(false);
         bossManager.nullImage = Panel("BossBusy", m);
+        // Shown while the boss enters, acts or falls, it takes the presses meant for the board: it
+        // covers the board in front of the tiles.
+        bossManager.nullImage.transform.position = new Vector3(0.48f, -0.48f, -1);
+        bossManager.nullImage.AddComponent<Collider>().size = new Vector3(1.2f, 1.2f, 1);
         bossManager.half = Panel("HalfCover", m);
         bossManager.chaaces1 = Ui<Image>("Chances1", m);
         bossManager.chances2 = Ui<Image>("Chances2", m);

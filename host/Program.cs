@@ -233,6 +233,7 @@ public static class Program
     {
         readonly LogoScene logo;
         readonly Dictionary<string, string> last = new Dictionary<string, string>();
+        string lastHp;
         bool loaded;
 
         public Watch(LogoScene logo) { this.logo = logo; }
@@ -251,7 +252,10 @@ public static class Program
             if (scene.mainControl.goldText.text.Length > 0) Say("gold", scene.mainControl.goldText.text);
             if (scene.firstPanel.nameText.text.Length > 0) Say("name", scene.firstPanel.nameText.text);
             if (scene.firstPanel.errorPanel.activeInHierarchy) Say("message", scene.firstPanel.errorText.text);
-            if (scene.basicScene.mission.activeInHierarchy) Say("boss HP", scene.bossManager.bossHP.text);
+            // The boss's HP once its bar has stopped moving.
+            string hp = scene.bossManager.bossHP.text;
+            if (scene.basicScene.mission.activeInHierarchy && hp == lastHp) Say("boss HP", hp);
+            lastHp = hp;
             foreach (GameObject panel in scene.panels)
             {
                 string label = panel == scene.firstPanel.gameObject ? "first-run panel" : panel == scene.guide.maskTra.gameObject ? "tutorial" : panel.name;

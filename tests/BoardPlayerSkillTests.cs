@@ -89,8 +89,8 @@ public class BoardPlayerSkillTests
         Assert.Equal(new[] { 5, 6, 12, 13 }, Enumerable.Range(0, 49).Where(k => before[k] == null));
         Assert.Equal(49, Snapshot().Count(t => t != null));
         Assert.Equal(0, S.elimControl.skillType);
-        // The skill's 100 beats the first boss (150); the second comes.
-        Wait(4);
+        // The skill's 100 beats the first boss (150); the second comes, the board held while it enters.
+        Wait(5);
         Assert.Equal(1, S.bossManager.j);
         Assert.Equal(0, Hp);
         Paint("......................2323");
@@ -125,7 +125,7 @@ public class BoardPlayerSkillTests
         Assert.Equal(Enumerable.Range(0, 49).Where(k => reds[k] == '1'), changed);
         Assert.Single(changed.Select(k => Tile(k / 7, k % 7).name).Distinct());
         // The first boss (150) falls to the exchange's 150; against the second the blast still runs.
-        Wait(4);
+        Wait(5);
         Paint("......................5432");
         Drag(3, 1, 3, 2, 3, 3, 3, 4);
         Wait(2.5f);
