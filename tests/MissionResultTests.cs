@@ -35,6 +35,9 @@ public class MissionResultTests
         WinFirstLevel();
         Assert.True(s.missionControl.VectoryPanel.activeSelf);
         Assert.Equal(0f, Fill(0));
+        // The fallen boss's cover stays over the board: a chain after the win is not linked, so the rewards come once.
+        Paint("000");
+        Drag(0, 0, 0, 1, 0, 2);
         // The buttons wait for the rewards.
         Click("VictoryQuit");
         Assert.True(s.missionControl.VectoryPanel.activeSelf);

@@ -63,21 +63,6 @@ public static class Scene
                     t.GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
     }
 
-    /// <summary>A new active object carrying T.</summary>
-    public static T Add<T>(string name) where T : Component
-    {
-        return new GameObject(name).AddComponent<T>();
-    }
-
-    /// <summary>A new UI object (RectTransform) carrying T, under the parent if one is given.</summary>
-    public static T Ui<T>(string name, Transform parent = null) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.AddComponent<RectTransform>();
-        if (parent != null) go.transform.SetParent(parent, false);
-        return go.AddComponent<T>();
-    }
-
     public static void Frames(int n)
     {
         Engine.Run(n);

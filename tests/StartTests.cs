@@ -4,12 +4,12 @@ using Xunit;
 public class StartTests
 {
     [Fact]
-    public void HostBeginsAtTheLogoLoadsMainShowsEachScreenOnLookAndQuitsOnSecondEscape()
+    public void HostBeginsAtTheLogoLoadsMainShowsEachScreenOnLookOpensALevelByItsButtonAndQuitsOnSecondEscape()
     {
         Scene.Fresh();
-        string text = StartUpHelp.Host("wait 3\nlook\nR\nwait 1\nlook\nEscape\nEscape\nwait 60\n");
+        string text = StartUpHelp.Host("wait 3\nlook\nR\nwait 1\nlook\n3\nwait 1\nEscape\nEscape\nwait 60\n");
         string[] seen = { "logo: fading in", "loading bar: 1", "logo: closed", "saved data loaded: user 1", "in StartState", "loading screen: closed",
-            "    StartScene", "in MainState", "first-run panel: shown", "      StaminaText \"30/30\"", "quit" };
+            "    StartScene", "in MainState", "first-run panel: shown", "      StaminaText \"30/30\"", "LevelNotice: shown \"4\"", "quit" };
         int at = 0;
         foreach (string s in seen)
         {
