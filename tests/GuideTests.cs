@@ -42,10 +42,9 @@ public class GuideTests
     public void EachFirstFightsPictureBreaksOffItsStepAndTheThirdFinishesTheGuideGivingTheFirstPet()
     {
         GameScene s = FirstRunDone();
-        // Steps that other screens pass, as their handlers do: the level button and the notice's Start.
-        s.guide.OnClick(s.guide.UIArray[0], false);
-        s.guide.OnClick(s.guide.UIArray[1], false);
-        Assert.True(Highlighted(s, 2));
+        // The first level by its button, started from its notice: the first fight's picture shows.
+        Scene.Play("0\nwait 1\nStart\nwait 3");
+        Assert.True(s.basicScene.mission.activeSelf && Highlighted(s, 2));
         Assert.Contains("tutorial: closed", Scene.Play("Sprite1"));
         Assert.Equal(3, PlayerPrefs.GetInt(GuideManager.GUIDE_ID, 0));
         Assert.False(s.guide.Guide.activeSelf);
