@@ -22,8 +22,12 @@ public partial class GameScene
         Ui<Image>("SignBackdrop", t);
         SignPanel sign = signPanel.AddComponent<SignPanel>();
         GameObject[] day = new GameObject[7];
+        // Week 0's pictures and counts, set as the inspector sets them (MainDataControl sets week 1's).
+        System.Collections.Generic.List<SignData> week = Yishimu.SingleTon<Yishimu.JsonManager>.Instance.Json2List<SignData>("signData");
         for (int i = 0; i < 7; i++)
         {
+            mainData.signImage[i].sprite = Resources.Load<Sprite>("Textures/new/store/" + week[i + 1].sprite);
+            mainData.SignImageNum[i].text = "x" + week[i + 1].reward[0].number;
             Transform card = Ui<Image>("Day" + (i + 1), t).transform;
             day[i] = card.gameObject;
             Ui<Image>("Frame", card);

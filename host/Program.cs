@@ -24,6 +24,7 @@ public static class Program
 {
     static readonly Queue<Action> frames = new Queue<Action>();
     static Watch watch;
+    static bool realTime;
 
     public static int Main(string[] args)
     {
@@ -42,6 +43,7 @@ public static class Program
         reader.Start();
 
         LogoScene logo = Begin();
+        realTime = !fast;
         while (!Engine.QuitRequested)
         {
             string line;
@@ -62,6 +64,7 @@ public static class Program
     public static LogoScene Begin()
     {
         frames.Clear();
+        realTime = false;
         LogoScene logo = LogoScene.Build();
         watch = new Watch(logo);
         return logo;
@@ -76,6 +79,9 @@ public static class Program
 
     static void Frame()
     {
+        // Frames that don't keep to real time wait for the answers of the web requests sent, as a
+        // frame in real time would get them.
+        for (int i = 0; !realTime && i < 1100 && WWW.Pending > 0; i++) Thread.Sleep(10);
         if (frames.Count > 0) frames.Dequeue()();
         Engine.Step();
         watch.Report();
@@ -182,7 +188,12 @@ public static class Program
         {
             List<T> handlers = t.gameObject.GetComponents<T>().Where(h => ((Behaviour)(object)h).isActiveAndEnabled).ToList();
             if (handlers.Count == 0) continue;
-            foreach (T h in handlers) handle(h);
+            foreach (T h in handlers)
+            {
+                // As the engine's event system: an exception in a handler is logged and the frame goes on.
+                try { handle(h); }
+                catch (Exception e) { Debug.LogException(e); }
+            }
             return;
         }
     }
@@ -232,8 +243,8 @@ public static class Program
     class Watch
     {
         readonly LogoScene logo;
-        readonly Dictionary<string, string> last = new Dictionary<string, string>();
-        string lastHp;
+        readonly Dictionary<string, string> last = new Dictionary<string, string>(), printed = new Dictionary<string, string>();
+        readonly Dictionary<string, KeyValuePair<string, int>> seen = new Dictionary<string, KeyValuePair<string, int>>();
         bool loaded;
 
         public Watch(LogoScene logo) { this.logo = logo; }
@@ -252,25 +263,43 @@ public static class Program
             if (scene.mainControl.goldText.text.Length > 0) Say("gold", scene.mainControl.goldText.text);
             if (scene.firstPanel.nameText.text.Length > 0) Say("name", scene.firstPanel.nameText.text);
             if (scene.firstPanel.errorPanel.activeInHierarchy) Say("message", scene.firstPanel.errorText.text);
-            // The boss's HP once its bar has stopped moving.
-            string hp = scene.bossManager.bossHP.text;
-            if (scene.basicScene.mission.activeInHierarchy && hp == lastHp) Say("boss HP", hp);
-            lastHp = hp;
+            if (scene.mainControl.headImage.sprite != null) Say("head picture", scene.mainControl.headImage.sprite.name);
+            if (scene.basicScene.mission.activeInHierarchy) Settled("boss HP", scene.bossManager.bossHP.text, 1, "boss HP: ");
             foreach (GameObject panel in scene.panels)
             {
                 string label = panel == scene.firstPanel.gameObject ? "first-run panel" : panel == scene.guide.maskTra.gameObject ? "tutorial" : panel.name;
                 if (!panel.activeInHierarchy) Say(label, "closed");
-                // A panel shown says what it reads.
-                else if (Say(label, "shown", false)) Console.WriteLine(label + ": shown" + Texts(panel));
+                // A panel shown says what it reads, and again when that has changed and settled.
+                else if (Say(label, "shown", false)) Console.WriteLine(label + ": shown" + Settled(label, Reads(panel), 0, null));
+                else Settled(label, Reads(panel), 10, label + ":");
             }
         }
 
-        /// <summary>The texts shown in the object, in order.</summary>
-        static string Texts(GameObject go)
+        /// <summary>Gives now; prints the prefix and it once it has stayed the same for that many frames and differs from what was printed.</summary>
+        string Settled(string what, string now, int frames, string prefix)
+        {
+            KeyValuePair<string, int> was;
+            if (!seen.TryGetValue(what, out was) || was.Key != now) seen[what] = was = new KeyValuePair<string, int>(now, Time.frameCount);
+            string shown;
+            if (Time.frameCount - was.Value >= frames && (!printed.TryGetValue(what, out shown) || shown != now))
+            {
+                printed[what] = now;
+                if (prefix != null) Console.WriteLine(prefix + now);
+            }
+            return now;
+        }
+
+        /// <summary>What the object shows, in order: texts, pictures and slider values.</summary>
+        static string Reads(GameObject go)
         {
             StringBuilder text = new StringBuilder();
-            foreach (Text t in go.GetComponentsInChildren<Text>())
-                if (t.gameObject.activeInHierarchy && !string.IsNullOrEmpty(t.text)) text.Append(" \"").Append(t.text.Replace("\n", " ")).Append('"');
+            foreach (Component c in go.GetComponentsInChildren<Component>())
+            {
+                if (!c.gameObject.activeInHierarchy) continue;
+                if (c is Text && !string.IsNullOrEmpty(((Text)c).text)) text.Append(" \"").Append(((Text)c).text.Replace("\n", " ")).Append('"');
+                if (c is Image && ((Image)c).sprite != null) text.Append(" [").Append(((Image)c).sprite.name).Append(']');
+                if (c is Slider) text.Append(' ').Append(c.gameObject.name).Append(' ').Append(((Slider)c).value.ToString("0.##", CultureInfo.InvariantCulture));
+            }
             return text.ToString();
         }
 

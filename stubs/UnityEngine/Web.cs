@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -15,6 +16,10 @@ namespace UnityEngine
     {
         readonly Task<string> request;
         string _error;
+        static int pending;
+
+        /// <summary>Stand-in only: how many requests sent have no answer yet.</summary>
+        public static int Pending { get { return pending; } }
 
         public WWW(string url)
         {
@@ -27,6 +32,8 @@ namespace UnityEngine
             HttpClient client = new HttpClient(new HttpClientHandler { Proxy = new WebProxy(proxy), UseProxy = true });
             client.Timeout = TimeSpan.FromSeconds(10);
             request = client.GetStringAsync(url);
+            Interlocked.Increment(ref pending);
+            request.ContinueWith(t => Interlocked.Decrement(ref pending));
         }
 
         internal static Uri Proxy()
