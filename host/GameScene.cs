@@ -66,6 +66,7 @@ public partial class GameScene
         s.BuildDaily();
         s.BuildPet();
         s.BuildMission();
+        s.BuildGuide(s.basicScene.transform);
         return s;
     }
 
@@ -116,7 +117,11 @@ public partial class GameScene
                 button.layer = 8;
                 button.AddComponent<Collider>().size = new Vector3(100, 100, 1);
             }
-            mainData.locks.Add(Ui<Image>("Lock", button.transform).gameObject);
+            // The lock catches a press while it shows, in front of the button, on another layer.
+            GameObject locked = Ui<Image>("Lock", button.transform).gameObject;
+            locked.transform.localPosition = new Vector3(0, 0, -1);
+            locked.AddComponent<Collider>().size = new Vector3(100, 100, 1);
+            mainData.locks.Add(locked);
             Ui<Image>("Arrow", button.transform).gameObject.AddComponent<BLNControl>();
             levelButtons.Add(button);
         }
@@ -139,7 +144,6 @@ public partial class GameScene
         BuildStamina();
         BuildShop();
         BuildFirstPanel(t);
-        BuildGuide(basicScene.transform);
         BuildOthers(t);
     }
 
@@ -216,9 +220,7 @@ public partial class GameScene
 
     /// <summary>
     /// The tutorial, over every screen: its mask, pointer and text, and for each step the element
-    /// it lifts above the mask and the hint beside it. Steps whose element another part builds point
-    /// at that part's pre-made panel (the level notice for its start button and boosters, the
-    /// skills shop, the user panel) or, where there is none, at a stand-in element.
+    /// it lifts above the mask (the button pressed next, built by the other parts) and the hint beside it.
     /// </summary>
     void BuildGuide(Transform parent)
     {
@@ -229,7 +231,6 @@ public partial class GameScene
         guide.GuideSprite = Panel("GuideSprite", go.transform);
         // The guide's pointer and text, which MainControl opens and closes and the guide hides when done.
         mainControl.guideObject = new GameObject[] { guide.Guide, guide.GuideSprite };
-        guide.UIArray = new GameObject[21];
         guide.guideArray = new GameObject[21];
         // The hints are the guide's, so they go when it closes.
         for (int i = 0; i < 21; i++) guide.guideArray[i] = Panel("GuideHint" + i, guide.Guide.transform);
@@ -239,14 +240,15 @@ public partial class GameScene
         Button("Sprite1", guide.guideArray[2].transform).onClick.AddListener(pictures.Sprite1);
         Button("Sprite2", guide.guideArray[13].transform).onClick.AddListener(pictures.Sprite2);
         Button("Sprite3", guide.guideArray[20].transform).onClick.AddListener(pictures.Sprite3);
+        // Each step's element is the one the player presses next.
         GameObject[] steps =
         {
-            levelButtons[0], levelNotice, guide.guideArray[2].transform.GetChild(0).gameObject, null, null, null,
-            skillShopPanel, null, null, null, userPanel, levelButtons[1], levelNotice,
-            guide.guideArray[13].transform.GetChild(0).gameObject, null, levelButtons[2], levelNotice, null, null,
-            levelNotice, guide.guideArray[20].transform.GetChild(0).gameObject,
+            levelButtons[0], Named("Start"), guide.guideArray[2].transform.GetChild(0).gameObject, Named("VictoryQuit"), Named("OpenMenu"),
+            Named("OpenSkill"), skillShopPanel, Named("BuySkill"), Named("CloseSkill"), Named("OpenUser"), Named("CloseUser"),
+            levelButtons[1], Named("Start"), guide.guideArray[13].transform.GetChild(0).gameObject, Named("VictoryQuit"), levelButtons[2],
+            Named("Booster0"), Named("Booster1"), Named("Booster2"), Named("Start"), guide.guideArray[20].transform.GetChild(0).gameObject,
         };
-        for (int i = 0; i < 21; i++) guide.UIArray[i] = steps[i] != null ? steps[i] : Ui<Image>("GuideStep" + i, go.transform).gameObject;
+        guide.UIArray = steps;
     }
 
     /// <summary>
@@ -277,6 +279,14 @@ public partial class GameScene
         Ui<Image>("Head", row.transform);
         Ui<Text>("Message", row.transform);
         return row;
+    }
+
+    /// <summary>The scene's first object of that name.</summary>
+    GameObject Named(string name)
+    {
+        foreach (Transform t in root.GetComponentsInChildren<Transform>())
+            if (t.name == name) return t.gameObject;
+        return null;
     }
 
     GameObject Child(string name, GameObject parent)

@@ -25,6 +25,8 @@ public static class Program
     static readonly Queue<Action> frames = new Queue<Action>();
     static Watch watch;
     static bool realTime;
+    /// <summary>Where a click or press pressed the mouse, until it is released.</summary>
+    static Vector3? mouseAt;
 
     public static int Main(string[] args)
     {
@@ -65,6 +67,7 @@ public static class Program
     {
         frames.Clear();
         realTime = false;
+        mouseAt = null;
         LogoScene logo = LogoScene.Build();
         watch = new Watch(logo);
         return logo;
@@ -129,15 +132,19 @@ public static class Program
     static void Down(GameObject go)
     {
         Send<IPointerDownHandler>(go, h => h.OnPointerDown(Data()));
-        if (go.transform.GetComponentInChildren<Collider>() != null) Input.MouseDown(go.transform.position);
+        if (go.transform.GetComponentInChildren<Collider>() == null) return;
+        mouseAt = go.transform.position;
+        Input.MouseDown(go.transform.position);
     }
 
-    /// <summary>The pointer let go over the object it pressed: pointer up, then the click, as the engine sends them.</summary>
+    /// <summary>The pointer let go over the object it pressed: pointer up, then the click, as the engine
+    /// sends them, and the mouse released where it was pressed (the press may have destroyed the tile).</summary>
     static void Up(GameObject go, bool click)
     {
         Send<IPointerUpHandler>(go, h => h.OnPointerUp(Data()));
         if (click) Send<IPointerClickHandler>(go, h => h.OnPointerClick(Data()));
-        if (go.transform.GetComponentInChildren<Collider>() != null) Input.MouseUp(go.transform.position);
+        if (mouseAt != null) Input.MouseUp(mouseAt.Value);
+        mouseAt = null;
     }
 
     static void Drag(string[] points)
@@ -229,20 +236,43 @@ public static class Program
         Image image = go.GetComponent<Image>();
         Slider slider = go.GetComponent<Slider>();
         InputField field = go.GetComponent<InputField>();
+        ScrollRect scroll = go.GetComponent<ScrollRect>();
+        Graphic graphic = label != null ? (Graphic)label : image;
+        RectTransform rect = go.transform as RectTransform;
+        Canvas canvas = go.GetComponent<Canvas>();
         if (label != null && !string.IsNullOrEmpty(label.text)) text.Append(" \"").Append(label.text.Replace("\n", " ")).Append('"');
         if (image != null && image.sprite != null) text.Append(" [").Append(image.sprite.name).Append(']');
         if (image != null && image.fillAmount < 1) text.Append(" fill ").Append(image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
         if (slider != null) text.Append(" value ").Append(slider.value.ToString("0.##", CultureInfo.InvariantCulture));
         if (field != null) text.Append(" input \"").Append(field.text).Append('"');
+        if (scroll != null) text.Append(" scroll ").Append(Number(scroll.horizontalNormalizedPosition));
+        if (graphic != null && graphic.color.a < 1) text.Append(" alpha ").Append(Number(graphic.color.a));
+        float turn = go.transform.localRotation.eulerAngles.z;
+        if (Number(turn) != "0" && Number(turn) != "360") text.Append(" turn ").Append(Number(turn));
+        Vector3 scale = go.transform.localScale;
+        if (scale.x != 1 || scale.y != 1) text.Append(" scale ").Append(Number(scale.x)).Append(scale.y != scale.x ? "x" + Number(scale.y) : "");
+        if (rect != null && (rect.sizeDelta.x != 0 || rect.sizeDelta.y != 0)) text.Append(" size ").Append(Number(rect.sizeDelta.x)).Append('x').Append(Number(rect.sizeDelta.y));
+        // The colours of the top and bottom vertices, where a mesh effect set them.
+        if (label != null && label.vertices.Length > 0 && go.GetComponents<BaseMeshEffect>().Any(e => e.isActiveAndEnabled))
+            text.Append(" colours ").Append(Hex(label.vertices.OrderBy(v => -v.position.y).First().color))
+                .Append("..").Append(Hex(label.vertices.OrderBy(v => v.position.y).First().color));
+        // A tutorial step's target, lifted above the mask.
+        if (canvas != null && canvas.overrideSorting) text.Append(" lit");
         text.AppendLine();
         for (int i = 0; i < go.transform.childCount; i++)
             if (go.transform.GetChild(i).gameObject.activeSelf) Look(go.transform.GetChild(i).gameObject, depth + 1, text);
     }
 
-    /// <summary>Prints what a player would see change: the logo and loading, the stamina shown, panels shown and closed, messages.</summary>
+    static string Number(float v) { return v.ToString("0.##", CultureInfo.InvariantCulture); }
+
+    static string Hex(Color32 c) { return "#" + c.r.ToString("X2") + c.g.ToString("X2") + c.b.ToString("X2"); }
+
+    /// <summary>Prints what a player would see change: the logo and loading, the stamina shown, panels shown and closed, messages, music and sounds.</summary>
     class Watch
     {
         readonly LogoScene logo;
+        AudioSource effects;
+        int effectsHeard;
         readonly Dictionary<string, string> last = new Dictionary<string, string>(), printed = new Dictionary<string, string>();
         readonly Dictionary<string, KeyValuePair<string, int>> seen = new Dictionary<string, KeyValuePair<string, int>>();
         bool loaded;
@@ -265,14 +295,41 @@ public static class Program
             if (scene.firstPanel.errorPanel.activeInHierarchy) Say("message", scene.firstPanel.errorText.text);
             if (scene.mainControl.headImage.sprite != null) Say("head picture", scene.mainControl.headImage.sprite.name);
             if (scene.basicScene.mission.activeInHierarchy) Settled("boss HP", scene.bossManager.bossHP.text, 1, "boss HP: ");
+            Hear();
             foreach (GameObject panel in scene.panels)
             {
-                string label = panel == scene.firstPanel.gameObject ? "first-run panel" : panel == scene.guide.maskTra.gameObject ? "tutorial" : panel.name;
+                string label = panel == scene.firstPanel.gameObject ? "first-run panel" : panel == scene.guide.maskTra.gameObject ? "tutorial" : Label(panel, scene.panels);
                 if (!panel.activeInHierarchy) Say(label, "closed");
                 // A panel shown says what it reads, and again when that has changed and settled.
                 else if (Say(label, "shown", false)) Console.WriteLine(label + ": shown" + Settled(label, Reads(panel), 0, null));
                 else Settled(label, Reads(panel), 10, label + ":");
             }
+        }
+
+        /// <summary>The music when its track or volume changes, and each effect as it is played, from the AudioManager's two sources.</summary>
+        void Hear()
+        {
+            AudioManager audio = UnityEngine.Object.FindObjectOfType<AudioManager>();
+            AudioSource[] sources = audio == null ? new AudioSource[0] : audio.gameObject.GetComponents<AudioSource>();
+            if (sources.Length < 2) return;
+            if (sources[0].isPlaying) Say("music", sources[0].clip.name + " (volume " + Number(sources[0].volume) + ")");
+            if (effects != sources[1]) effectsHeard = 0;
+            effects = sources[1];
+            for (; effectsHeard < effects.oneShots.Count; effectsHeard++)
+                Console.WriteLine("sound: " + effects.oneShots[effectsHeard].Key.name + " (volume " + Number(effects.oneShots[effectsHeard].Value) + ")");
+        }
+
+        /// <summary>A panel's name or, where other panels share it, its path up to the parent that tells it apart (0/SkillCover).</summary>
+        static string Label(GameObject panel, List<GameObject> panels)
+        {
+            string label = panel.name;
+            List<Transform> others = panels.Where(p => p != panel && p.name == panel.name).Select(p => p.transform).ToList();
+            for (Transform t = panel.transform.parent; others.Count > 0 && t != null; t = t.parent)
+            {
+                label = t.name + "/" + label;
+                others = others.Select(o => o.parent).Where(o => o != null && o.name == t.name).ToList();
+            }
+            return label;
         }
 
         /// <summary>Gives now; prints the prefix and it once it has stayed the same for that many frames and differs from what was printed.</summary>

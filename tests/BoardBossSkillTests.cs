@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
@@ -121,6 +122,8 @@ public class BoardBossSkillTests
         Drag(Triples().First());
         Assert.False(S.bossManager.nianYe[0].activeSelf);
         Assert.Equal(160, Hp);
+        // The slot's cover is reported by itself, once shown and once closed.
+        Assert.Equal(new[] { "1/SkillCover: shown", "1/SkillCover: closed" }, Regex.Matches(Log, @"\S*SkillCover: \w+").Select(m => m.Value));
     }
 
     [Fact]

@@ -29,7 +29,7 @@ public class BoardPlayerSkillTests
         Assert.Equal(1f, Fill(0));
         Assert.Empty(S.bossManager.finishedIndex);
         GameObject hit = Tile(3, 3), other = Tile(3, 4);
-        TapCell(3, 3);
+        Click("Row4/Column4");
         Assert.True(hit == null);
         Wait(2);
         Assert.Equal(0, S.elimControl.skillType);
@@ -39,6 +39,9 @@ public class BoardPlayerSkillTests
         // 40 from the chain, skill 1's 80; a skill spends no move.
         Assert.Equal(120, Hp);
         Assert.Equal(14, S.bossManager.chances);
+        // The click let the mouse go where it pressed, though the tap took its tile.
+        Click("Pause");
+        Assert.True(Shown("PausePanel"));
         NoThrow();
     }
 

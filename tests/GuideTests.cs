@@ -35,6 +35,14 @@ public class GuideTests
         s = Scene.Start();
         Assert.Contains("tutorial: shown", Scene.Play("R\nwait 0.5"));
         Assert.True(Highlighted(s, 4));
+        // Each step lights what the player presses next, up to the second level's button.
+        string[] lit = { "OpenMenu", "OpenSkill", "SkillShopPanel", "BuySkill", "CloseSkill", "OpenUser", "CloseUser", "1" };
+        string[] press = { "OpenMenu", "OpenSkill", "SkillRows/0", "BuySkill", "CloseSkill", "OpenUser", "CloseUser" };
+        for (int i = 0; i < lit.Length; i++)
+        {
+            Assert.Contains(" " + lit[i] + " lit", Scene.Play("look"));
+            if (i < press.Length) Scene.Play(press[i] + "\nwait 0.5");
+        }
         Assert.Equal(new[] { 0, 0, 4, 4, 11, 11, 15, 15 }, new[] { 0, 3, 4, 10, 11, 14, 15, 20 }.Select(s.guide.SetGuideIndex));
     }
 
@@ -43,7 +51,8 @@ public class GuideTests
     {
         GameScene s = FirstRunDone();
         // The first level by its button, started from its notice: the first fight's picture shows.
-        Scene.Play("0\nwait 1\nStart\nwait 3");
+        Assert.Contains(" Start lit", Scene.Play("0\nwait 1\nlook"));
+        Scene.Play("Start\nwait 3");
         Assert.True(s.basicScene.mission.activeSelf && Highlighted(s, 2));
         Assert.Contains("tutorial: closed", Scene.Play("Sprite1"));
         Assert.Equal(3, PlayerPrefs.GetInt(GuideManager.GUIDE_ID, 0));

@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using Yishimu;
@@ -97,5 +99,20 @@ public class LevelNoticeTests
         Assert.Equal(Color.red, s.levelNoticeControl.price[0].color);
         Click("BuyBoosterClose0");
         Assert.False(Shown("BuyBooster0"));
+    }
+
+    [Fact]
+    public void ALockedLevelsLockTakesThePressUntilTheLevelBeforeItIsWon()
+    {
+        GameScene s = Map("missionID=3");
+        Type("3\nwait 0.6");
+        Assert.False(s.levelNotice.activeSelf);
+        // Level 3's boss, all but beaten by earlier chains, falls to one more.
+        Play(2);
+        typeof(BossManager).GetField("currentHp", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(S.bossManager, 199);
+        Drag(Triples().First());
+        Type("wait 5\nVictoryQuit\nwait 0.5\n3\nwait 0.6");
+        Assert.True(s.levelNotice.activeSelf);
+        Assert.Equal("4", s.levelNoticeControl.missionText.text);
     }
 }

@@ -79,12 +79,22 @@ public static class MissionHelp
     public static void TapCell(int i, int j) { Drag(i, j, i, j); }
 
     /// <summary>Presses level button i (named by its mission id) on the map and lets the notice drop in.</summary>
-    public static void Level(int i) { Type(i + "\nwait 0.6"); }
+    public static void Level(int i)
+    {
+        // A level still locked is opened first, as the wins before it would have.
+        if (S.mainData.locks[i].activeSelf)
+        {
+            Save("user", "missionID", i + 1);
+            S.mainData.DestroyMask();
+        }
+        Type(i + "\nwait 0.6");
+    }
 
     /// <summary>Opens level i from the map, starts it and lets the board fill.</summary>
     public static void Play(int i)
     {
-        Type(i + "\nwait 0.6\nStart\nwait 1.5");
+        Level(i);
+        Type("Start\nwait 1.5");
     }
 
     public static GameObject Cell(int i, int j) { return S.gridManager.grids[i][j]; }

@@ -48,6 +48,17 @@ public static class Scene
         return output.ToString();
     }
 
+    /// <summary>Each part is in the text, in that order.</summary>
+    public static void InOrder(string text, params string[] parts)
+    {
+        int at = 0;
+        foreach (string part in parts)
+        {
+            Assert.True(text.IndexOf(part, at) >= at, part + " in order in:\n" + text);
+            at = text.IndexOf(part, at);
+        }
+    }
+
     /// <summary>As after a restart: the same data folder, nothing in memory.</summary>
     public static void Restart()
     {

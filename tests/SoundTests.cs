@@ -1,57 +1,29 @@
-using UnityEngine;
-using UnityEngine.UI;
+using System.Linq;
 using Xunit;
+using static MissionHelp;
 
+/// <summary>Job 17: the music by screen, the effects and the volume sliders, as the start prints them.</summary>
 public class SoundTests
 {
-    static Slider Slider(string name) { return Engine.Find(name).GetComponent<Slider>(); }
-
-    static void OpenSettings() { Scene.Play("OpenMenu\nOpenSet"); }
-
     [Fact]
-    public void SliderVolumesAreAppliedSavedAndShownAfterRestart()
+    public void MusicFollowsTheScreenEachEffectIsHeardAndTheSlidersVolumesAreKeptAfterRestart()
     {
-        Map.Start();
-        // [0] the music, [1] the effects.
-        AudioSource[] audio = AudioManager.Instance.GetComponentsInChildren<AudioSource>();
-        Assert.Equal("gamebg", audio[0].clip.name);
-        Assert.True(audio[0].isPlaying && audio[0].loop);
-        Assert.Equal(0.2f, audio[0].volume, 4);
+        Map();
+        Assert.Contains("music: gamebg (volume 0.2)", Log);
+        string set = Type("OpenMenu\nOpenSet\nset MusicSlider 0.5\nset SoundSlider 0.6\nCloseSet\nwait 0.3");
+        Assert.Contains("sound: windowshow (volume 1)", set);
+        Assert.Contains("music: gamebg (volume 0.1)", set);
 
-        OpenSettings();
-        Assert.Equal("windowshow", audio[1].lastOneShot.name);
-        Assert.Equal(1f, Slider("MusicSlider").value);
-        Scene.Play("set MusicSlider 0.5\nset SoundSlider 0");
-        Assert.Equal(0.1f, audio[0].volume, 4);
-        Assert.Equal(0f, audio[1].volume);
+        // A level's fight music, a note per linked tile and the chain's blast, then the map's music again.
+        Play(0);
+        Drag(Triples().First());
+        Type("wait 1\nPause\nPauseHome\nPauseSure\nwait 0.1");
+        Scene.InOrder(Log, "music: fightbg (volume 0.1)", "sound: scale1 (volume 0.6)", "sound: scale2 (volume 0.6)", "sound: scale3 (volume 0.6)",
+            "sound: eliminate (volume 0.6)", "music: gamebg (volume 0.1)");
 
-        Map.Restart();
-        audio = AudioManager.Instance.GetComponentsInChildren<AudioSource>();
-        Assert.Equal(0.1f, audio[0].volume, 4);
-        Assert.Equal(0f, audio[1].volume);
-        OpenSettings();
-        Assert.Equal(0.5f, Slider("MusicSlider").value);
-        Assert.Equal(0f, Slider("SoundSlider").value);
-        Assert.Equal(0.5f, PlayerPrefs.GetFloat("bgmVolume", 1));
-    }
-
-    [Fact]
-    public void MusicFollowsTheScreenAtTheSetVolume()
-    {
-        MissionHelp.Map();
-        AudioSource[] audio = AudioManager.Instance.GetComponentsInChildren<AudioSource>();
-        OpenSettings();
-        Scene.Play("set MusicSlider 0.5\nCloseSet\nwait 0.3");
-
-        // Starting a level enters the mission screen: fight music; leaving by the pause panel brings the map's back.
-        MissionHelp.Play(0);
-        Assert.Equal("fightbg", audio[0].clip.name);
-        Assert.True(audio[0].isPlaying);
-        Assert.Equal(0.1f, audio[0].volume, 4);
-        Scene.Play("Pause\nPauseHome\nPauseSure\nwait 0.1");
-        Assert.True(GameScene.Current.basicScene.main.activeSelf);
-        Assert.Equal("gamebg", audio[0].clip.name);
-        Assert.True(audio[0].isPlaying);
-        Assert.Equal(0.1f, audio[0].volume, 4);
+        Scene.Restart();
+        Scene.Start();
+        Assert.Contains("music: gamebg (volume 0.1)", Scene.Play("R\nwait 0.1"));
+        Assert.Contains("SoundSlider value 0.6", Scene.Play("OpenMenu\nOpenSet\nwait 0.3\nlook"));
     }
 }

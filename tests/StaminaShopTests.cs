@@ -125,7 +125,8 @@ public class StaminaShopTests
     [Fact]
     public void TheNextChaptersLevelShowsTheWaitingPanelUntilItIsClosed()
     {
-        GameScene s = Map(30);
+        // As after the last level's first win.
+        GameScene s = MissionHelp.Map("missionID=7");
         Scene.Play("6");
         Assert.True(s.mainControl.waittingPanel.activeSelf);
         Assert.False(s.levelNotice.activeSelf);

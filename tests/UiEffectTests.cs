@@ -59,6 +59,27 @@ public class UiEffectTests
     }
 
     [Fact]
+    public void LookShowsTheTextsGradientTheBlinkTheMenusScrollTheListsSizesTheSpinAndTheLiquidsScale()
+    {
+        Map();
+        string look = Scene.Play("look");
+        Assert.Contains("LevelText \"1\" colours #FFFFFF..#000000", look);
+        Assert.Matches(@"Arrow alpha 0\.[3-6]", look);
+        look = Scene.Play("OpenMenu\nwait 0.5\ndrag MenuList -100,0\nA\nwait 0.6\nlook");
+        Assert.Contains("MenuList scroll 0.14", look);
+        Assert.Contains("ScrollTestEntry1 size 800x320", look);
+
+        MissionHelp.Map("skillID=0");
+        MissionHelp.Play(0);
+        MissionHelp.Paint("2323");
+        MissionHelp.Drag(0, 0, 0, 1, 0, 2, 0, 3);
+        look = Scene.Play("wait 1\n0\nwait 0.5\nlook");
+        Assert.Matches(@"SkillInstance turn [1-9]", look);
+        look = Scene.Play("G\nwait 0.25\nlook");
+        Assert.Matches(@"CoverDrop scale 0\.\d", look);
+    }
+
+    [Fact]
     public void MissionEffectsStepSpinPlayTheLiquidAndDestroyThemselvesOverFrames()
     {
         // Level 3's boss heals after three chains; the one skill slot holds skill 0 ("2323", a random blast).

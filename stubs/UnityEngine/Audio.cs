@@ -1,5 +1,7 @@
 // Plain stand-in for Unity's audio: a clip is a blank placeholder (the sound files are missing),
-// a source keeps its clip, volume and playing state; there is no sound device.
+// a source keeps its clip, volume, playing state and the effects played; there is no sound device.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public class AudioClip : Object { }
@@ -16,9 +18,12 @@ namespace UnityEngine
 
         public void Stop() { isPlaying = false; }
 
-        /// <summary>Stand-in only, not Unity API: the clip of the last PlayOneShot, as nothing is heard.</summary>
-        public AudioClip lastOneShot;
+        /// <summary>Stand-in only, not Unity API: each PlayOneShot's clip and volume, in order, as nothing is heard.</summary>
+        public readonly List<KeyValuePair<AudioClip, float>> oneShots = new List<KeyValuePair<AudioClip, float>>();
 
-        public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; }
+        public void PlayOneShot(AudioClip clip, float volumeScale)
+        {
+            oneShots.Add(new KeyValuePair<AudioClip, float>(clip, volume * volumeScale));
+        }
     }
 }

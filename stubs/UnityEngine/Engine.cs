@@ -1,7 +1,7 @@
 // Stand-in only, not Unity API: the frame driver that the host calls. It keeps every live
 // GameObject, sends the MonoBehaviour messages in Unity's order (Awake and OnEnable on creation or
 // activation, Start before the first Update, Update, coroutines, Invoke, LateUpdate, then the
-// Destroy calls that are due at the end of the frame, then the scene loads that may activate) and runs frames with a fixed deltaTime.
+// Destroy calls that are due at the end of the frame, the texts' rebuilds, then the scene loads that may activate) and runs frames with a fixed deltaTime.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -66,6 +66,9 @@ namespace UnityEngine
                 destroys.Remove(due);
                 DestroyNow(due.Key);
             }
+            foreach (GameObject go in objects.ToArray())
+                foreach (Component c in go.components.ToArray())
+                    if (c is UI.Text) ((UI.Text)c).Rebuild();
             SceneManagement.SceneManager.Activate();
             Input.EndFrame();
         }

@@ -76,6 +76,33 @@ namespace UnityEngine.UI
     {
         public string text = "";
         public TextAnchor alignment;
+        /// <summary>Stand-in only, not Unity API: the vertices of the last rebuild, after the mesh effects.</summary>
+        [System.NonSerialized] public UIVertex[] vertices = new UIVertex[0];
+        [System.NonSerialized] string built;
+        [System.NonSerialized] bool shown;
+
+        /// <summary>As the engine's graphic rebuild at the end of a frame: a Text just enabled, or whose
+        /// text changed, builds a quad per visible character (its line's top and bottom y; no layout, no
+        /// font) and hands them to each enabled mesh effect on its object.</summary>
+        internal void Rebuild()
+        {
+            bool now = isActiveAndEnabled;
+            if (now && (!shown || built != text))
+            {
+                built = text;
+                VertexHelper vh = new VertexHelper();
+                string[] lines = (text ?? "").Split('\n');
+                for (int l = 0; l < lines.Length; l++)
+                    for (int i = 0; i < lines[l].Length; i++)
+                        if (!char.IsWhiteSpace(lines[l][i]))
+                            foreach (Vector2 corner in new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(1, 1), new Vector2(0, 1) })
+                                vh.AddVert(new UIVertex { position = new Vector3(i + corner.x, -l - corner.y, 0), color = color });
+                foreach (BaseMeshEffect effect in gameObject.GetComponents<BaseMeshEffect>())
+                    if (effect.isActiveAndEnabled) effect.ModifyMesh(vh);
+                vertices = vh.ToArray();
+            }
+            shown = now;
+        }
     }
 
     public class Button : Behaviour, IPointerClickHandler
@@ -193,6 +220,8 @@ namespace UnityEngine.UI
         public void PopulateUIVertex(ref UIVertex vertex, int i) { vertex = vertices[i]; }
 
         public void SetUIVertex(UIVertex vertex, int i) { vertices[i] = vertex; }
+
+        internal UIVertex[] ToArray() { return vertices.ToArray(); }
     }
 
     public abstract class BaseMeshEffect : MonoBehaviour
