@@ -455,6 +455,7 @@ public class BossManager :SingleTonMono<BossManager>{
     }
     public IEnumerator ChangeBoss()
     {
+        nullImage.SetActive(true);
         yield return new WaitForSeconds(0.5f);
         AudioManager.Instance.SoundPlay(AUDIO_DEFINE.AUDIO_Eff_BossDead);
         // After j is increased, Count - j is the number of bosses remaining, including the next
@@ -752,6 +753,7 @@ public class BossManager :SingleTonMono<BossManager>{
                 StopCoroutine("CureLerp");
             }
         }
+        bossHP.text = currentHp + "/" + totalHp;
         nullImage.gameObject.SetActive(false);
     }
     IEnumerator Eat2(int i)

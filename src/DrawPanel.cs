@@ -949,6 +949,7 @@ public class DrawPanel : SingleTonMono<DrawPanel>
         if (Yishimu.SingleTon<UserManager>.Instance.vo.money >= 998)
         {
             Yishimu.SingleTon<UserManager>.Instance.vo.money -= 998;
+            Yishimu.SingleTonMono<MainControl>.Instance.goldText.text = Yishimu.SingleTon<UserManager>.Instance.vo.money + "";
             //刷新数据库
             Yishimu.SingleTon<DBManager>.Instance.db.UpdateValues("user", new string[] { "gold" }, new string[] { Yishimu.SingleTon<UserManager>.Instance.vo.money+"" }, "id", "=", "1");
             StartCoroutine(RefreshEgg(0.3f, 0.45f, 0f));

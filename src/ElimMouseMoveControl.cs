@@ -652,9 +652,8 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
                     dic[UseSkillId] = storeStr;
                     skillUsedTem = skillUsed;
                 }
-                skillStr = dic[UseSkillId];
-                // Substring(skillStr.Length) assumes str is at least as long as the snapshot. In
-                // the else branch, a shorter str makes Substring throw.
+                // A snapshot longer than str (cut by another skill since) no longer applies.
+                skillStr = dic[UseSkillId].Length <= str.Length ? dic[UseSkillId] : string.Empty;
                 if (skillStr.Length < str.Length && str.Substring(skillStr.Length).IndexOf(MovementsForm.Instance.moveList[i].movement) != -1)
                 {
                     AddOrUpSkillDic(MovementsForm.Instance.moveList[i].MMid, (MovementsForm.Instance.moveList[i].movement.Length));

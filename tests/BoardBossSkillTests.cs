@@ -41,7 +41,8 @@ public class BoardBossSkillTests
         Assert.Equal(2, Cells(200, 300).Count);
         Assert.All(Cells(200, 300), k => Assert.Equal("fire2(Clone)", Tile(k / 7, k % 7).name));
         Assert.Empty(Cells(100, 200));
-        Wait(2.5f);
+        // That fifth chain beat the first boss (150): the board is covered until the second has entered.
+        Wait(5.5f);
         // ... and the next one spreads each ignited block to a neighbouring block.
         Drag(Triples().First(p => Near(p, 100, 300) == 0));
         Assert.Equal(2, Cells(200, 300).Count);
@@ -86,6 +87,18 @@ public class BoardBossSkillTests
         string colour = names[eaten[0]];
         Assert.Equal(Enumerable.Range(0, 49).Where(k => names[k] == colour), eaten);
         Assert.Equal(90 - 10 * eaten.Count, Hp);
+    }
+
+    [Fact]
+    public void AfterAHealTheBossHpTextShowsTheHealedHp()
+    {
+        // 90 healed by 8 or 9 blocks of a colour: 10 or 0 left.
+        ThreeChains(2);
+        Wait(0.85f);
+        Paint(string.Concat(Enumerable.Range(0, 49).Select(k => k % 6)));
+        Wait(3);
+        Assert.InRange(Hp, 0, 10);
+        Assert.Equal(Hp + "/200", S.bossManager.bossHP.text);
     }
 
     [Fact]

@@ -142,4 +142,26 @@ public class BoardPlayerSkillTests
         Wait(1);
         Assert.Equal(49, Snapshot().Count(t => t != null));
     }
+
+    [Fact]
+    public void AChainChargingAnotherSkillAfterOneIsUsedCountsAsAnyChain()
+    {
+        // Skill 0 "2323" is used, then skill 3 "5432" is charged by a chain shorter than the links before it.
+        Map("skillID=0,3");
+        Play(3);
+        Paint("23230");
+        Drag(0, 0, 0, 1, 0, 2, 0, 3, 0, 4);
+        Wait(2.5f);
+        Click(S.bossManager.skills[0].name);
+        Wait(2);
+        Paint("5432");
+        int hp = Hp, moves = S.bossManager.chances;
+        Drag(0, 0, 0, 1, 0, 2, 0, 3);
+        Assert.Null(Tile(0, 0));
+        Assert.Equal(hp + 40, Hp);
+        Assert.Equal(moves - 1, S.bossManager.chances);
+        Wait(1);
+        Assert.Equal(0f, Fill(1));
+        NoThrow();
+    }
 }

@@ -102,6 +102,14 @@ public class EggsTests
     }
 
     [Fact]
+    public void PaidRefreshShowsTheGoldLeftOnTheMap()
+    {
+        MissionHelp.Map();
+        MissionHelp.Type("OpenMenu\nOpenStore\nRefreshEggs\nSureRefresh");
+        Assert.Equal("2", MissionHelp.S.mainControl.goldText.text);
+    }
+
+    [Fact]
     public void SameDayPollKeepsEggsPaidRefreshCosts998AndOlderStoredDayRerolls()
     {
         Scene.Fresh();

@@ -119,6 +119,26 @@ public class MissionResultTests
     }
 
     [Fact]
+    public void AChainWhileTheBossChangesIsNotTakenSoTheLastBossHasToBeFought()
+    {
+        // A level 9 player links 10: 100 then 50 beat level 4's first boss (150); the next chain comes as the boss changes.
+        GameScene s = Map("level=9");
+        Play(3);
+        Paint(new string('0', 49));
+        Drag(0, 0, 0, 1, 0, 2, 0, 3, 0, 4, 0, 5, 0, 6, 1, 6, 1, 5, 1, 4);
+        Wait(2.5f);
+        Paint(new string('0', 49));
+        Drag(6, 0, 6, 1, 6, 2, 6, 3, 6, 4);
+        Wait(0.5f);
+        Paint(new string('0', 49));
+        Drag(5, 0, 5, 1, 5, 2);
+        Wait(5);
+        Assert.False(s.missionControl.VectoryPanel.activeSelf);
+        Assert.Equal("0 /200", s.bossManager.bossHP.text);
+        NoThrow();
+    }
+
+    [Fact]
     public void OutOfMovesOffersContinueGivingUpGivesLossRewardsUnlocksNothingAndRestartPaysAgain()
     {
         GameScene s = Map();
