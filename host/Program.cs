@@ -134,7 +134,7 @@ public static class Program
         Send<IPointerDownHandler>(go, h => h.OnPointerDown(Data()));
         if (go.transform.GetComponentInChildren<Collider>() == null) return;
         mouseAt = go.transform.position;
-        Input.MouseDown(go.transform.position);
+        Input.MouseDown(mouseAt.Value);
     }
 
     /// <summary>The pointer let go over the object it pressed: pointer up, then the click, as the engine
@@ -242,8 +242,8 @@ public static class Program
         Canvas canvas = go.GetComponent<Canvas>();
         if (label != null && !string.IsNullOrEmpty(label.text)) text.Append(" \"").Append(label.text.Replace("\n", " ")).Append('"');
         if (image != null && image.sprite != null) text.Append(" [").Append(image.sprite.name).Append(']');
-        if (image != null && image.fillAmount < 1) text.Append(" fill ").Append(image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
-        if (slider != null) text.Append(" value ").Append(slider.value.ToString("0.##", CultureInfo.InvariantCulture));
+        if (image != null && image.fillAmount < 1) text.Append(" fill ").Append(Number(image.fillAmount));
+        if (slider != null) text.Append(" value ").Append(Number(slider.value));
         if (field != null) text.Append(" input \"").Append(field.text).Append('"');
         if (scroll != null) text.Append(" scroll ").Append(Number(scroll.horizontalNormalizedPosition));
         if (graphic != null && graphic.color.a < 1) text.Append(" alpha ").Append(Number(graphic.color.a));
@@ -271,6 +271,7 @@ public static class Program
     class Watch
     {
         readonly LogoScene logo;
+        AudioManager audio;
         AudioSource effects;
         int effectsHeard;
         readonly Dictionary<string, string> last = new Dictionary<string, string>(), printed = new Dictionary<string, string>();
@@ -282,7 +283,7 @@ public static class Program
         public void Report()
         {
             Say("logo", logo.logoPanel.activeInHierarchy ? (logo.logo.color.a < 1 ? "fading in" : "shown") : "closed");
-            Say("loading bar", logo.slider.value.ToString("0.##", CultureInfo.InvariantCulture));
+            Say("loading bar", Number(logo.slider.value));
             Say("loading screen", logo.loading.activeInHierarchy ? "shown" : "closed");
             GameScene scene = GameScene.Current;
             if (scene == null || !scene.root.activeInHierarchy) return;
@@ -296,9 +297,10 @@ public static class Program
             if (scene.mainControl.headImage.sprite != null) Say("head picture", scene.mainControl.headImage.sprite.name);
             if (scene.basicScene.mission.activeInHierarchy) Settled("boss HP", scene.bossManager.bossHP.text, 1, "boss HP: ");
             Hear();
+            ILookup<string, GameObject> byName = scene.panels.ToLookup(p => p.name);
             foreach (GameObject panel in scene.panels)
             {
-                string label = panel == scene.firstPanel.gameObject ? "first-run panel" : panel == scene.guide.maskTra.gameObject ? "tutorial" : Label(panel, scene.panels);
+                string label = panel == scene.firstPanel.gameObject ? "first-run panel" : panel == scene.guide.maskTra.gameObject ? "tutorial" : Label(panel, byName[panel.name]);
                 if (!panel.activeInHierarchy) Say(label, "closed");
                 // A panel shown says what it reads, and again when that has changed and settled.
                 else if (Say(label, "shown", false)) Console.WriteLine(label + ": shown" + Settled(label, Reads(panel), 0, null));
@@ -309,7 +311,7 @@ public static class Program
         /// <summary>The music when its track or volume changes, and each effect as it is played, from the AudioManager's two sources.</summary>
         void Hear()
         {
-            AudioManager audio = UnityEngine.Object.FindObjectOfType<AudioManager>();
+            if (audio == null) audio = UnityEngine.Object.FindObjectOfType<AudioManager>();
             AudioSource[] sources = audio == null ? new AudioSource[0] : audio.gameObject.GetComponents<AudioSource>();
             if (sources.Length < 2) return;
             if (sources[0].isPlaying) Say("music", sources[0].clip.name + " (volume " + Number(sources[0].volume) + ")");
@@ -319,11 +321,11 @@ public static class Program
                 Console.WriteLine("sound: " + effects.oneShots[effectsHeard].Key.name + " (volume " + Number(effects.oneShots[effectsHeard].Value) + ")");
         }
 
-        /// <summary>A panel's name or, where other panels share it, its path up to the parent that tells it apart (0/SkillCover).</summary>
-        static string Label(GameObject panel, List<GameObject> panels)
+        /// <summary>A panel's name or, where other panels share it (named: the panels of that name), its path up to the parent that tells it apart (0/SkillCover).</summary>
+        static string Label(GameObject panel, IEnumerable<GameObject> named)
         {
             string label = panel.name;
-            List<Transform> others = panels.Where(p => p != panel && p.name == panel.name).Select(p => p.transform).ToList();
+            List<Transform> others = named.Where(p => p != panel).Select(p => p.transform).ToList();
             for (Transform t = panel.transform.parent; others.Count > 0 && t != null; t = t.parent)
             {
                 label = t.name + "/" + label;
@@ -355,7 +357,7 @@ public static class Program
                 if (!c.gameObject.activeInHierarchy) continue;
                 if (c is Text && !string.IsNullOrEmpty(((Text)c).text)) text.Append(" \"").Append(((Text)c).text.Replace("\n", " ")).Append('"');
                 if (c is Image && ((Image)c).sprite != null) text.Append(" [").Append(((Image)c).sprite.name).Append(']');
-                if (c is Slider) text.Append(' ').Append(c.gameObject.name).Append(' ').Append(((Slider)c).value.ToString("0.##", CultureInfo.InvariantCulture));
+                if (c is Slider) text.Append(' ').Append(c.gameObject.name).Append(' ').Append(Number(((Slider)c).value));
             }
             return text.ToString();
         }

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using Yishimu;
@@ -109,7 +108,7 @@ public class LevelNoticeTests
         Assert.False(s.levelNotice.activeSelf);
         // Level 3's boss, all but beaten by earlier chains, falls to one more.
         Play(2);
-        typeof(BossManager).GetField("currentHp", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(S.bossManager, 199);
+        Hp = 199;
         Drag(Triples().First());
         Type("wait 5\nVictoryQuit\nwait 0.5\n3\nwait 0.6");
         Assert.True(s.levelNotice.activeSelf);

@@ -117,8 +117,14 @@ public static class MissionHelp
             if (colours[k] != '.' && Tile(k / 7, k % 7) != null) Tile(k / 7, k % 7).name = COLOR_DEFINE.Color[colours[k] - '0'];
     }
 
-    /// <summary>The damage the boss has taken, as its bar counts it.</summary>
-    public static int Hp { get { return (int)typeof(BossManager).GetField("currentHp", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(S.bossManager); } }
+    /// <summary>The damage the boss has taken, as its bar counts it; set as earlier chains would have dealt it.</summary>
+    public static int Hp
+    {
+        get { return (int)CurrentHp.GetValue(S.bossManager); }
+        set { CurrentHp.SetValue(S.bossManager, value); }
+    }
+
+    static readonly FieldInfo CurrentHp = typeof(BossManager).GetField("currentHp", BindingFlags.Instance | BindingFlags.NonPublic);
 
     /// <summary>The skill slot's fill: 1 empty, 0 charged.</summary>
     public static float Fill(int slot) { return S.bossManager.skills[slot].transform.GetChild(0).GetComponent<Image>().fillAmount; }
