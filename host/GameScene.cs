@@ -97,11 +97,12 @@ public partial class GameScene
         // button's name is its mission id. The first three, which the tutorial walks through, are
         // buttons calling Mission1.LoadMission; the others are on layer 8 with a collider, as
         // MainControl's raycast reads them. The last one, past the level table, is the next
-        // chapter's, which shows the waiting panel.
+        // chapter's, which shows the waiting panel; it holds its arrow alone.
         mainData.locks = new List<GameObject>();
         levelButtons = new List<GameObject>();
         GameObject levels = Child("Levels", main);
-        for (int i = 0; i <= Yishimu.SingleTon<Yishimu.JsonManager>.Instance.Json2List<LevelData>("levelData").Count; i++)
+        int levelCount = Yishimu.SingleTon<Yishimu.JsonManager>.Instance.Json2List<LevelData>("levelData").Count;
+        for (int i = 0; i <= levelCount; i++)
         {
             GameObject button = Ui<Image>(i.ToString(), levels.transform).gameObject;
             button.transform.localPosition = new Vector3(i * 150, 0, 0);
@@ -118,10 +119,14 @@ public partial class GameScene
                 button.AddComponent<Collider>().size = new Vector3(100, 100, 1);
             }
             // The lock catches a press while it shows, in front of the button, on another layer.
-            GameObject locked = Ui<Image>("Lock", button.transform).gameObject;
-            locked.transform.localPosition = new Vector3(0, 0, -1);
-            locked.AddComponent<Collider>().size = new Vector3(100, 100, 1);
-            mainData.locks.Add(locked);
+            // The next chapter's button is no level, so it has none.
+            if (i < levelCount)
+            {
+                GameObject locked = Ui<Image>("Lock", button.transform).gameObject;
+                locked.transform.localPosition = new Vector3(0, 0, -1);
+                locked.AddComponent<Collider>().size = new Vector3(100, 100, 1);
+                mainData.locks.Add(locked);
+            }
             Ui<Image>("Arrow", button.transform).gameObject.AddComponent<BLNControl>();
             levelButtons.Add(button);
         }

@@ -76,7 +76,7 @@ public class ButtonManager : MonoBehaviour
     }
     public void CloseUser()
     {
-        SingleTonMono<GuideManager>.Instance.OnClick(SingleTonMono<GuideManager>.Instance.UIArray[9], false);
+        SingleTonMono<GuideManager>.Instance.OnClick(SingleTonMono<GuideManager>.Instance.UIArray[10], false);
         HOTween.To(userPanel.gameObject.transform, 0.3f, new TweenParms().Prop("localPosition", new Vector3(-1200, 0, 0)));
         HOTween.To(userPanel.gameObject.transform.GetChild(0).GetComponent<Image>(), 0.3f, new TweenParms().Prop("color", new Color(0, 0, 0, 0f)));
 

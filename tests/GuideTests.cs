@@ -43,6 +43,8 @@ public class GuideTests
             Assert.Contains(" " + lit[i] + " lit", Scene.Play("look"));
             if (i < press.Length) Scene.Play(press[i] + "\nwait 0.5");
         }
+        // The user panel opened again: its close button, pressed at its step, is lit no more.
+        Assert.DoesNotContain(" CloseUser lit", Scene.Play("OpenUser\nwait 0.5\nlook"));
         Assert.Equal(new[] { 0, 0, 4, 4, 11, 11, 15, 15 }, new[] { 0, 3, 4, 10, 11, 14, 15, 20 }.Select(s.guide.SetGuideIndex));
     }
 

@@ -125,8 +125,8 @@ public class StaminaShopTests
     [Fact]
     public void TheNextChaptersLevelShowsTheWaitingPanelUntilItIsClosed()
     {
-        // As after the last level's first win.
-        GameScene s = MissionHelp.Map("missionID=7");
+        // As after the last level's first win: every level is open.
+        GameScene s = MissionHelp.Map("missionID=6");
         Scene.Play("6");
         Assert.True(s.mainControl.waittingPanel.activeSelf);
         Assert.False(s.levelNotice.activeSelf);
