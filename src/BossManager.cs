@@ -495,6 +495,7 @@ public class BossManager :SingleTonMono<BossManager>{
             int num = Array.IndexOf(COLOR_DEFINE.Color, foods[k].name);
             GameObject chip = Instantiate(foodChips[num], foods[k].transform.position, Quaternion.identity);                
             HOTween.To(chip.transform, 1.0f, new TweenParms().Prop("localScale", new Vector3(0, 0, 0)));
+            Destroy(chip, 1.0f);
         }        
     }
     public void ShowChances()
@@ -567,8 +568,9 @@ public class BossManager :SingleTonMono<BossManager>{
                 }
             }
             // Only an actual interaction (isTrue) marks a slot fully charged, and each slot is
-            // added only once.
-            if (isTrue && dic.ContainsKey(int.Parse(skills[i].name)) && fillAmountNew.ContainsKey(i) && fillAmountNew[i] <= 0 && !finishedIndex.Contains(i))
+            // added only once. A covered slot is left out, as fillAmountNew still holds its fill
+            // from before the cover.
+            if (isTrue && dic.ContainsKey(int.Parse(skills[i].name)) && fillAmountNew.ContainsKey(i) && fillAmountNew[i] <= 0 && !finishedIndex.Contains(i) && !bossSkillIndex.Contains(i))
             {
                 finishedIndex.Add(i);
             }
@@ -644,7 +646,7 @@ public class BossManager :SingleTonMono<BossManager>{
             {
                 // Skips the board effect when the skill's damage would finish the final boss,
                 // since the level is ending.
-                if (currentHp + JsonDataManager.Instance.skillList[int.Parse(skills[i].transform.name)].damage < totalHp|| j < intID.Count - 1)
+                if (currentHp + Convert.ToInt32(JsonDataManager.Instance.skillList[int.Parse(skills[i].transform.name)].damage * MovementsForm.Instance.AttackRatio) < totalHp|| j < intID.Count - 1)
                 {
                     UserSkillEffect(i);
                 }

@@ -933,8 +933,8 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
 
     /// <summary>
     /// This rebuilds the preview after a backtrack, using the same order of checks as SkillCheck.
-    /// It assumes str is at least storeStr.Length long wherever UseSkillId is in the list, and an
-    /// empty str makes that Substring throw.
+    /// A str shorter than storeStr, such as the empty one after a step back onto a locked tile,
+    /// gives the skill in use no progress.
     /// </summary>
     void HasCompleteIsBroken(string str)
     {
@@ -942,7 +942,7 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
         {
             if (MovementsForm.Instance.moveList[i].MMid == UseSkillId)
             {
-                for (int j = 1; j <= str.Substring(storeStr.Length).Length; j++)
+                for (int j = 1; j <= str.Length - storeStr.Length; j++)
                 {
                     if (MovementsForm.Instance.moveList[i].movement.ToString().IndexOf(str.Substring(storeStr.Length).Substring(str.Substring(storeStr.Length).Length - j, j)) == 0)
                     {
@@ -969,7 +969,7 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
         {
             if (MovementsForm.Instance.moveList[i].MMid == UseSkillId)
             {
-                for (int j = 1; j <= str.Substring(storeStr.Length).Length; j++)
+                for (int j = 1; j <= str.Length - storeStr.Length; j++)
                 {
                     if (MovementsForm.Instance.moveList[i].movement.ToString().IndexOf(str.Substring(storeStr.Length).Substring(str.Substring(storeStr.Length).Length - j, j)) == 0)
                     {
@@ -1007,7 +1007,7 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
         {
             if (MovementsForm.Instance.moveList[i].MMid == UseSkillId)
             {
-                for (int j = 1; j <= str.Substring(storeStr.Length).Length; j++)
+                for (int j = 1; j <= str.Length - storeStr.Length; j++)
                 {
                     if (MovementsForm.Instance.moveList[i].movement.ToString().IndexOf(str.Substring(storeStr.Length).Substring(str.Substring(storeStr.Length).Length - j, j)) == 0)
                     {

@@ -96,10 +96,10 @@ public class FailCheck
     }
     
     /// <summary>
-    /// Follows one path only: the first unvisited occupied neighbour in the fixed order upper-left,
-    /// up, upper-right, left, right, lower-left, down, lower-right is taken and the walk returns
-    /// its result, so other neighbours are never tried. A chain of 3 counts num 1→2→3 and stops as
-    /// soon as num reaches 3.
+    /// Takes the first unvisited occupied neighbour in the fixed order upper-left, up, upper-right,
+    /// left, right, lower-left, down, lower-right; when the walk from it dead-ends, the walk goes on
+    /// from this cell to the next such neighbour. A chain of 3 counts num 1→2→3 and stops as soon
+    /// as num reaches 3.
     /// </summary>
     private static bool CheckEight(int r, int c, int[,] checkArray,int num,Dictionary<int,bool> co)
     {        
@@ -112,7 +112,7 @@ public class FailCheck
             {
                 return true;
             }
-            return CheckEight(r - 1, c - 1, checkArray, num, co);            
+            return CheckEight(r - 1, c - 1, checkArray, num, co) || CheckEight(r, c, checkArray, num, co);            
         }
         //上
         if (r-1 >=0&&checkArray[r - 1, c] == 1 && !CheckOver[suanfa(r - 1, c)])
@@ -123,7 +123,7 @@ public class FailCheck
             {
                 return true;
             }
-            return CheckEight(r - 1, c, checkArray, num,co);
+            return CheckEight(r - 1, c, checkArray, num,co) || CheckEight(r, c, checkArray, num, co);
         }
         //右上
         if (r-1 >=0 && c + 1 <= 6 && checkArray[r - 1, c + 1] == 1 && !CheckOver[suanfa(r - 1, c + 1)])
@@ -134,7 +134,7 @@ public class FailCheck
             {
                 return true;
             }
-            return CheckEight(r - 1, c + 1, checkArray, num, co);
+            return CheckEight(r - 1, c + 1, checkArray, num, co) || CheckEight(r, c, checkArray, num, co);
         }
         //左
         if (c - 1 >= 0 && checkArray[r, c - 1]==1 && !CheckOver[suanfa(r, c - 1)])
@@ -145,7 +145,7 @@ public class FailCheck
             {
                 return true;
             }
-            return CheckEight(r, c - 1, checkArray, num,co);
+            return CheckEight(r, c - 1, checkArray, num,co) || CheckEight(r, c, checkArray, num, co);
         }
         //右
         if (c + 1 <= 6 && checkArray[r, c + 1] == 1 && !CheckOver[suanfa(r, c + 1)])
@@ -156,7 +156,7 @@ public class FailCheck
             {
                 return true;
             }
-            return CheckEight(r, c + 1, checkArray, num,co);
+            return CheckEight(r, c + 1, checkArray, num,co) || CheckEight(r, c, checkArray, num, co);
         }
         //左下
         if (r + 1 <= 6 && c - 1 >= 0 && checkArray[r + 1, c - 1]==1 && !CheckOver[suanfa(r + 1, c - 1)])
@@ -167,7 +167,7 @@ public class FailCheck
             {
                 return true;
             }
-            return CheckEight(r + 1, c - 1, checkArray, num,co);
+            return CheckEight(r + 1, c - 1, checkArray, num,co) || CheckEight(r, c, checkArray, num, co);
         }
         //下
         if (r + 1 <= 6 && checkArray[r + 1,c]==1&&!CheckOver[suanfa(r + 1, c)])
@@ -178,7 +178,7 @@ public class FailCheck
             {
                 return true;
             }
-            return CheckEight(r+1,c,checkArray,num,co);
+            return CheckEight(r+1,c,checkArray,num,co) || CheckEight(r, c, checkArray, num, co);
         }
         //右下
         if (r + 1 <= 6 && c + 1 <= 6 && checkArray[r + 1, c + 1]==1 && !CheckOver[suanfa(r + 1, c + 1)])

@@ -50,6 +50,7 @@ public class GridManager : SingleTonMono<GridManager>
 	private bool CheckedNull;
 	private GameObject[,] gridsColorStore = new GameObject[7, 7];
 	private GameObject[,] gridsLOStore = new GameObject[7, 7];
+	private GameObject[,] gridsBGStore = new GameObject[7, 7];
 	private List<Vector2> FireEorC = new List<Vector2>();
 	private Vector2 fireE;
 	private int index_1 = 0, index_2 = 0;
@@ -136,11 +137,11 @@ public class GridManager : SingleTonMono<GridManager>
 		// get background 1.
 		if ((i + j) % 2 == 0)
 		{
-			Instantiate(BGLump[0], gridsLO[i][j].transform);
+			gridsBGStore[i, j] = Instantiate(BGLump[0], gridsLO[i][j].transform);
 		}
 		else
 		{
-			Instantiate(BGLump[1], gridsLO[i][j].transform);
+			gridsBGStore[i, j] = Instantiate(BGLump[1], gridsLO[i][j].transform);
 		}
 	}
 
@@ -167,12 +168,18 @@ public class GridManager : SingleTonMono<GridManager>
 			// Vertical ropes sit in slot i+7, matching how the rope list is laid out.
 			Instantiate(ropeLump[1], gridsRope[i + 7][j].transform);
 		}
-		else if (i < 6 && j < 6)
+		else if (i < 6 || j < 6)
 		{
 			if (gridData[i, j] == 7 || gridData[i, j] == 3)
 			{
-				Instantiate(ropeLump[0], gridsRope[i][j].transform);
-				Instantiate(ropeLump[1], gridsRope[i + 7][j].transform);
+				if (j < 6)
+				{
+					Instantiate(ropeLump[0], gridsRope[i][j].transform);
+				}
+				if (i < 6)
+				{
+					Instantiate(ropeLump[1], gridsRope[i + 7][j].transform);
+				}
 			}
 		}
 
@@ -268,6 +275,11 @@ public class GridManager : SingleTonMono<GridManager>
 					Destroy(gridsLOStore[i, j].gameObject);
 				}
 
+				if (gridsBGStore[i, j] != null)
+				{
+					Destroy(gridsBGStore[i, j]);
+				}
+
 				// Lock counters go back to zero together with the pieces they belong to.
 				lockNum[i, j] = 0;
 			}
@@ -312,7 +324,8 @@ public class GridManager : SingleTonMono<GridManager>
 		{
 			for (int j = 0; j < grids[i].Length; j++)
 			{
-				if (gridData[i, j] >= 4 && gridData[i, j] <= 7)
+				// Obstacle 10 also starts with a block, under its overlay (see BronColorLump).
+				if ((gridData[i, j] >= 4 && gridData[i, j] <= 7) || gridData[i, j] == 10)
 				{
 					// On levels 1 and 2, fixed columns are scheduled first. BronColorLump skips a
 					// cell that already holds a block, so the random spawn does not add a second

@@ -130,6 +130,8 @@ public class BoardBossSkillTests
         Drag(0, 1, 0, 2, 0, 3, 0, 4);
         Wait(1);
         Assert.Equal(1f, Fill(0));
+        // Covered, it is not charged, so a board left without a chain is still a defeat.
+        Assert.Empty(S.bossManager.finishedIndex);
         Assert.True(S.bossManager.nianYe[0].activeSelf);
         Wait(1.5f);
         Drag(Triples().First());
@@ -188,5 +190,8 @@ public class BoardBossSkillTests
         for (int k = 1; k < 47; k++) if (Tile(k / 7, k % 7) != null) Object.DestroyImmediate(Tile(k / 7, k % 7));
         Assert.True(Task.Run(() => Type("W")).Wait(5000), "the fire never returned");
         Assert.Equal(new[] { 0, 47, 48 }, Cells(100, 300));
+        // Ice with no block left sets none.
+        Assert.True(Task.Run(() => Type("Q")).Wait(5000), "the ice never returned");
+        Assert.Empty(Cells(300, 400));
     }
 }

@@ -154,14 +154,38 @@ public class BoardPlayerSkillTests
         Wait(2.5f);
         Click(S.bossManager.skills[0].name);
         Wait(2);
-        Paint("5432");
+        // With "0" carried over, a step back onto an iced block goes on with the drag.
+        Type("Q");
+        int f = Cells(300, 400)[0];
+        int[] p = Triples().First(t => Enumerable.Range(0, 3).Any(m => t[2 * m] * 7 + t[2 * m + 1] == f));
+        int n = p[2] * 7 + p[3] == f ? p[0] * 7 + p[1] : p[2] * 7 + p[3];
+        Drag(f / 7, f % 7, n / 7, n % 7, f / 7, f % 7);
+        // A row without ice or a rope across it.
+        int r = new[] { 0, 2, 3, 4, 5, 6 }.First(i => Cells(300, 400).All(k => k / 7 != i));
+        Paint(new string('.', 7 * r) + "5432");
         int hp = Hp, moves = S.bossManager.chances;
-        Drag(0, 0, 0, 1, 0, 2, 0, 3);
-        Assert.Null(Tile(0, 0));
+        Drag(r, 0, r, 1, r, 2, r, 3);
+        Assert.Null(Tile(r, 0));
         Assert.Equal(hp + 40, Hp);
         Assert.Equal(moves - 1, S.bossManager.chances);
         Wait(1);
         Assert.Equal(0f, Fill(1));
         NoThrow();
+    }
+
+    [Fact]
+    public void ASkillsHitLeavingThreeBlocksThatLinkOnlyAsAVIsNoDefeat()
+    {
+        Map("skillID=1");
+        Play(1);
+        Paint("0011");
+        Drag(0, 0, 0, 1, 0, 2, 0, 3);
+        Wait(1);
+        Click(S.bossManager.skills[0].name);
+        // Before the skill hits, only (5,1) is left with (6,0) and (6,2) below it on both sides.
+        for (int k = 0; k < 49; k++) if (k != 36 && k != 42 && k != 44 && Tile(k / 7, k % 7) != null) Object.DestroyImmediate(Tile(k / 7, k % 7));
+        Wait(2);
+        Assert.False(Shown("DefeatPanel"));
+        Assert.Equal(120, Hp);
     }
 }
