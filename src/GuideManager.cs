@@ -36,6 +36,8 @@ public class GuideManager : SingleTonMono<GuideManager>
         else
         {
             Utils.SetBool(GUIDE_ISFINISH, true);
+            maskTra.gameObject.SetActive(false);
+            SingleTonMono<MainControl>.Instance.CloseGuideObj();
             Debug.Log("isFinish");
         }
     }
@@ -127,6 +129,7 @@ public class GuideManager : SingleTonMono<GuideManager>
 
         Destroy(guideArray[nowIndex - 1].GetComponent<UnityEngine.UI.GraphicRaycaster>());
         Destroy(guideArray[nowIndex - 1].GetComponent<Canvas>());
+        guideArray[nowIndex - 1].SetActive(false);
         SingleTon<EventTriggerListener>.Instance.onBtnClick -= CancelHightLight;
         // A broken step closes the guide without setting the finish flag, so Init can resume it
         // later.

@@ -201,7 +201,7 @@ public class MissionControl : SingleTonMono<MissionControl>
         for (int i = 0; i <= target; i++)
         {
             targetText.text = "x" + i;
-            if (1.0f / target > 0.05f)
+            if (target > 0 && 1.0f / target > 0.05f)
             {
                 yield return new WaitForSeconds(1.0f / target);
             }
@@ -247,7 +247,7 @@ public class MissionControl : SingleTonMono<MissionControl>
         for (int i = 0; i <= target; i++)
         {
             targetText.text = "x" + i;
-            if (1.0f / target > 0.05f)
+            if (target > 0 && 1.0f / target > 0.05f)
             {
                 yield return new WaitForSeconds(1.0f / target);
             }
@@ -297,7 +297,7 @@ public class MissionControl : SingleTonMono<MissionControl>
             a.enabled = false;
         }
 
-        for (float i = 0; i <= expNum; i++)
+        for (float i = 0; i < expNum; i++)
         {
             nowExp = nowExp+1;
             if (nowExp<totalExp)
@@ -306,7 +306,9 @@ public class MissionControl : SingleTonMono<MissionControl>
             }
             else if (userLevel < 10)
             {
-                levelUpPanel.SetActive(true);
+                if (!levelUp)
+                    levelUpPanel.SetActive(true);
+                levelUp = true;
                 SingleTonMono<LevelUpPanel>.Instance.Show(SingleTon<UserManager>.Instance.vo.level);
                 levelText.text = "LV." + (userLevel+1).ToString();
                 expSlider.value = 0;
@@ -337,7 +339,7 @@ public class MissionControl : SingleTonMono<MissionControl>
         SingleTon<UserManager>.Instance.vo.currentEXP += expNum;
 
         // Only one level-up is applied per reward, and the overflow carries into currentEXP.
-        if (SingleTon<UserManager>.Instance.vo.currentEXP >= totalExp && SingleTon<UserManager>.Instance.vo.level < SingleTon<JsonDataManager>.Instance.playerList.Count)
+        if (SingleTon<UserManager>.Instance.vo.currentEXP >= totalExp && SingleTon<UserManager>.Instance.vo.level < SingleTon<JsonDataManager>.Instance.playerList.Count - 1)
         {
             levelUp = true;
             SingleTon<UserManager>.Instance.vo.currentEXP -= totalExp;

@@ -43,6 +43,8 @@ public class GuideTests
             Assert.Contains(" " + lit[i] + " lit", Scene.Play("look"));
             if (i < press.Length) Scene.Play(press[i] + "\nwait 0.5");
         }
+        // Only the current step's hint shows: each earlier one went as its step was passed.
+        Assert.Equal(new[] { 11 }, Enumerable.Range(0, 21).Where(i => s.guide.guideArray[i].activeSelf));
         // The user panel opened again: its close button, pressed at its step, is lit no more.
         Assert.DoesNotContain(" CloseUser lit", Scene.Play("OpenUser\nwait 0.5\nlook"));
         Assert.Equal(new[] { 0, 0, 4, 4, 11, 11, 15, 15 }, new[] { 0, 3, 4, 10, 11, 14, 15, 20 }.Select(s.guide.SetGuideIndex));
@@ -78,6 +80,9 @@ public class GuideTests
         Assert.False(Y.Utils.GetBool(GuideManager.GUIDE_ISFINISH));
         Scene.Play("Sprite3");
         Assert.True(Y.Utils.GetBool(GuideManager.GUIDE_ISFINISH));
+        Assert.False(s.guide.maskTra.gameObject.activeSelf || s.guide.Guide.activeSelf || s.guide.GuideSprite.activeSelf);
+        // Started again once done, the guide stays closed.
+        s.guide.Init(-1);
         Assert.False(s.guide.maskTra.gameObject.activeSelf || s.guide.Guide.activeSelf || s.guide.GuideSprite.activeSelf);
         Assert.Contains(0, Y.SingleTon<UserManager>.Instance.upDB);
         Scene.Play("Sprite1");

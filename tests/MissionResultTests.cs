@@ -80,6 +80,16 @@ public class MissionResultTests
         Assert.Equal("2", s.mainData.levelText.text);
         Tap(0, 1000);
         Assert.False(s.missionControl.levelUpPanel.activeSelf);
+
+        // At the table's last level, enough experience levels no further.
+        Click("VictoryQuit");
+        Save("user", "level", 11);
+        Save("user", "currentEXP", 999990);
+        Play(0);
+        WinFirstLevel();
+        Wait(5);
+        Assert.Equal(11, Saved().vo.level);
+        NoThrow();
     }
 
     [Fact]
@@ -158,6 +168,9 @@ public class MissionResultTests
 
         Click("DefeatRestart");
         Assert.Equal("1", s.levelNoticeControl.missionText.text);
+        // Played again as a level whose loss gives no experience, one point short of a level up.
+        Yishimu.SingleTon<JsonDataManager>.Instance.levelData[0].defeatedExp = 0;
+        Save("user", "currentEXP", 29);
         Click("Start");
         Scene.Frames(30);
         Assert.Equal(20, Saved().vo.stamina);
@@ -167,6 +180,9 @@ public class MissionResultTests
         LastMoveFails();
         Click("Abandon");
         Wait(5);
+        Assert.False(s.missionControl.levelUpPanel.activeSelf);
+        Assert.Equal(1040, Saved().vo.money);
+        Assert.Equal(29, Saved().vo.currentEXP);
         Click("DefeatQuit");
         Scene.Frames(2);
         Assert.True(s.basicScene.main.activeSelf);
