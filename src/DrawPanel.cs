@@ -323,6 +323,7 @@ public class DrawPanel : SingleTonMono<DrawPanel>
                 yield return www;
             }
             dateTime = www.text;
+            www.Dispose();
             // The reply is read as "Y-M-D H:M:S". All separators become '|' so one Split yields
             // six fields. A reply without '-' leaves the previous values of year, month, day and
             // storeTime in place.
@@ -423,6 +424,7 @@ public class DrawPanel : SingleTonMono<DrawPanel>
         else
         {
             print("失去互联网连接");
+            www.Dispose();
         }
 
     }

@@ -64,8 +64,8 @@ public class PetPage : MonoBehaviour, UnityEngine.EventSystems.IBeginDragHandler
         for (float i = 0; i < SingleTon<UserManager>.Instance.upDB.Count; i++)
         {
             // Page i sits at normalized position i/(n-1). For example, 5 pages give 0, 0.25, 0.5,
-            // 0.75, 1. With one page this divides 0 by 0, which gives NaN.
-            countList.Add(i / (SingleTon<UserManager>.Instance.upDB.Count-1));
+            // 0.75, 1. A single page sits at 0.
+            countList.Add(i / System.Math.Max(1, SingleTon<UserManager>.Instance.upDB.Count-1));
             print(countList[(int)i]);
         }
         nowPage.text = "1" + "/" + SingleTon<UserManager>.Instance.upDB.Count;

@@ -159,8 +159,8 @@ public class RobotPanel : SingleTonMono<RobotPanel>
 			SingleTon<DBManager> .Instance.db.UpdateValues
 			(
 				"user",
-				new string[]{"sendSt"},
-				new string[]{SingleTon<UserManager>.Instance.vo.sendSt.ToString()},
+				new string[]{"sendSt","stamina"},
+				new string[]{SingleTon<UserManager>.Instance.vo.sendSt.ToString(),SingleTon<UserManager>.Instance.vo.stamina.ToString()},
 				"id",
 				"=",
 				"1"

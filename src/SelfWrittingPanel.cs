@@ -250,8 +250,9 @@ public class SelfWrittingPanel : MonoBehaviour ,IPointerDownHandler ,IPointerUpH
                 HOTween.To(skills[index].transform, 0.4f, new TweenParms().Prop("localPosition", new Vector3(currentLocalPosition.x, currentLocalPosition.y, currentLocalPosition.z)));
                 HOTween.To(skills[index].transform.GetChild(1), 0.35f, new TweenParms().Prop("localPosition", new Vector3(0f, 45f, 0f)));
 
-                // The old item shrinks and the new one grows, so only items between the two move,
-                // by the full 90; the two ends each move 45.
+                // The old item shrinks and the new one grows. Items above the expanded one sit 45
+                // higher (see Biger), so the upper of the two and the items between move 45, and
+                // the lower one keeps its slot.
                 if (lastIndex < currentIndex)
                 {
                     /*先上移*/
@@ -259,10 +260,10 @@ public class SelfWrittingPanel : MonoBehaviour ,IPointerDownHandler ,IPointerUpH
                     for (int i = lastIndex + 1; i < currentIndex; i++)
                     {
                         pos = skills[i].transform.localPosition;
-                        HOTween.To(skills[i].transform, 0.4f, new TweenParms().Prop("localPosition", new Vector3(pos.x, pos.y + 90f, pos.z)));
+                        HOTween.To(skills[i].transform, 0.4f, new TweenParms().Prop("localPosition", new Vector3(pos.x, pos.y + 45f, pos.z)));
                     }
 
-                    HOTween.To(skills[currentIndex].transform, 0.4f, new TweenParms().Prop("localPosition", new Vector3(currentLocalPosition.x, currentLocalPosition.y + 45f, currentLocalPosition.z)));
+                    HOTween.To(skills[currentIndex].transform, 0.4f, new TweenParms().Prop("localPosition", new Vector3(currentLocalPosition.x, currentLocalPosition.y, currentLocalPosition.z)));
                 }
                 else
                 {
@@ -270,10 +271,10 @@ public class SelfWrittingPanel : MonoBehaviour ,IPointerDownHandler ,IPointerUpH
                     for (int i = currentIndex + 1; i < lastIndex; i++)
                     {
                         pos = skills[i].transform.localPosition;
-                        HOTween.To(skills[i].transform, 0.4f, new TweenParms().Prop("localPosition", new Vector3(pos.x, pos.y - 90f, pos.z)));
+                        HOTween.To(skills[i].transform, 0.4f, new TweenParms().Prop("localPosition", new Vector3(pos.x, pos.y - 45f, pos.z)));
                     }
 
-                    HOTween.To(skills[lastIndex].transform, 0.4f, new TweenParms().Prop("localPosition", new Vector3(lastLocalPosition.x, lastLocalPosition.y - 45f, lastLocalPosition.z)));
+                    HOTween.To(skills[lastIndex].transform, 0.4f, new TweenParms().Prop("localPosition", new Vector3(lastLocalPosition.x, lastLocalPosition.y, lastLocalPosition.z)));
                 }
                 #endregion 基础动画
                 // lastIndex is set here only; the other branches set it inside Smaller or Biger.
@@ -290,13 +291,14 @@ public class SelfWrittingPanel : MonoBehaviour ,IPointerDownHandler ,IPointerUpH
 
     private IEnumerator Smaller(int index)
     {
-        // Collapses the list back to count rows and resets the items above to their base slots.
-        GridsParents.GetComponent<RectTransform>().sizeDelta = new Vector2(1080, 250 * (count) - 20);
-        GridsParents.transform.localPosition = new Vector3(0, 10 - 125 * (count), 0f);
+        // Collapses the list back to its 30 rows, at the top as OnEnable places it, and resets the
+        // items above to their base slots.
+        GridsParents.GetComponent<RectTransform>().sizeDelta = new Vector2(1080, 250 * 30 - 20);
+        GridsParents.transform.localPosition = new Vector3(0, 10 - 125 * 30 + 621, 0f);
 
         for (int i = 0; i < index; i++)
         {
-            HOTween.To(skills[i].transform, 0.4f, new TweenParms().Prop("localPosition", new Vector3(0f, 125 * count - 250 * i - 125, 0f)));
+            HOTween.To(skills[i].transform, 0.4f, new TweenParms().Prop("localPosition", new Vector3(0f, 125 * 30 - 250 * i - 125, 0f)));
         }
  
         #region 基础动画
@@ -314,13 +316,13 @@ public class SelfWrittingPanel : MonoBehaviour ,IPointerDownHandler ,IPointerUpH
     {
         // Adds 90 to the height for the expanded item and moves the items above up 45 so it has
         // room on both sides.
-        GridsParents.GetComponent<RectTransform>().sizeDelta = new Vector2(1080, 250 * (count) - 20 + 90);
+        GridsParents.GetComponent<RectTransform>().sizeDelta = new Vector2(1080, 250 * 30 - 20 + 90);
 
-        GridsParents.transform.localPosition = new Vector3(0, 10 - 125 * (count) - 45, 0f);
+        GridsParents.transform.localPosition = new Vector3(0, 10 - 125 * 30 - 45 + 621, 0f);
 
         for (int i = 0; i < index; i++)
         {
-            skills[i].transform.localPosition = new Vector3(0f, 125 * count - 250 * i - 125 + 45, 0f);
+            skills[i].transform.localPosition = new Vector3(0f, 125 * 30 - 250 * i - 125 + 45, 0f);
         }
 
         #region 基础动画
@@ -335,6 +337,14 @@ public class SelfWrittingPanel : MonoBehaviour ,IPointerDownHandler ,IPointerUpH
 
     void OnDisable()
     {
+        // An expanded item is collapsed by Smaller's first step, which needs no frame, so the list
+        // opens with nothing expanded and the next tap expands.
+        if (lastIndex != -1 && !isSmall)
+        {
+            currentLocalPosition = new Vector3(0f, 125 * 30 - 250 * lastIndex - 125, 0f);
+            Smaller(lastIndex).MoveNext();
+        }
         lastIndex = -1;
+        isSmall = false;
     }
 }

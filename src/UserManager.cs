@@ -36,6 +36,7 @@ public class UserManager : SingleTon<UserManager>{
 				
 				skillList.Add(id);
 			}
+			reader.Close();
 		}
 		
 	}
@@ -55,6 +56,7 @@ public class UserManager : SingleTon<UserManager>{
 				
 				UntreateddList.Add(id);
 			}
+			reader.Close();
 		}
 		
 	}
@@ -74,6 +76,7 @@ public class UserManager : SingleTon<UserManager>{
 				
 				UnreceivedList.Add(id);
 			}
+			reader.Close();
 		}
 		
 	}
@@ -104,6 +107,7 @@ public class UserManager : SingleTon<UserManager>{
 				
 				robotList.Add(robot);
 			}
+			reader.Close();
 		}
 		
 	}
@@ -125,6 +129,7 @@ public class UserManager : SingleTon<UserManager>{
 				
 				itemList.Add(item);
 			}
+			reader.Close();
 		}
 		
 	}
@@ -143,6 +148,7 @@ public class UserManager : SingleTon<UserManager>{
 				
 				upDB.Add(id);
 			}
+			reader.Close();
 		}
 	}
 
@@ -189,6 +195,7 @@ public class UserManager : SingleTon<UserManager>{
 
 				
 			}
+			reader.Close();
 		}	
 	}
 	
@@ -213,6 +220,7 @@ public class UserManager : SingleTon<UserManager>{
 				}
 				
 			}
+			reader.Close();
 		}
 	}
 	
@@ -283,6 +291,7 @@ public class UserManager : SingleTon<UserManager>{
 		string[] equipmentIDList = equipmentID.Split(',');
 		
 		List<ItemBackData> equipmentIDJson = new List<ItemBackData>();
+		vo.equipmentID = new List<ItemBackData>();
 		
 		foreach ( string i in equipmentIDList ){
 
@@ -295,9 +304,8 @@ public class UserManager : SingleTon<UserManager>{
 			else
 			{
 				if( equipmentIDJson[int.Parse(i)]!=null){
-					// Once any listed index points to a non-null entry, vo.equipmentID is set to
-					// the entire Item table rather than that one entry.
-					vo.equipmentID =  equipmentIDJson;
+					// Each listed index adds its own entry of the Item table.
+					vo.equipmentID.Add(equipmentIDJson[int.Parse(i)]);
 				}
 			}
 			

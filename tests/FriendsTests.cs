@@ -78,6 +78,8 @@ public class FriendsTests
             Daily.U.InitUserData();
             Daily.U.InitUnreceived();
             Daily.U.InitRobotData();
+            // Both are saved at once: a reload keeps them.
+            Assert.Equal(stamina + 2, Daily.U.vo.stamina);
             Assert.Equal(1, Daily.U.vo.receiveSt);
             Assert.Equal(1, Daily.U.vo.sendSt);
             Assert.DoesNotContain(gift, Daily.U.UnreceivedList);

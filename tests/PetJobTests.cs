@@ -124,19 +124,21 @@ public class PetJobTests
         Assert.Empty(Daily.U.upDB);
     }
 
-    [Fact]
-    public void PetPageSnapsADragToTheNearestPage()
+    [Theory]
+    [InlineData(5, 0.5f, "3")]
+    [InlineData(1, 0f, "1")]
+    public void PetPageSnapsADragToTheNearestPage(int pets, float snapped, string shown)
     {
         Scene.Fresh();
-        Daily.Save(db => { for (int i = 0; i < 5; i++) db.InsertValues("pet", new[] { "ID" }, new[] { i.ToString() }); });
+        Daily.Save(db => { for (int i = 0; i < pets; i++) db.InsertValues("pet", new[] { "ID" }, new[] { i.ToString() }); });
         PetScreen(0);
         PetPage page = SingleTonMono<PetPage>.Instance;
-        Assert.Equal("1/5", page.nowPage.text);
-        // Dragged 3000 of its 5000 scrollable width, the list snaps to the nearest page.
+        Assert.Equal("1/" + pets, page.nowPage.text);
+        // Dragged 3000 of its 5000 scrollable width, the list snaps to the nearest page (one pet: its only page).
         Scene.Play("drag PetPage -3000,0");
-        Assert.Equal(0.5f, page.GetComponent<ScrollRect>().horizontalNormalizedPosition);
-        Assert.Equal("3/5", page.nowPage.text);
-        Assert.Equal("3", page.current.text);
+        Assert.Equal(snapped, page.GetComponent<ScrollRect>().horizontalNormalizedPosition);
+        Assert.Equal(shown + "/" + pets, page.nowPage.text);
+        Assert.Equal(shown, page.current.text);
     }
 
     [Fact]

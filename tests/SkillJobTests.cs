@@ -233,5 +233,24 @@ public class SkillJobTests
         Input.MouseMove(new Vector3(0, 5000, 0));
         Scene.Play("wait 0.2");
         Assert.Equal(-3119, grids.localPosition.y);
+
+        // Nothing in the start taps a row yet. A tapped row grows: the list, 90 taller, goes back to
+        // its top and the rows above the grown one sit 45 higher; tapping another row passes the
+        // growth on, tapping it again shrinks it.
+        Tap(list, 2, 5);
+        Assert.Equal(new[] { 45f, 45f, 45f, 45f, 45f, 0f, 0f }, Enumerable.Range(0, 7).Select(i => list.skills[i].transform.localPosition.y - 3625 + 250 * i));
+        Assert.Equal(new[] { -3164f, 7570f }, new[] { grids.localPosition.y, ((RectTransform)grids).sizeDelta.y });
+        // Closed, the list opens with no row grown, whether one was grown or just shrunk.
+        Scene.Play("CloseSkill\nwait 1\nOpenMenu\nOpenSkill");
+        Assert.DoesNotContain(320f, list.skills.Select(r => ((RectTransform)r.transform.GetChild(0)).sizeDelta.y));
+        Tap(list, 4, 4);
+        Scene.Play("CloseSkill\nwait 1\nOpenMenu\nOpenSkill");
+        Tap(list, 4, 4);
+        Assert.Equal(new[] { -3119f, 7480f }, new[] { grids.localPosition.y, ((RectTransform)grids).sizeDelta.y });
+    }
+
+    static void Tap(SelfWrittingPanel list, params int[] rows)
+    {
+        foreach (int row in rows) { list.ButtonClick(row); Scene.Play("wait 0.5"); }
     }
 }
