@@ -100,6 +100,7 @@ public class SignPanel : MonoBehaviour
     private void signBtnCon(int today)
     {
         Button btnTemp = day[today - 1].transform.GetChild(5).GetComponent<Button>();
+        btnTemp.onClick.RemoveAllListeners();
         btnTemp.onClick.AddListener(() =>
         {
             this.OnClick(0, today);

@@ -135,6 +135,11 @@ public class UserPanel : SingleTonMono<UserPanel>
                 this.pets[j].GetComponent<Image>().color = new Color(1, 1, 1, 1);
                 this.pets[j].GetComponent<Image>().sprite = Resources.Load<UnityEngine.Sprite>("Textures/new/store/" + icorn); //显示已经选择的宠物
             }
+            else
+            {
+                this.petNameText[j].gameObject.SetActive(false);
+                this.pets[j].GetComponent<Image>().color = new Color(0, 0, 0, 0);
+            }
         }
         #endregion
     }
