@@ -152,8 +152,7 @@ public class GridManager : SingleTonMono<GridManager>
 		// DestroyColorLump can remove it later.
 		if (gridData[i, j] == 8 || gridData[i, j] == 9 || gridData[i, j] == 13)
 		{
-			GameObject T = Instantiate(LOLump[gridData[i, j]], gridsLO[i][j].transform);
-			gridsLOStore[i, j] = T;
+			gridsLOStore[i, j] = Instantiate(LOLump[gridData[i, j]], gridsLO[i][j].transform);
 		}
 
 		// Codes 1 and 5 link the cell to its right-hand neighbour, 2 and 6 link it to the cell
@@ -450,8 +449,7 @@ public class GridManager : SingleTonMono<GridManager>
 				Destroy(grids[id1][id2].transform.GetChild(0).gameObject);
 				// 4-7 becomes 104-107, which marks the cell as burning.
 				gridData[id1, id2] += 100;
-				GameObject T = Instantiate(LOLump[11], grids[id1][id2].transform);
-				gridsColorStore[id1, id2] = T;
+				gridsColorStore[id1, id2] = Instantiate(LOLump[11], grids[id1][id2].transform);
 			}
 			else
 			{
@@ -493,8 +491,7 @@ public class GridManager : SingleTonMono<GridManager>
 					Destroy(grids[i][j].transform.GetChild(0).gameObject);
 					gridData[i, j] += 100;
 					//boss火灾特效更新
-					GameObject T = Instantiate(LOLump[12], grids[i][j].transform);
-					gridsColorStore[i, j] = T;
+					gridsColorStore[i, j] = Instantiate(LOLump[12], grids[i][j].transform);
 					fireE.x = i;
 					fireE.y = j;
 					// Cells that ignite this turn are recorded so the contagion step that follows
@@ -678,7 +675,7 @@ public class GridManager : SingleTonMono<GridManager>
 			if (gridData[id1, id2] >= 4 && gridData[id1, id2] <= 7 && grids[id1][id2].transform.childCount > 0)
 			{
 				gridData[id1, id2] += 300;
-				GameObject T = Instantiate(LOLump[10], grids[id1][id2].transform);
+				Instantiate(LOLump[10], grids[id1][id2].transform);
 			}
 			else
 			{
@@ -1063,7 +1060,7 @@ public class GridManager : SingleTonMono<GridManager>
 		// Obstacle 10 needs its overlay only on the first build, placed on top of the new block.
 		if (gridData[i, j] == 10 && init)
 		{
-			GameObject LO = Instantiate(LOLump[gridData[i, j]], grids[i][j].transform);
+			Instantiate(LOLump[gridData[i, j]], grids[i][j].transform);
 		}
 
 	}
