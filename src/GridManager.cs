@@ -190,18 +190,18 @@ public class GridManager : SingleTonMono<GridManager>
 		// counted by HinderRemainingNumber, and %100 turns both back into block cell 4.
 		if (gridData[i, j] >= 14 && gridData[i, j] <= 15)
 		{
-			GameObject T = Instantiate(LOLump[gridData[i, j]], grids[i][j].transform);
+			GameObject hazard = Instantiate(LOLump[gridData[i, j]], grids[i][j].transform);
 			gridData[i, j] = gridData[i, j] == 14 ? 504 : 604;
-			gridsColorStore[i, j] = T;
+			gridsColorStore[i, j] = hazard;
 		}
 
 		// Code 11 becomes 104 (burning) and 12 becomes 204 (ignited) on a block cell. The same
 		// prefab indices 11 and 12 are used later for the fire animations.
 		if (gridData[i, j] >= 11 && gridData[i, j] <= 12)
 		{
-			GameObject T = Instantiate(LOLump[gridData[i, j]], grids[i][j].transform);
+			GameObject hazard = Instantiate(LOLump[gridData[i, j]], grids[i][j].transform);
 			gridData[i, j] = gridData[i, j] == 11 ? 104 : 204;
-			gridsColorStore[i, j] = T;
+			gridsColorStore[i, j] = hazard;
 		}
 	}
 
@@ -232,9 +232,9 @@ public class GridManager : SingleTonMono<GridManager>
 
 	public void BossSkillWaterEffectOver()
 	{
-		foreach (GameObject T in water_Eff)
+		foreach (GameObject effect in water_Eff)
 		{
-			Destroy(T);
+			Destroy(effect);
 		}
 
 		// Undoes the +400 that WaterEliminateLump added, so washed cells can take blocks again on
@@ -353,7 +353,7 @@ public class GridManager : SingleTonMono<GridManager>
 	{
 		int damage = 0;
 		List<string> list = new List<string>();
-		List<GameObject> T = new List<GameObject>();
+		List<GameObject> chips = new List<GameObject>();
 		for (int i = 0; i < num; i++)
 		{
 			int id1 = UnityEngine.Random.Range(0, 7);
@@ -369,7 +369,7 @@ public class GridManager : SingleTonMono<GridManager>
 			}
 			else if (grids[id1][id2].transform.childCount == 1)
 			{
-				T.Add(grids[id1][id2].transform.GetChild(0).gameObject);
+				chips.Add(grids[id1][id2].transform.GetChild(0).gameObject);
 				list.Add((id1 + 1) + "," + (id2 + 1));
 				Destroy(grids[id1][id2].transform.GetChild(0).gameObject);
 				damage += COLOR_DEFINE.Damage[0];
@@ -379,7 +379,7 @@ public class GridManager : SingleTonMono<GridManager>
 		DamageRandom(ref damage);
 
 		damage = (int)(damage * MovementsForm.Instance.AttackRatio);
-		BossManager.Instance.Damage(damage, T, false);
+		BossManager.Instance.Damage(damage, chips, false);
 		RefreshGridS2B(list);
 	}
 
@@ -465,9 +465,9 @@ public class GridManager : SingleTonMono<GridManager>
 	/// </summary>
 	public void LumpRefresh(int i, int j, int type)
 	{
-		GameObject T = Instantiate(LOLump[type], grids[i][j].transform); //添加transparent效果
-		HOTween.From(T.GetComponent<UnityEngine.UI.Image>(), 0.5f, new TweenParms().Prop("color", new Color(0, 0, 0, 0)));
-		gridsColorStore[i, j] = T;
+		GameObject overlay = Instantiate(LOLump[type], grids[i][j].transform); //添加transparent效果
+		HOTween.From(overlay.GetComponent<UnityEngine.UI.Image>(), 0.5f, new TweenParms().Prop("color", new Color(0, 0, 0, 0)));
+		gridsColorStore[i, j] = overlay;
 	}
 	//火灾后蔓延，判断是否有火的...
 	public void BossSkillFireEvolve()
@@ -559,16 +559,16 @@ public class GridManager : SingleTonMono<GridManager>
 							// The neighbour had a block code, so this always gives 104-107 and the
 							// burning prefab is used.
 							gridData[r, c] += 100;
-							GameObject T = null;
+							GameObject fire = null;
 							if (gridData[r, c] > 200 && gridData[r, c] < 300)
 							{
-								T = Instantiate(LOLump[12], grids[r][c].transform);
+								fire = Instantiate(LOLump[12], grids[r][c].transform);
 							}
 							else if (gridData[r, c] > 100 && gridData[r, c] < 200)
 							{
-								T = Instantiate(LOLump[11], grids[r][c].transform);
+								fire = Instantiate(LOLump[11], grids[r][c].transform);
 							}
-							gridsColorStore[r, c] = T;
+							gridsColorStore[r, c] = fire;
 						}
 					}
 				}
@@ -748,9 +748,9 @@ public class GridManager : SingleTonMono<GridManager>
 					if (gridData[i, j] >= 4 && gridData[i, j] <= 7)
 					{
 						int num = Random.Range(0, colorLump.Length);
-						GameObject T = Instantiate(colorLump[num], grids[i][j].transform);
-						gridsColorStore[i, j] = T;
-						S2BCreateObjHotween(T);
+						GameObject lump = Instantiate(colorLump[num], grids[i][j].transform);
+						gridsColorStore[i, j] = lump;
+						S2BCreateObjHotween(lump);
 					}
 				}
 			}
@@ -861,9 +861,9 @@ public class GridManager : SingleTonMono<GridManager>
 						{
 							CheckedNull = false;
 							int num = Random.Range(0, colorLump.Length);
-							GameObject T = Instantiate(colorLump[num], grids[i][j].transform); //新色块从上往下刷
-							gridsColorStore[i, j] = T;
-							HOTween.From(T.transform, 0.5f, new TweenParms().Prop("localScale", new Vector3(0, 0, 0)));
+							GameObject lump = Instantiate(colorLump[num], grids[i][j].transform); //新色块从上往下刷
+							gridsColorStore[i, j] = lump;
+							HOTween.From(lump.transform, 0.5f, new TweenParms().Prop("localScale", new Vector3(0, 0, 0)));
 						}
 					}
 				}
@@ -1054,9 +1054,9 @@ public class GridManager : SingleTonMono<GridManager>
 			return;
 		}
 		int num = Random.Range(0, colorLump.Length);
-		GameObject T = Instantiate(colorLump[num], grids[i][j].transform);
-		S2BCreateObjHotween(T);
-		gridsColorStore[i, j] = T;
+		GameObject lump = Instantiate(colorLump[num], grids[i][j].transform);
+		S2BCreateObjHotween(lump);
+		gridsColorStore[i, j] = lump;
 		// Obstacle 10 needs its overlay only on the first build, placed on top of the new block.
 		if (gridData[i, j] == 10 && init)
 		{
@@ -1083,9 +1083,9 @@ public class GridManager : SingleTonMono<GridManager>
 			num = 3;
 		}
 
-		GameObject T = Instantiate(colorLump[num], grids[i][j].transform);
-		S2BCreateObjHotween(T);
-		gridsColorStore[i, j] = T;
+		GameObject lump = Instantiate(colorLump[num], grids[i][j].transform);
+		S2BCreateObjHotween(lump);
+		gridsColorStore[i, j] = lump;
 	}
 
 	/// <summary>
@@ -1324,9 +1324,9 @@ public class GridManager : SingleTonMono<GridManager>
 			{
 				if (grids[i][j].transform.childCount == 0 && gridData[i, j] >= 4 && gridData[i, j] <= 7)
 				{
-					GameObject T = Instantiate(colorLump[color], grids[i][j].transform);
-					gridsColorStore[i, j] = T;
-					S2BCreateObjHotween(T);
+					GameObject lump = Instantiate(colorLump[color], grids[i][j].transform);
+					gridsColorStore[i, j] = lump;
+					S2BCreateObjHotween(lump);
 
 				}
 			}
