@@ -53,7 +53,7 @@ public class GridManager : SingleTonMono<GridManager>
 	private GameObject[,] gridsBGStore = new GameObject[7, 7];
 	private List<Vector2> FireEorC = new List<Vector2>();
 	private Vector2 fireE;
-	private int index_1 = 0, index_2 = 0;
+	private int movedBlockCount = 0, index_2 = 0;
 	private List<GameObject> water_Eff = new List<GameObject>();
 	private List<Vector2> waterPos = new List<Vector2>();
 	private List<Vector2> randomPos = new List<Vector2>();
@@ -439,8 +439,8 @@ public class GridManager : SingleTonMono<GridManager>
 			return;
 		}
 
-		int i2 = 0;
-		while (i2 < (n < c ? n : c))
+		int picked = 0;
+		while (picked < (n < c ? n : c))
 		{
 			int id1 = UnityEngine.Random.Range(0, 7);
 			int id2 = UnityEngine.Random.Range(0, 7);
@@ -453,10 +453,10 @@ public class GridManager : SingleTonMono<GridManager>
 			}
 			else
 			{
-				i2--;
+				picked--;
 			}
 
-			i2++;
+			picked++;
 		}
 	}
 
@@ -667,8 +667,8 @@ public class GridManager : SingleTonMono<GridManager>
 			return;
 		}
 
-		int i2 = 0;
-		while (i2 < (n < c ? n : c))
+		int picked = 0;
+		while (picked < (n < c ? n : c))
 		{
 			int id1 = UnityEngine.Random.Range(0, 7);
 			int id2 = UnityEngine.Random.Range(0, 7);
@@ -679,10 +679,10 @@ public class GridManager : SingleTonMono<GridManager>
 			}
 			else
 			{
-				i2--;
+				picked--;
 			}
 
-			i2++;
+			picked++;
 		}
 	}
 
@@ -771,8 +771,8 @@ public class GridManager : SingleTonMono<GridManager>
 	{
 		// Waits 0.2s for each block moved in the previous pass, with a minimum of 0.2s, so the
 		// earlier tweens finish first.
-		yield return new WaitForSeconds(0.2f * (index_1 == 0 ? 1 : index_1));
-		index_1 = 0;
+		yield return new WaitForSeconds(0.2f * (movedBlockCount == 0 ? 1 : movedBlockCount));
+		movedBlockCount = 0;
 
 		CheckedNull = true;
 		// Per column: the row that the next falling block should land in. The entry moves upward
@@ -808,7 +808,7 @@ public class GridManager : SingleTonMono<GridManager>
 					grids[i][j].transform.GetChild(0).SetParent(grids[rowcolNum[j]--][j].transform);
 					HOTween.To(grids[rowcolNum[j] + 1][j].transform.GetChild(0).transform, 0.2f, new TweenParms().Prop("localPosition", new Vector3(0, 0, 0)));
 					gridsColorStore[rowcolNum[j] + 1, j] = grids[rowcolNum[j] + 1][j].transform.GetChild(0).gameObject;
-					index_1++;
+					movedBlockCount++;
 				}
 				else if (grids[i + 1][j].transform.childCount == 0 && (i - 1) >= 0 && gridData[i, j] >= 0 && gridData[i, j] <= 3 && gridData[i - 1, j] >= 4 && gridData[i - 1, j] <= 7 && gridData[i + 1, j] >= 4 && gridData[i + 1, j] <= 7 && grids[i - 1][j].transform.childCount != 0 && rowcolNum.ContainsKey(j))  //带跳跃的情况 ,绳子至少隔二格，只能隔一个绳子【此处绳子隔1】
 				{
@@ -1148,11 +1148,11 @@ public class GridManager : SingleTonMono<GridManager>
 		}
 		else
 		{
-			int[] g = new int[n];
+			int[] indices = new int[n];
 			// Picks n distinct indices into randomPos. GetRandomPos reads the same list, so both
 			// must refer to this scan.
-			g = GetRandomArray(n, 0, randomPos.Count - 1);
-			List<Vector2> t = GetRandomPos(g);
+			indices = GetRandomArray(n, 0, randomPos.Count - 1);
+			List<Vector2> t = GetRandomPos(indices);
 			RandomBlastBoom(n, t);
 		}
 		StartCoroutine(WaitRefresh(0.35f));
@@ -1360,22 +1360,22 @@ public class GridManager : SingleTonMono<GridManager>
 	public int[] GetRandomArray(int Number, int minNum, int maxNum)
 	{
 		int j;
-		int[] b = new int[Number];
+		int[] result = new int[Number];
 		System.Random r = new System.Random();
 		for (j = 0; j < Number; j++)
 		{
-			int i = r.Next(minNum, maxNum + 1);
+			int value = r.Next(minNum, maxNum + 1);
 			int num = 0;
 			for (int k = 0; k < j; k++)
 			{
-				if (b[k] == i)
+				if (result[k] == value)
 				{
 					num++;
 				}
 			}
 			if (num == 0)
 			{
-				b[j] = i;
+				result[j] = value;
 			}
 			else
 			{
@@ -1383,7 +1383,7 @@ public class GridManager : SingleTonMono<GridManager>
 				j--;
 			}
 		}
-		return b;
+		return result;
 	}
 
 	List<Vector2> GetRandomPos(int[] posId)
@@ -1402,18 +1402,18 @@ public class GridManager : SingleTonMono<GridManager>
 	/// </summary>
 	public int HinderRemainingNumber(hinderType t)
 	{
-		int id1 = 0;
-		int id2 = 0;
+		int minCode = 0;
+		int maxCode = 0;
 		int num = 0;
 		switch (t)
 		{
 			case hinderType.snow:
-				id1 = 500;
-				id2 = 700;
+				minCode = 500;
+				maxCode = 700;
 				break;
 			case hinderType.fire:
-				id1 = 100;
-				id2 = 300;
+				minCode = 100;
+				maxCode = 300;
 				break;
 			default:
 				break;
@@ -1423,7 +1423,7 @@ public class GridManager : SingleTonMono<GridManager>
 		{
 			for (int j = 0; j < grids[i].Length; j++)
 			{
-				if (gridData[i, j] >= id1 && gridData[i, j] <= id2)
+				if (gridData[i, j] >= minCode && gridData[i, j] <= maxCode)
 				{
 					num++;
 				}
