@@ -12,7 +12,7 @@ public class FailCheck
     /// <summary>
     /// Flattens a 7-wide board position into one key, e.g. (2,3) gives 2*7+3 = 17.
     /// </summary>
-    private static int suanfa(int i,int j)
+    private static int CellKey(int i,int j)
     {
         return i*7+j;
     }
@@ -74,7 +74,7 @@ public class FailCheck
             {
                 // Visited marks are shared across all start cells and are not cleared between
                 // them, so a cell used by one failed walk is skipped by later walks.
-                CheckOver[suanfa(i,j)] = false;
+                CheckOver[CellKey(i,j)] = false;
             }
         }
         for (int i = 0; i < 7; i++)
@@ -83,7 +83,7 @@ public class FailCheck
             {
                 if (checkArray[i, j] == 1)
                 {
-                    CheckOver[suanfa(i,j)] = true;
+                    CheckOver[CellKey(i,j)] = true;
                     if (CheckEight(i, j, checkArray, 1, CheckOver))
                     {
                         return true;
@@ -104,10 +104,10 @@ public class FailCheck
     private static bool CheckEight(int r, int c, int[,] checkArray,int num,Dictionary<int,bool> co)
     {        
         //左上
-        if (r-1 >=0 && c-1 >=0&&checkArray[r - 1, c - 1] == 1&&!CheckOver[suanfa(r-1,c-1)])
+        if (r-1 >=0 && c-1 >=0&&checkArray[r - 1, c - 1] == 1&&!CheckOver[CellKey(r-1,c-1)])
         {
             num++;
-            CheckOver[suanfa(r - 1, c - 1)] = true;
+            CheckOver[CellKey(r - 1, c - 1)] = true;
             if (num >= 3)
             {
                 return true;
@@ -115,10 +115,10 @@ public class FailCheck
             return CheckEight(r - 1, c - 1, checkArray, num, co) || CheckEight(r, c, checkArray, num, co);            
         }
         //上
-        if (r-1 >=0&&checkArray[r - 1, c] == 1 && !CheckOver[suanfa(r - 1, c)])
+        if (r-1 >=0&&checkArray[r - 1, c] == 1 && !CheckOver[CellKey(r - 1, c)])
         {
             num++;
-            CheckOver[suanfa(r - 1, c)] = true;
+            CheckOver[CellKey(r - 1, c)] = true;
             if (num >=3)
             {
                 return true;
@@ -126,10 +126,10 @@ public class FailCheck
             return CheckEight(r - 1, c, checkArray, num,co) || CheckEight(r, c, checkArray, num, co);
         }
         //右上
-        if (r-1 >=0 && c + 1 <= 6 && checkArray[r - 1, c + 1] == 1 && !CheckOver[suanfa(r - 1, c + 1)])
+        if (r-1 >=0 && c + 1 <= 6 && checkArray[r - 1, c + 1] == 1 && !CheckOver[CellKey(r - 1, c + 1)])
         {
             num++;
-            CheckOver[suanfa(r - 1, c + 1)] = true;
+            CheckOver[CellKey(r - 1, c + 1)] = true;
             if (num >=3)
             {
                 return true;
@@ -137,10 +137,10 @@ public class FailCheck
             return CheckEight(r - 1, c + 1, checkArray, num, co) || CheckEight(r, c, checkArray, num, co);
         }
         //左
-        if (c - 1 >= 0 && checkArray[r, c - 1]==1 && !CheckOver[suanfa(r, c - 1)])
+        if (c - 1 >= 0 && checkArray[r, c - 1]==1 && !CheckOver[CellKey(r, c - 1)])
         {
             num++;
-            CheckOver[suanfa(r, c - 1)] = true;
+            CheckOver[CellKey(r, c - 1)] = true;
             if (num >=3)
             {
                 return true;
@@ -148,10 +148,10 @@ public class FailCheck
             return CheckEight(r, c - 1, checkArray, num,co) || CheckEight(r, c, checkArray, num, co);
         }
         //右
-        if (c + 1 <= 6 && checkArray[r, c + 1] == 1 && !CheckOver[suanfa(r, c + 1)])
+        if (c + 1 <= 6 && checkArray[r, c + 1] == 1 && !CheckOver[CellKey(r, c + 1)])
         {
             num++;
-            CheckOver[suanfa(r, c + 1)] = true;
+            CheckOver[CellKey(r, c + 1)] = true;
             if (num >=3)
             {
                 return true;
@@ -159,10 +159,10 @@ public class FailCheck
             return CheckEight(r, c + 1, checkArray, num,co) || CheckEight(r, c, checkArray, num, co);
         }
         //左下
-        if (r + 1 <= 6 && c - 1 >= 0 && checkArray[r + 1, c - 1]==1 && !CheckOver[suanfa(r + 1, c - 1)])
+        if (r + 1 <= 6 && c - 1 >= 0 && checkArray[r + 1, c - 1]==1 && !CheckOver[CellKey(r + 1, c - 1)])
         {
             num++;
-            CheckOver[suanfa(r + 1, c - 1)] = true;
+            CheckOver[CellKey(r + 1, c - 1)] = true;
             if (num >=3)
             {
                 return true;
@@ -170,10 +170,10 @@ public class FailCheck
             return CheckEight(r + 1, c - 1, checkArray, num,co) || CheckEight(r, c, checkArray, num, co);
         }
         //下
-        if (r + 1 <= 6 && checkArray[r + 1,c]==1&&!CheckOver[suanfa(r + 1, c)])
+        if (r + 1 <= 6 && checkArray[r + 1,c]==1&&!CheckOver[CellKey(r + 1, c)])
         {
             num++;
-            CheckOver[suanfa(r + 1, c)] = true;
+            CheckOver[CellKey(r + 1, c)] = true;
             if (num >=3)
             {
                 return true;
@@ -181,10 +181,10 @@ public class FailCheck
             return CheckEight(r+1,c,checkArray,num,co) || CheckEight(r, c, checkArray, num, co);
         }
         //右下
-        if (r + 1 <= 6 && c + 1 <= 6 && checkArray[r + 1, c + 1]==1 && !CheckOver[suanfa(r + 1, c + 1)])
+        if (r + 1 <= 6 && c + 1 <= 6 && checkArray[r + 1, c + 1]==1 && !CheckOver[CellKey(r + 1, c + 1)])
         {
             num++;
-            CheckOver[suanfa(r + 1, c + 1)] = true;
+            CheckOver[CellKey(r + 1, c + 1)] = true;
             if (num >=3)
             {
                 return true;
