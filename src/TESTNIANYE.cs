@@ -7,7 +7,7 @@ public class TESTNIANYE : MonoBehaviour
 {
     public GameObject niaye0;
     public GameObject niaye1;
-    int i;
+    int pressCount;
     // Use this for initialization
     void Start()
     {
@@ -17,10 +17,10 @@ public class TESTNIANYE : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // The parity of i alternates between playing the effect and resetting it on each P press.
-        if (Input.GetKeyDown(KeyCode.P)&&i%2==0)   //为了调试颜色，增加了i
+        // The parity of pressCount alternates between playing the effect and resetting it on each P press.
+        if (Input.GetKeyDown(KeyCode.P)&&pressCount%2==0)   //为了调试颜色，增加了pressCount
         {
-            i++;
+            pressCount++;
             niaye0.SetActive(true);
             niaye1.SetActive(true);
 
@@ -33,9 +33,9 @@ public class TESTNIANYE : MonoBehaviour
             HOTween.To(niaye0.transform.GetComponent<UnityEngine.UI.Image>(), 0.1F, new TweenParms().Prop("color", new Color(0, 0, 0, 0)).Delay(0.5F));//拟液效果
 
         }
-        else if (Input.GetKeyDown(KeyCode.P) && i % 2 != 0)//目的，为了回复初始的界面状态
+        else if (Input.GetKeyDown(KeyCode.P) && pressCount % 2 != 0)//目的，为了回复初始的界面状态
         {
-            i++;
+            pressCount++;
             // Restores the opacity that the fade tween removed, so the next run starts visible.
             niaye0.transform.GetComponent<UnityEngine.UI.Image>().color = new Color(1, 1, 1, 1);
             niaye0.SetActive(false);
