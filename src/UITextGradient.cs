@@ -54,8 +54,7 @@ public class UITextGradient : BaseMeshEffect
             var vertex = vertexs[i];
             // The t value is y normalised to 0..1. With bottomY -10 and topY 30, a vertex at y 10
             // gives t 0.5.
-            Color32 color32 = CenterColor(bottomColor, topColor, (vertex.position.y - bottomY) / height);
-            vertex.color = color32;
+            vertex.color = CenterColor(bottomColor, topColor, (vertex.position.y - bottomY) / height);
             vh.SetUIVertex(vertex, i);
         }
     }
