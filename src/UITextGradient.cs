@@ -62,7 +62,7 @@ public class UITextGradient : BaseMeshEffect
     /// <summary>
     /// 垂直渐变
     /// </summary>
-    Color32 CenterColor(Color32 bc, Color32 tc, float time)
+    Color32 CenterColor(Color32 bc, Color32 tc, float t)
     {
         // At either end of the range the whole text takes a single solid colour.
         if (center == 0)
@@ -79,13 +79,13 @@ public class UITextGradient : BaseMeshEffect
         var cc = tc;
         // With center 0.25 and t 0.625, the value passed is 0.375 / 0.75 = 0.5, halfway from the
         // middle colour to the top colour.
-        if (time < center)
+        if (t < center)
         {
-            cc = Color32.Lerp(bottomColor, centerColor, time / center);
+            cc = Color32.Lerp(bottomColor, centerColor, t / center);
         }
         else
         {
-            cc = Color32.Lerp(centerColor, topColor, (time - center) / (1 - center));
+            cc = Color32.Lerp(centerColor, topColor, (t - center) / (1 - center));
         }
         return cc;
     }
