@@ -432,15 +432,15 @@ public class GridManager : SingleTonMono<GridManager>
 	/// </summary>
 	public void BossSkillFire(int n)
 	{
-		int c = 0;
-		c = IsHaveLump(c);
-		if (c <= 0)
+		int filledCount = 0;
+		filledCount = IsHaveLump(filledCount);
+		if (filledCount <= 0)
 		{
 			return;
 		}
 
 		int picked = 0;
-		while (picked < (n < c ? n : c))
+		while (picked < (n < filledCount ? n : filledCount))
 		{
 			int id1 = UnityEngine.Random.Range(0, 7);
 			int id2 = UnityEngine.Random.Range(0, 7);
@@ -660,15 +660,15 @@ public class GridManager : SingleTonMono<GridManager>
 	/// </summary>
 	public void BossSkillIce(int n)
 	{
-		int c = 0;
-		c = IsHaveLump(c);
-		if (c <= 0)
+		int filledCount = 0;
+		filledCount = IsHaveLump(filledCount);
+		if (filledCount <= 0)
 		{
 			return;
 		}
 
 		int picked = 0;
-		while (picked < (n < c ? n : c))
+		while (picked < (n < filledCount ? n : filledCount))
 		{
 			int id1 = UnityEngine.Random.Range(0, 7);
 			int id2 = UnityEngine.Random.Range(0, 7);
