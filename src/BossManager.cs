@@ -626,8 +626,7 @@ public class BossManager :SingleTonMono<BossManager>{
             for (int j = 0; j < skillStringID.Length; j++)
             {
                 movements[j].gameObject.SetActive(true);
-                int showClip = (int.Parse(skillStringID[j].ToString()));
-                movements[j].sprite = clips[showClip];
+                movements[j].sprite = clips[int.Parse(skillStringID[j].ToString())];
             }
         }
         else if (chances > 0)
@@ -728,7 +727,7 @@ public class BossManager :SingleTonMono<BossManager>{
     public void Cure(int num)
     {
         StartCoroutine(CureLerp(10 * num, totalHp));
-        GameObject cure = Instantiate(boosCure);
+        Instantiate(boosCure);
     }
     public IEnumerator CureLerp(int cure, int hp, float time = 0.5f)
     {

@@ -20,19 +20,16 @@ public class BossSkillManager
         List<int> l_col = new List<int>();
 
 
-        int tag = 0;
 
         for (int i = 0; i < r; i++)
         {
             // Random.Range with ints excludes the upper bound, so row and column indices fall in
             // 0..6; duplicates can occur.
-            tag = Random.Range(0, 7);
-            l_row.Add(tag);
+            l_row.Add(Random.Range(0, 7));
         }
         for (int i = 0; i < c; i++)
         {
-            tag = Random.Range(0, 7);
-            l_col.Add(tag);
+            l_col.Add(Random.Range(0, 7));
         }
         Yishimu.SingleTonMono<GridManager>.Instance.BossSkillWater(l_row, l_col);
         // The board change is applied before its visual effect is played on the same row and

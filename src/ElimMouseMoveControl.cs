@@ -97,8 +97,7 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
             // The 512 here is the ray length, not a layer mask. Layer filtering happens afterwards
             // through the layer checks: 9 is ordinary link tiles, and the skills also accept layer
             // 10.
-            int i = 512;
-            if (Physics.Raycast(ray, out hit, i))
+            if (Physics.Raycast(ray, out hit, 512))
             {                
                 if (hit.transform.gameObject.layer == 9 || hit.transform.gameObject.layer == 10)
                 {
@@ -117,8 +116,7 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
         {
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
             RaycastHit hit;
-            int i = 512;
-            if (Physics.Raycast(ray, out hit, i))
+            if (Physics.Raycast(ray, out hit, 512))
             {
                 if (hit.transform.gameObject.layer == 9 || hit.transform.gameObject.layer == 10)
                 {
@@ -187,8 +185,7 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
         {
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
             RaycastHit hit;
-            int i = 512;
-            if (Physics.Raycast(ray, out hit, i))
+            if (Physics.Raycast(ray, out hit, 512))
             {
                 if (hit.transform.gameObject.layer == 9)
                 {
