@@ -46,18 +46,18 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
     string[] skillName;
     TweenParms tp;
     Sequence sequence;
-    string str;
+    string chainStr;
     bool isCasual;
     public int skillUsed;
     int skillUsedTem;
 
-    string storeStr22 = string.Empty;
-    string s22 = string.Empty;
+    string previewStr = string.Empty;
+    string dragStr = string.Empty;
     string storeStr = string.Empty;
 
     Dictionary<int, bool> isOverSkill = new Dictionary<int, bool>();
     string skillStrCasual = string.Empty;
-    Dictionary<int, string> dic = new Dictionary<int, string>();
+    Dictionary<int, string> usedSkillSnapshot = new Dictionary<int, string>();
     //used to back edge
     [HideInInspector]
     public List<Vector2> posPutOut = new List<Vector2>();
@@ -297,13 +297,13 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
             }
             go.gameObject.GetComponent<Image>().sprite = lightLump[CheckedColorIs(go)];
             HOTween.To(go.transform, 0.5f, new TweenParms().Prop("localScale", new Vector3(1.2f, 1.2f, 1.2f)));      
-            // storeStr22 is the string carried over from previous chains plus this drag. For
+            // previewStr is the string carried over from previous chains plus this drag. For
             // example, storeStr "12" with movements "3","4" gives "1234", which feeds the live
             // skill preview.
-            s22 = string.Join(string.Empty, movements.ToArray());
-            storeStr22 = string.Format("{0}{1}", storeStr, s22);
+            dragStr = string.Join(string.Empty, movements.ToArray());
+            previewStr = string.Format("{0}{1}", storeStr, dragStr);
             skillDic.Clear();
-            SkillCheck(storeStr22);
+            SkillCheck(previewStr);
             BossManager.Instance.ShowSkill(skillDic);
         }
         else if (count <= MovementsForm.Instance.ElimLength + MovementsForm.Instance.ExtraElimLength + MovementsForm.Instance.petExtraElimLength && count >= 2 && moveObj[count - 2] == go)
@@ -318,8 +318,8 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
             // After the decrement, count is at least 1, so the index count-1 into the scale is
             // never negative.
             AudioManager.Instance.SoundPlay(AUDIO_DEFINE.AUDIO_MUSIC_SCALE[count - 1]);
-            s22 = string.Join(string.Empty, movements.ToArray());
-            storeStr22 = string.Format("{0}{1}", storeStr, s22);
+            dragStr = string.Join(string.Empty, movements.ToArray());
+            previewStr = string.Format("{0}{1}", storeStr, dragStr);
             skillDic.Clear();
             if (GridManager.Instance.gridData[int.Parse(go.transform.parent.parent.name.Substring(3, 1)) - 1, int.Parse(go.transform.parent.name.Substring(6, 1)) - 1] > 300)
             {
@@ -329,7 +329,7 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
             }
             else
             {
-                HasCompleteIsBroken(storeStr22);
+                HasCompleteIsBroken(previewStr);
             }
             BossManager.Instance.ShowSkill(skillDic);
         }
@@ -364,10 +364,10 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
                         AudioManager.Instance.SoundPlay(AUDIO_DEFINE.AUDIO_MUSIC_SCALE[count - 1]);
                         go.gameObject.GetComponent<Image>().sprite = lightLump[CheckedColorIs(go)];
                         HOTween.To(go.transform, 0.5f, new TweenParms().Prop("localScale", new Vector3(1.2f, 1.2f, 1.2f)));
-                        s22 = string.Join(string.Empty, movements.ToArray());
-                        storeStr22 = string.Format("{0}{1}", storeStr, s22);
+                        dragStr = string.Join(string.Empty, movements.ToArray());
+                        previewStr = string.Format("{0}{1}", storeStr, dragStr);
                         skillDic.Clear();
-                        SkillCheck(storeStr22);
+                        SkillCheck(previewStr);
                         BossManager.Instance.ShowSkill(skillDic);
                     }
                 }
@@ -560,9 +560,9 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
     /// </summary>
     void MovementManager(GameObject go)
     {        
-        str = string.Join(string.Empty, movements.ToArray());
-        storeStr = string.Format("{0}{1}", storeStr, str);
-        DamagePerK(str);
+        chainStr = string.Join(string.Empty, movements.ToArray());
+        storeStr = string.Format("{0}{1}", storeStr, chainStr);
+        DamagePerK(chainStr);
         movements.Clear();
         // The sort is by movement length, longest first, and the loop walks from the end. Shorter
         // patterns are therefore tested first.
@@ -572,7 +572,7 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
         {
             // Short patterns (length <= SkillLength) only count when they occur inside this
             // chain's string, and each match adds its damage.
-            if (str.IndexOf(MovementsForm.Instance.moveList[i].movement) != -1 && MovementsForm.Instance.moveList[i].movement.ToString().Length <= MovementsForm.Instance.SkillLength)
+            if (chainStr.IndexOf(MovementsForm.Instance.moveList[i].movement) != -1 && MovementsForm.Instance.moveList[i].movement.ToString().Length <= MovementsForm.Instance.SkillLength)
             {
                 Debug.Log("Damage1 :  " + MovementsForm.Instance.moveList[i].damage + MovementsForm.Instance.moveList[i].MMname);
                 damage += MovementsForm.Instance.moveList[i].damage;
@@ -623,7 +623,7 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
 
     public void SkillDicClear()
     {
-        dic.Clear();
+        usedSkillSnapshot.Clear();
         UseSkillId = -1;
     }
 
@@ -642,15 +642,15 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
         {
             if (MovementsForm.Instance.moveList[i].MMid == UseSkillId)//上一步走中含有技能
             {
-                // dic keeps the storeStr snapshot from when UseSkillId was taken. It is refreshed
+                // usedSkillSnapshot keeps the storeStr snapshot from when UseSkillId was taken. It is refreshed
                 // whenever skillUsed changes, and progress is measured only on the text after it.
-                if (!dic.Keys.Contains(UseSkillId) || skillUsedTem != skillUsed)
+                if (!usedSkillSnapshot.Keys.Contains(UseSkillId) || skillUsedTem != skillUsed)
                 {
-                    dic[UseSkillId] = storeStr;
+                    usedSkillSnapshot[UseSkillId] = storeStr;
                     skillUsedTem = skillUsed;
                 }
                 // A snapshot longer than str (cut by another skill since) no longer applies.
-                skillStr = dic[UseSkillId].Length <= str.Length ? dic[UseSkillId] : string.Empty;
+                skillStr = usedSkillSnapshot[UseSkillId].Length <= str.Length ? usedSkillSnapshot[UseSkillId] : string.Empty;
                 if (skillStr.Length < str.Length && str.Substring(skillStr.Length).IndexOf(MovementsForm.Instance.moveList[i].movement) != -1)
                 {
                     AddOrUpSkillDic(MovementsForm.Instance.moveList[i].MMid, (MovementsForm.Instance.moveList[i].movement.Length));
