@@ -395,7 +395,7 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
     /// CheckRope. It then resets lightRotation to -1; a -1 that reaches the switch leaves the
     /// rotation at 0.
     /// </summary>
-    void lightControl(GameObject a, GameObject b, GameObject store)
+    void lightControl(GameObject a, GameObject b, GameObject parent)
     {
         Vector3 rotation = new Vector3(0, 0, 0);
         switch (lightRotation)
@@ -426,14 +426,14 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
                 break;
         }
 
-        Vector3 vts3 = new Vector3((a.transform.position.x + b.transform.position.x) / 2, (a.transform.position.y + b.transform.position.y) / 2, 0);
+        Vector3 midpoint = new Vector3((a.transform.position.x + b.transform.position.x) / 2, (a.transform.position.y + b.transform.position.y) / 2, 0);
         lightLink.transform.rotation = new Quaternion(lightLink.transform.rotation.x, lightLink.transform.rotation.y, 0.5f, lightLink.transform.rotation.w);
         Quaternion quaternion = Quaternion.Euler(rotation);
-        GameObject go = Instantiate(lightLink, vts3, quaternion, store.transform);
+        GameObject link = Instantiate(lightLink, midpoint, quaternion, parent.transform);
         // Z is forced to 0 in local space, so the link sits in the parent's plane whatever the
         // world z of the tiles.
-        go.transform.localPosition = new Vector3(go.transform.localPosition.x, go.transform.localPosition.y, 0);
-        lightLinks.Add(go);
+        link.transform.localPosition = new Vector3(link.transform.localPosition.x, link.transform.localPosition.y, 0);
+        lightLinks.Add(link);
         lightRotation = -1;
     }
 
@@ -530,12 +530,12 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
     /// </summary>
     int CheckedColorIs(GameObject go)
     {
-        int a = Array.IndexOf(COLOR_DEFINE.Color, go.name);
-        if (a < 0 || a > 5)
+        int index = Array.IndexOf(COLOR_DEFINE.Color, go.name);
+        if (index < 0 || index > 5)
         {
             return 0;
         }
-        return a;
+        return index;
     }
 
     void StoreColor(GameObject go)
@@ -775,12 +775,12 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
     {
         for (int i = 0; i < str.Length; i++)
         {
-            int col = -1;
-            int.TryParse(str[i].ToString(), out col);
+            int colorIndex = -1;
+            int.TryParse(str[i].ToString(), out colorIndex);
 
             if (str[i].ToString() != "X")
             {
-                damage += COLOR_DEFINE.Damage[col];
+                damage += COLOR_DEFINE.Damage[colorIndex];
             }
         }
     }
@@ -789,10 +789,10 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
     /// The short wait lets the Destroy calls take effect before the grid refills. Each chain hands
     /// over its own copy of moveObjPos, which is emptied at once for the next chain.
     /// </summary>
-    IEnumerator DelayCheck(float t, List<string> m)
+    IEnumerator DelayCheck(float t, List<string> positions)
     {
         yield return new WaitForSeconds(t);
-        GridManager.Instance.RefreshGridS2B(m);
+        GridManager.Instance.RefreshGridS2B(positions);
     }
 
     public bool FireIsEvolve
@@ -910,17 +910,17 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
     {
         if (dic != null && dic.Count > 0)
         {
-            foreach (int a in dic.Keys)
+            foreach (int id in dic.Keys)
             {
                 // Lengths are read from JsonDataManager here but from MovementsForm elsewhere. The
                 // two lists must agree for every id.
-                if (dic[a] / (float)JsonDataManager.Instance.skillList[a].movement.Length == 1)
+                if (dic[id] / (float)JsonDataManager.Instance.skillList[id].movement.Length == 1)
                 {
 
-                    isOverSkill[a] = true;
+                    isOverSkill[id] = true;
                     break;
                 }
-                isOverSkill[a] = false;
+                isOverSkill[id] = false;
                 skillStrCasual = string.Empty;
                 isCasual = false;
             }
