@@ -145,8 +145,8 @@ public class BossManager :SingleTonMono<BossManager>{
         targetPos = new Vector3(0, 1.444f, 3);
         HOTween.To(boss.transform, 1.0f, new TweenParms().Prop("localScale", new Vector3(0.8f,0.8f,0.2f)));
         HOTween.To(boss.transform, 1.0f, new TweenParms().Prop("localPosition", new Vector3(0, -120, -1)));
-        string name = JsonDataManager.Instance.bossData[currentID].sprite;
-        boss.GetComponent<Image>().sprite = Resources.Load<Sprite>("Textures/new/store/" + name);
+        string spriteName = JsonDataManager.Instance.bossData[currentID].sprite;
+        boss.GetComponent<Image>().sprite = Resources.Load<Sprite>("Textures/new/store/" + spriteName);
         totalHp = JsonDataManager.Instance.bossData[currentID].blood;
         // The bar counts damage dealt upward from 0 to the boss's blood, rather than counting
         // remaining health down.
@@ -197,8 +197,8 @@ public class BossManager :SingleTonMono<BossManager>{
             AudioManager.Instance.SoundPlay(AUDIO_DEFINE.AUDIO_ELIMINATE);
             for (int k = chipsList.Count - 1; k >= 0; k--)
             {
-                int num = Array.IndexOf(COLOR_DEFINE.Color, chipsList[k].name);
-                GameObject chip = Instantiate(foodChips[num], new Vector3(chipsList[k].transform.position.x, chipsList[k].transform.position.y, -3), Quaternion.identity);
+                int colorIndex = Array.IndexOf(COLOR_DEFINE.Color, chipsList[k].name);
+                GameObject chip = Instantiate(foodChips[colorIndex], new Vector3(chipsList[k].transform.position.x, chipsList[k].transform.position.y, -3), Quaternion.identity);
                 Destroy(chip, 2);
                 chip.transform.localScale = new Vector3(0, 0, 0);
                 StartCoroutine(OneByOne(chip, k, chipsList.Count));
@@ -492,8 +492,8 @@ public class BossManager :SingleTonMono<BossManager>{
     {
         for (int k = foods.Count - 1; k >= 0; k--)
         {
-            int num = Array.IndexOf(COLOR_DEFINE.Color, foods[k].name);
-            GameObject chip = Instantiate(foodChips[num], foods[k].transform.position, Quaternion.identity);                
+            int colorIndex = Array.IndexOf(COLOR_DEFINE.Color, foods[k].name);
+            GameObject chip = Instantiate(foodChips[colorIndex], foods[k].transform.position, Quaternion.identity);                
             HOTween.To(chip.transform, 1.0f, new TweenParms().Prop("localScale", new Vector3(0, 0, 0)));
             Destroy(chip, 1.0f);
         }        
@@ -542,23 +542,23 @@ public class BossManager :SingleTonMono<BossManager>{
                 fillAmountNew[i] = skills[i].transform.GetChild(0).GetComponent<Image>().fillAmount;
                 // Rotates the light by the completed share. A fill of 0.6 gives -144, and 360 is
                 // added (giving 216) unless the slot was untouched before this update.
-                int a = (int)((fillAmountNew[i] - 1) * 360);
-                if (a <= 0 && fillAmountOld != 1)
+                int angle = (int)((fillAmountNew[i] - 1) * 360);
+                if (angle <= 0 && fillAmountOld != 1)
                 {
-                    a += 360;
+                    angle += 360;
                 }
                 if (skills[i].transform.GetChild(0).GetComponent<Image>().fillAmount == 0 && isTrue)
                 {
                     SkillLights[i].gameObject.SetActive(false);
                 }
                 HOTween.From((skills[i].transform.GetChild(0).GetComponent<Image>()), 0.5f, new TweenParms().Prop("fillAmount", fillAmountOld));
-                HOTween.To(SkillLights[i], 0.5f, new TweenParms().Prop("eulerAngles", new Vector3(0f, 0f, a)));
+                HOTween.To(SkillLights[i], 0.5f, new TweenParms().Prop("eulerAngles", new Vector3(0f, 0f, angle)));
             }
             else if (skills[i].transform.GetChild(0).GetComponent<Image>().fillAmount != 0 && !skills[i].GetComponent<Button>().enabled)
             {
                 HOTween.To(skills[i].transform.GetChild(0).GetComponent<Image>(), 0.5f, new TweenParms().Prop("fillAmount", 1));
-                int num = (int)((skills[i].transform.GetChild(0).GetComponent<Image>().fillAmount - 1) * 360);
-                if (num != 0)
+                int angle = (int)((skills[i].transform.GetChild(0).GetComponent<Image>().fillAmount - 1) * 360);
+                if (angle != 0)
                 {
                     HOTween.To(SkillLights[i], 0.5f, new TweenParms().Prop("eulerAngles", new Vector3(0, 0, 360)));
                 }
@@ -610,11 +610,11 @@ public class BossManager :SingleTonMono<BossManager>{
 			{
                 movements[j].gameObject.SetActive(false);
 			}
-            string skillStringID = JsonDataManager.Instance.skillList[int.Parse(skills[i].transform.name)].movement;
+            string skillMovement = JsonDataManager.Instance.skillList[int.Parse(skills[i].transform.name)].movement;
 
             // A 5-link sequence uses a narrower frame. Each character of movement is a digit
             // indexing clips, and there are at most six images.
-            if (skillStringID.Length == 5)
+            if (skillMovement.Length == 5)
             {
                 showLinkPanel.transform.GetChild(1).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(770, 130);
             }
@@ -623,10 +623,10 @@ public class BossManager :SingleTonMono<BossManager>{
                 showLinkPanel.transform.GetChild(1).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(900, 130);
             }
 
-            for (int j = 0; j < skillStringID.Length; j++)
+            for (int j = 0; j < skillMovement.Length; j++)
             {
                 movements[j].gameObject.SetActive(true);
-                movements[j].sprite = clips[int.Parse(skillStringID[j].ToString())];
+                movements[j].sprite = clips[int.Parse(skillMovement[j].ToString())];
             }
         }
         else if (chances > 0)
