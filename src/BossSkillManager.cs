@@ -44,12 +44,12 @@ public class BossSkillManager
 
     public static void BossSkillAddBlood(int n = 1)
     {
-        int tag = 0;
+        int removedCount = 0;
         // Picks one of the first six colours (indices 0..5).
         string color = COLOR_DEFINE.Color[Random.Range(0, 6)];
-        // The grid reports a value through tag, which is then passed to Cure to heal the boss.
-        Yishimu.SingleTonMono<GridManager>.Instance.BossSkillAddBlood(color, out tag);
-        Yishimu.SingleTonMono<BossManager>.Instance.Cure(tag);
+        // The grid reports a value through removedCount, which is then passed to Cure to heal the boss.
+        Yishimu.SingleTonMono<GridManager>.Instance.BossSkillAddBlood(color, out removedCount);
+        Yishimu.SingleTonMono<BossManager>.Instance.Cure(removedCount);
     }
 
     public static void BossSkillIce(int n = 1)
