@@ -10,7 +10,7 @@ using Yishimu;
 using System.Text.RegularExpressions;
 
 public class BossManager :SingleTonMono<BossManager>{
-    private int bossDataP;
+    private int clearsToBossSkill;
     private int totalHp;
     private int currentHp;
     public GameObject pausePanel;
@@ -128,7 +128,7 @@ public class BossManager :SingleTonMono<BossManager>{
         bossSkillID.Clear();
         int currentID = intID[i];
         string[] allSkill = Regex.Split(JsonDataManager.Instance.bossData[currentID].skill, ",", RegexOptions.IgnoreCase);
-        bossDataP = JsonDataManager.Instance.bossData[currentID].p;
+        clearsToBossSkill = JsonDataManager.Instance.bossData[currentID].p;
         foreach (var item in allSkill)
         {
             bossSkillID.Add(int.Parse(item));
@@ -220,10 +220,10 @@ public class BossManager :SingleTonMono<BossManager>{
                 }
                 else
                 {
-                    bossDataP--;
-                    if (bossDataP == 0)
+                    clearsToBossSkill--;
+                    if (clearsToBossSkill == 0)
                     {
-                        bossDataP = JsonDataManager.Instance.bossData[intID[j]].p;
+                        clearsToBossSkill = JsonDataManager.Instance.bossData[intID[j]].p;
                         int num = UnityEngine.Random.Range(0, bossSkillID.Count);
                         // Picks one of the current boss's skill ids uniformly.
                         StartCoroutine(SkillManager(bossSkillID[UnityEngine.Random.Range(0, bossSkillID.Count)]));
@@ -594,9 +594,9 @@ public class BossManager :SingleTonMono<BossManager>{
             }
             // Completed links are rounded to the nearest whole. For example, a fill of 0.5 on a
             // 6-link skill highlights 3 images.
-            double numD = (1- skills[i].transform.GetChild(0).GetComponent<Image>().fillAmount) *JsonDataManager.Instance.skillList[int.Parse(skills[i].transform.name)].movement.Length;
+            double linksDone = (1- skills[i].transform.GetChild(0).GetComponent<Image>().fillAmount) *JsonDataManager.Instance.skillList[int.Parse(skills[i].transform.name)].movement.Length;
            
-            for (int j = 0; j < (int)(numD+0.5)/1; j++)
+            for (int j = 0; j < (int)(linksDone+0.5)/1; j++)
             {
                 movements[j].color = new Color(1, 1, 1, 1);
             }
