@@ -39,7 +39,7 @@ public class MissionControl : SingleTonMono<MissionControl>
     int rewardGold;
     int rewardExp;
     int extraChancesGold;
-    int x;
+    int baseWinGold;
     int defeatedGold;
     int defeatedExp;
     bool levelUp;
@@ -141,17 +141,17 @@ public class MissionControl : SingleTonMono<MissionControl>
         }
 
         VectoryPanel.SetActive(true);
-        // x is the win gold after the pet bonus, without the bonus for leftover chances. For
+        // baseWinGold is the win gold after the pet bonus, without the bonus for leftover chances. For
         // example, gold 100 with petExtraMoney 0.2 gives 120.
-        x = (int)((float)rewardGold * (1 + SingleTon<MovementsForm>.Instance.petExtraMoney));
+        baseWinGold = (int)((float)rewardGold * (1 + SingleTon<MovementsForm>.Instance.petExtraMoney));
         // Extra gold is 5 per leftover chance, with the pet bonus applied. Continuing the example,
         // 3 chances give (115 × 1.2) − 120 = 18.
-        extraChancesGold = (int)(((float)rewardGold + SingleTonMono<BossManager>.Instance.chances*5) * (SingleTon<MovementsForm>.Instance.petExtraMoney + 1)) - x;
+        extraChancesGold = (int)(((float)rewardGold + SingleTonMono<BossManager>.Instance.chances*5) * (SingleTon<MovementsForm>.Instance.petExtraMoney + 1)) - baseWinGold;
         rewardExpText.text = "x" + (int)((float)rewardExp * (1 + SingleTon<MovementsForm>.Instance.petExtraExp));
 
         StartCoroutine(ShowGold(rewardGoldText, (int)((float)rewardGold * (1 + SingleTon<MovementsForm>.Instance.petExtraMoney))));
         StartCoroutine(ShowExp(rewardExpText, (int)((float)rewardExp * (1 + SingleTon<MovementsForm>.Instance.petExtraExp))));
-        // Adding the chance bonus has to come after x and the displayed counts are computed,
+        // Adding the chance bonus has to come after baseWinGold and the displayed counts are computed,
         // because those show only the base reward.
         rewardGold += SingleTonMono<BossManager>.Instance.chances * 5;
         // The gold granted includes both the leftover-chance bonus and the pet bonus.
@@ -212,7 +212,7 @@ public class MissionControl : SingleTonMono<MissionControl>
 
             }
         }
-        // After the count finishes, the leftover-chance gold is counted on top of x, and then
+        // After the count finishes, the leftover-chance gold is counted on top of baseWinGold, and then
         // BossManager handles the chances.
         if (SingleTonMono<BossManager>.Instance.chances > 0) {
             StartCoroutine(ChancesReduce(extraChancesGold));
@@ -221,13 +221,13 @@ public class MissionControl : SingleTonMono<MissionControl>
     }
 
     /// <summary>
-    /// Counts the label from x to x + add, using the same pacing as ShowGold.
+    /// Counts the label from baseWinGold to baseWinGold + add, using the same pacing as ShowGold.
     /// </summary>
     IEnumerator ChancesReduce(int add)
     {
         for (int i = 0; i <= add; i++)
         {
-            rewardGoldText.text = "x" + (x +i);
+            rewardGoldText.text = "x" + (baseWinGold +i);
             if (1.0f / add > 0.05f)
             {
                 yield return new WaitForSeconds(1.0f / add);
@@ -292,9 +292,9 @@ public class MissionControl : SingleTonMono<MissionControl>
 
         // The result buttons stay disabled while the bar animates, so the screen cannot be left
         // before the rewards are saved.
-        foreach (Button a in buttons)
+        foreach (Button button in buttons)
         {
-            a.enabled = false;
+            button.enabled = false;
         }
 
         for (float i = 0; i < expNum; i++)
@@ -328,9 +328,9 @@ public class MissionControl : SingleTonMono<MissionControl>
                 
             }
         }
-        foreach (Button a in buttons)
+        foreach (Button button in buttons)
         {
-            a.enabled = true;
+            button.enabled = true;
         }
 
         yield return new WaitForSeconds(0.5f);
@@ -376,9 +376,9 @@ public class MissionControl : SingleTonMono<MissionControl>
     public bool IsExist(int i)
     {
         bool flag = false;
-        foreach (int a in SingleTon<UserManager>.Instance.skillList)
+        foreach (int ownedSkillId in SingleTon<UserManager>.Instance.skillList)
         {
-            if (i == a)
+            if (i == ownedSkillId)
             {
                 flag = true;
                 break;
