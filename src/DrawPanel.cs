@@ -61,7 +61,7 @@ public class DrawPanel : SingleTonMono<DrawPanel>
     float randomFloat;//扭蛋概率
     int storeTime;
     int[] eggId = new int[3];
-    float p;
+    float cumulativeP;
     string dateTime;
     string spriteName;
     public GameObject store;
@@ -276,15 +276,15 @@ public class DrawPanel : SingleTonMono<DrawPanel>
     /// </summary>
     public void RangeTips()
     {
-        int a = UnityEngine.Random.Range(0, tipssSprites.Length);
-        while (tipsIndex == a)
+        int newTipIndex = UnityEngine.Random.Range(0, tipssSprites.Length);
+        while (tipsIndex == newTipIndex)
         {
-            a = UnityEngine.Random.Range(0, tipssSprites.Length);
+            newTipIndex = UnityEngine.Random.Range(0, tipssSprites.Length);
         }
-        tipsIndex = a;
+        tipsIndex = newTipIndex;
         // Sprite index 1 has a different aspect, so it gets its own size. OnEnable repeats the
         // same rule.
-        if (a == 1)
+        if (newTipIndex == 1)
         {
             rangeTips.rectTransform.sizeDelta = new Vector2(398, 208);
 
@@ -293,7 +293,7 @@ public class DrawPanel : SingleTonMono<DrawPanel>
         {
             rangeTips.rectTransform.sizeDelta = new Vector2(428, 157);
         }
-        rangeTips.sprite = tipssSprites[a];
+        rangeTips.sprite = tipssSprites[newTipIndex];
     }
 
     private void OnEnable()
@@ -449,13 +449,13 @@ public class DrawPanel : SingleTonMono<DrawPanel>
         {
             // Every slot is reset to unopened (1), including eggs that were already bought.
             PlayerPrefs.SetInt("open" + i, 1);
-            float ro = UnityEngine.Random.Range(0, 1f);
-            if (ro < p0 && ro >= 0)
+            float roll = UnityEngine.Random.Range(0, 1f);
+            if (roll < p0 && roll >= 0)
             {
                 eggId[i] = 0;
 
             }
-            else if (ro < (p0 + p1) && ro >= p0)
+            else if (roll < (p0 + p1) && roll >= p0)
             {
                 eggId[i] = 1;
 
@@ -557,7 +557,7 @@ public class DrawPanel : SingleTonMono<DrawPanel>
     /// </summary>
     public void Draw(int eggsType)
     {
-        p = 0;
+        cumulativeP = 0;
         DrawData data = new DrawData(-1, 0, 0, false);
         //随机物品 技能 宠物
         randomFloat = UnityEngine.Random.Range(0, 1f);
@@ -590,14 +590,14 @@ public class DrawPanel : SingleTonMono<DrawPanel>
                     most = JsonDataManager.Instance.itemList[i].most2;
                 }
 
-                // p is the running total up to and including entry i. Entry i owns the range from
-                // p minus its own chance up to p. For example, chances of 0.5, 0.3 and 0.2 give
+                // cumulativeP is the running total up to and including entry i. Entry i owns the range from
+                // cumulativeP minus its own chance up to cumulativeP. For example, chances of 0.5, 0.3 and 0.2 give
                 // [0, 0.5), [0.5, 0.8) and [0.8, 1).
-                p += itemP[i, eggsType];
+                cumulativeP += itemP[i, eggsType];
                 //初始概率
                 if (i == 0)
                 {
-                    if ((0 <= randomFloat) && (randomFloat < p))
+                    if ((0 <= randomFloat) && (randomFloat < cumulativeP))
                     {
                         data.id = i;
                         data.type = 0;//物品
@@ -610,7 +610,7 @@ public class DrawPanel : SingleTonMono<DrawPanel>
                 {
                     // The last entry takes everything from its lower bound up to 1, so a column
                     // summing to slightly less than 1 still always yields a result.
-                    if (((p - itemP[i, eggsType]) <= randomFloat) && (randomFloat < 1))
+                    if (((cumulativeP - itemP[i, eggsType]) <= randomFloat) && (randomFloat < 1))
                     {
                         data.id = i;
                         data.type = 0;//物品
@@ -621,7 +621,7 @@ public class DrawPanel : SingleTonMono<DrawPanel>
                 }
                 else
                 {
-                    if (((p - itemP[i, eggsType]) <= randomFloat) && (randomFloat < p))
+                    if (((cumulativeP - itemP[i, eggsType]) <= randomFloat) && (randomFloat < cumulativeP))
                     {
                         data.id = i;
                         data.type = 0;//物品
@@ -641,11 +641,11 @@ public class DrawPanel : SingleTonMono<DrawPanel>
 
             for (int i = 0; i < JsonDataManager.Instance.skillList.Count; i++)
             {
-                p += skillP[i, eggsType];
+                cumulativeP += skillP[i, eggsType];
                 //初始概率
                 if (i == 0)
                 {
-                    if ((0 <= randomFloat) && (randomFloat < p))
+                    if ((0 <= randomFloat) && (randomFloat < cumulativeP))
                     {
 
                         data.id = i;
@@ -657,7 +657,7 @@ public class DrawPanel : SingleTonMono<DrawPanel>
                 }
                 else if (i == JsonDataManager.Instance.skillList.Count - 1)
                 {
-                    if (((p - skillP[i, eggsType]) <= randomFloat) && (randomFloat < 1))
+                    if (((cumulativeP - skillP[i, eggsType]) <= randomFloat) && (randomFloat < 1))
                     {
 
                         data.id = i;
@@ -669,7 +669,7 @@ public class DrawPanel : SingleTonMono<DrawPanel>
                 }
                 else
                 {
-                    if (((p - skillP[i, eggsType]) <= randomFloat) && (randomFloat < p))
+                    if (((cumulativeP - skillP[i, eggsType]) <= randomFloat) && (randomFloat < cumulativeP))
                     {
                         data.id = i;
                         data.type = 1;//技能
@@ -688,11 +688,11 @@ public class DrawPanel : SingleTonMono<DrawPanel>
 
             for (int i = 0; i < JsonDataManager.Instance.petData.Count; i++)
             {
-                p += petP[i, eggsType];
+                cumulativeP += petP[i, eggsType];
                 //初始概率
                 if (i == 0)
                 {
-                    if ((0 <= randomFloat) && (randomFloat < p))
+                    if ((0 <= randomFloat) && (randomFloat < cumulativeP))
                     {
 
                         data.id = i;
@@ -704,7 +704,7 @@ public class DrawPanel : SingleTonMono<DrawPanel>
                 }
                 else if (i == JsonDataManager.Instance.petData.Count - 1)
                 {
-                    if (((p - petP[i, eggsType]) <= randomFloat) && (randomFloat < 1))
+                    if (((cumulativeP - petP[i, eggsType]) <= randomFloat) && (randomFloat < 1))
                     {
                         data.id = i;
                         data.type = 2;//宠物
@@ -715,7 +715,7 @@ public class DrawPanel : SingleTonMono<DrawPanel>
                 }
                 else
                 {
-                    if (((p - petP[i, eggsType]) <= randomFloat) && (randomFloat < p))
+                    if (((cumulativeP - petP[i, eggsType]) <= randomFloat) && (randomFloat < cumulativeP))
                     {
                         data.id = i;
                         data.type = 2;//宠物
