@@ -82,7 +82,7 @@ public class MainLevelNotice : SingleTonMono<MainLevelNotice>
 
     //动画演示
     public int i;
-    float a;
+    float testStartTime;
     void Update()
     {
         if(Input.GetKeyDown(KeyCode.Space)){
@@ -96,11 +96,11 @@ public class MainLevelNotice : SingleTonMono<MainLevelNotice>
     /// </summary>
     IEnumerator Test(int addNum)
     {
-        a = Time.time;
+        testStartTime = Time.time;
         for (int i = 0; i < addNum; i++) {
             yield return new WaitForSeconds(1f / addNum);
         }
-        print(Time.time - a);
+        print(Time.time - testStartTime);
     }
 
     /// <summary>
@@ -108,12 +108,12 @@ public class MainLevelNotice : SingleTonMono<MainLevelNotice>
     /// splits into one element and shows 1.
     /// </summary>
     public void ShowNotice(int level){
-        int tempst = SingleTon<JsonDataManager>.Instance.levelData[level].cost;
-        string[] tempBoss = Regex.Split(SingleTon<JsonDataManager>.Instance.levelData[level].bossID,",", RegexOptions.IgnoreCase);
-        int bossNum = tempBoss.Length;
+        int staminaCost = SingleTon<JsonDataManager>.Instance.levelData[level].cost;
+        string[] bossIds = Regex.Split(SingleTon<JsonDataManager>.Instance.levelData[level].bossID,",", RegexOptions.IgnoreCase);
+        int bossNum = bossIds.Length;
         // The level index is zero-based, so index 0 shows as mission 1.
         missionText.text = (level + 1).ToString();
-        stText.text = "-" + tempst.ToString();
+        stText.text = "-" + staminaCost.ToString();
         bossText.text = bossNum.ToString();
     }
         
@@ -318,10 +318,10 @@ public class MainLevelNotice : SingleTonMono<MainLevelNotice>
     }
 
 //金币数字动画
-    IEnumerator ShowNum(Text Target, int startNum, int addNum, int k){
+    IEnumerator ShowNum(Text Target, int startNum, int addNum, int step){
 
         for (int i = 0; i < addNum; i++){
-            startNum += k;
+            startNum += step;
             Target.text = startNum.ToString();
             yield return new WaitForSeconds(1f / addNum);
         }

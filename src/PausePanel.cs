@@ -8,7 +8,7 @@ public class PausePanel : SingleTonMono<PausePanel>
     public GameObject pausePanel;
     public GameObject makeSurePanel;
     public GameObject stPanel;
-    int stage;
+    int pendingConfirm;
     public Image noticeImage;
     public Sprite[] Notice;
     public GameObject levelNotice;
@@ -43,7 +43,7 @@ public class PausePanel : SingleTonMono<PausePanel>
     /// </summary>
     public void MakeSure(int i)
     {
-        stage = i;
+        pendingConfirm = i;
         if (i == 1)
         {
             noticeImage.sprite = Notice[0];
@@ -62,14 +62,14 @@ public class PausePanel : SingleTonMono<PausePanel>
     /// </summary>
     public void Sure()
     {
-        if (stage == 1)
+        if (pendingConfirm == 1)
         {
             makeSurePanel.SetActive(false);
             levelNotice.gameObject.SetActive(true);
             SingleTonMono<MainLevelNotice>.Instance.type = 1;
             SingleTonMono<MainLevelNotice>.Instance.ShowNotice(SingleTonMono<MissionControl>.Instance.currentLevel);
         }
-        if (stage == 2)
+        if (pendingConfirm == 2)
         {
             makeSurePanel.gameObject.SetActive(false);
             pausePanel.SetActive(false);
