@@ -17,7 +17,7 @@ public class SkillChangePanel : SingleTonMono<SkillChangePanel>
     public GameObject skillParents;
     [HideInInspector]
     public bool isFrist = true;
-    private List<int> s = new List<int>();
+    private List<int> listedSkills = new List<int>();
     public Text damageText;
     public Text introduceText;
     private string skillName;
@@ -53,12 +53,12 @@ public class SkillChangePanel : SingleTonMono<SkillChangePanel>
             skillParents.transform.localPosition = new Vector3(-417 + 160 * count + 40 * (count-1), 0, 0);
             for (int i = 0; i < SingleTonMono<RefreshSkillPet>.Instance.skillChangePanel.Count; i++)
             {
-                GameObject temp = Instantiate(skillInstance, skillParents.transform);
-                temp.name = SingleTonMono<RefreshSkillPet>.Instance.skillChangePanel[i].ToString();
-                skillName = Yishimu.SingleTon<JsonDataManager>.Instance.skillList[int.Parse(temp.name)].MMname;
-                temp.transform.GetChild(2).GetComponent<Text>().text = skillName;
-                spriteName = Yishimu.SingleTon<JsonDataManager>.Instance.skillList[int.Parse(temp.name)].sprite;
-                temp.transform.GetChild(1).GetComponent<Image>().sprite =
+                GameObject skillCell = Instantiate(skillInstance, skillParents.transform);
+                skillCell.name = SingleTonMono<RefreshSkillPet>.Instance.skillChangePanel[i].ToString();
+                skillName = Yishimu.SingleTon<JsonDataManager>.Instance.skillList[int.Parse(skillCell.name)].MMname;
+                skillCell.transform.GetChild(2).GetComponent<Text>().text = skillName;
+                spriteName = Yishimu.SingleTon<JsonDataManager>.Instance.skillList[int.Parse(skillCell.name)].sprite;
+                skillCell.transform.GetChild(1).GetComponent<Image>().sprite =
                     Resources.Load<Sprite>("Textures/new/store/" + spriteName);
             }
         }
@@ -66,25 +66,25 @@ public class SkillChangePanel : SingleTonMono<SkillChangePanel>
         // listed are added here, so newly bought skills show up.
         if (Yishimu.SingleTon<UserManager>.Instance.skillList.Count - SingleTonMono<UserPanel>._instance.usingSkill.Count > count)
         {
-            s.Clear();
-            s.AddRange(SingleTonMono<UserPanel>._instance.usingSkill);
-            s.AddRange(SingleTonMono<RefreshSkillPet>.Instance.skillChangePanel);
+            listedSkills.Clear();
+            listedSkills.AddRange(SingleTonMono<UserPanel>._instance.usingSkill);
+            listedSkills.AddRange(SingleTonMono<RefreshSkillPet>.Instance.skillChangePanel);
             count = Yishimu.SingleTon<UserManager>.Instance.skillList.Count - SingleTonMono<UserPanel>._instance.usingSkill.Count;
             skillParents.GetComponent<RectTransform>().sizeDelta = new Vector2(160 * count + 40 * (count - 1), 273);
             skillParents.transform.localPosition = new Vector3(-417 + 160 * count + 40 * (count - 1), 0, 0);
             for (int i = 0; i < Yishimu.SingleTon<UserManager>.Instance.skillList.Count; i++)
             {
-                // The filter list s is built before this loop and is not updated inside it, so a
+                // The filter list listedSkills is built before this loop and is not updated inside it, so a
                 // duplicate id in skillList would be added twice.
-                if (!s.Contains(Yishimu.SingleTon<UserManager>.Instance.skillList[i]))
+                if (!listedSkills.Contains(Yishimu.SingleTon<UserManager>.Instance.skillList[i]))
                 {
                     SingleTonMono<RefreshSkillPet>.Instance.skillChangePanel.Add(Yishimu.SingleTon<UserManager>.Instance.skillList[i]);
-                    GameObject temp = Instantiate(skillInstance, skillParents.transform);
-                    temp.name = Yishimu.SingleTon<UserManager>.Instance.skillList[i].ToString();
-                    skillName = Yishimu.SingleTon<JsonDataManager>.Instance.skillList[int.Parse(temp.name)].MMname;
-                    temp.transform.GetChild(2).GetComponent<Text>().text = skillName;
-                    spriteName = Yishimu.SingleTon<JsonDataManager>.Instance.skillList[int.Parse(temp.name)].sprite;
-                    temp.transform.GetChild(1).GetComponent<Image>().sprite =
+                    GameObject skillCell = Instantiate(skillInstance, skillParents.transform);
+                    skillCell.name = Yishimu.SingleTon<UserManager>.Instance.skillList[i].ToString();
+                    skillName = Yishimu.SingleTon<JsonDataManager>.Instance.skillList[int.Parse(skillCell.name)].MMname;
+                    skillCell.transform.GetChild(2).GetComponent<Text>().text = skillName;
+                    spriteName = Yishimu.SingleTon<JsonDataManager>.Instance.skillList[int.Parse(skillCell.name)].sprite;
+                    skillCell.transform.GetChild(1).GetComponent<Image>().sprite =
                         Resources.Load<Sprite>("Textures/new/store/" + spriteName);
                 }
             }
