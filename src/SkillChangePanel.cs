@@ -117,8 +117,7 @@ public class SkillChangePanel : SingleTonMono<SkillChangePanel>
             for (int i = 0; i < strMovement.Length; i++)
             {
                 movements[i].gameObject.SetActive(true);
-                int t = int.Parse(strMovement[i].ToString());
-                movements[i].sprite = clips[t];
+                movements[i].sprite = clips[int.Parse(strMovement[i].ToString())];
             }
         }
     }
