@@ -12,7 +12,7 @@ using Holoville.HOTween.Core;
 /// </summary>
 public class RefreshSkillPet : SingleTonMono<RefreshSkillPet>
 {
-    private string str;
+    private string joinedIds;
 
     public GameObject petParents;
     public GameObject skillParents;
@@ -59,9 +59,9 @@ public class RefreshSkillPet : SingleTonMono<RefreshSkillPet>
         skills.Clear();
         usingSkills.Clear();
 
-        foreach (int itmeID in SingleTon<UserManager>.Instance.skillList)
+        foreach (int skillID in SingleTon<UserManager>.Instance.skillList)
         {
-            skills.Add(itmeID);
+            skills.Add(skillID);
         }
 
         foreach (MovementsCon skillData in SingleTon<UserManager>.Instance.vo.skill)
@@ -122,9 +122,9 @@ public class RefreshSkillPet : SingleTonMono<RefreshSkillPet>
         pets.Clear();
         usingPets.Clear();
 
-        foreach(int itemID in SingleTon<UserManager>.Instance.vo.fightPets)
+        foreach(int petID in SingleTon<UserManager>.Instance.vo.fightPets)
         {
-            usingPets.Add(itemID);
+            usingPets.Add(petID);
         }
 
         foreach (int petID in SingleTon<UserManager>.Instance.upDB)
@@ -152,7 +152,7 @@ public class RefreshSkillPet : SingleTonMono<RefreshSkillPet>
 
             // Starting from null lets the first append turn the string into just the first id,
             // giving "3,0,5" with no leading comma.
-            str = null;
+            joinedIds = null;
 
             if(id != -1)
             {
@@ -189,11 +189,11 @@ public class RefreshSkillPet : SingleTonMono<RefreshSkillPet>
             {
                 if(i == 0)
                 {
-                    str += usingPets[i];
+                    joinedIds += usingPets[i];
                 }
                 else
                 {
-                    str += "," + usingPets[i];
+                    joinedIds += "," + usingPets[i];
                 }
             }
                 
@@ -203,7 +203,7 @@ public class RefreshSkillPet : SingleTonMono<RefreshSkillPet>
                 (
                     "user",
                     new string[] { "fightPets" },
-                    new string[] { str },
+                    new string[] { joinedIds },
                     "id",
                     "=",
                     "1"
@@ -223,7 +223,7 @@ public class RefreshSkillPet : SingleTonMono<RefreshSkillPet>
         if (usingSkills.Count < SingleTon<JsonDataManager>.Instance.playerList[SingleTon<UserManager>.Instance.vo.level].skillgrid && (skills.Count > usingSkills.Count))
         {
 
-            str = null;
+            joinedIds = null;
 
             if (id != -1)
             {
@@ -260,11 +260,11 @@ public class RefreshSkillPet : SingleTonMono<RefreshSkillPet>
             {
                 if (i == 0)
                 {
-                    str += usingSkills[i];
+                    joinedIds += usingSkills[i];
                 }
                 else
                 {
-                    str += "," + usingSkills[i];
+                    joinedIds += "," + usingSkills[i];
                 }
             }
             // Saved as a comma-separated string in skillID; unlike pets, no bonus is recomputed
@@ -273,7 +273,7 @@ public class RefreshSkillPet : SingleTonMono<RefreshSkillPet>
                 (
                     "user",
                     new string[] { "skillID" },
-                    new string[] { str },
+                    new string[] { joinedIds },
                     "id",
                     "=",
                     "1"
