@@ -203,9 +203,9 @@ public class UserManager : SingleTon<UserManager>{
 	private void ReadSkillID(string skill , UserData vo){
 		string[] skills = skill.Split(',');
 		
-		foreach ( string i in skills ){
+		foreach ( string idText in skills ){
 			// Each comma-separated entry becomes its own query on id, so "2,7" runs two lookups.
-			reader = DBManager.Instance.db.ReadTable("skill" , new string[]{"*"} , new string[]{"id"} , new string[]{"="} ,new string[]{i});
+			reader = DBManager.Instance.db.ReadTable("skill" , new string[]{"*"} , new string[]{"id"} , new string[]{"="} ,new string[]{idText});
 			
 			while (reader.Read())
 			{
@@ -242,16 +242,16 @@ public class UserManager : SingleTon<UserManager>{
 		vo.skill = new List<MovementsCon>();
 		
 
-		foreach ( string i in skills ){
+		foreach ( string idText in skills ){
 
-			if( int.Parse(i) == -1 ){
+			if( int.Parse(idText) == -1 ){
 				Debug.Log("No  Skill");
 			}else{
 				// The parsed number is used as a position in the JSON list, not matched against
 				// MMid. For example, "3,5" reads entries 3 and 5. int.Parse throws on text that is
 				// not a number.
-				if( skillJson[int.Parse(i)]!=null){
-					MovementsForm.Instance.ReadMovement( vo.skill , skillJson[int.Parse (i)].MMid , skillJson[int.Parse (i)].MMname , skillJson[int.Parse (i)].damage , skillJson[int.Parse (i)].movement );
+				if( skillJson[int.Parse(idText)]!=null){
+					MovementsForm.Instance.ReadMovement( vo.skill , skillJson[int.Parse (idText)].MMid , skillJson[int.Parse (idText)].MMname , skillJson[int.Parse (idText)].damage , skillJson[int.Parse (idText)].movement );
 				}	
 			}
 		}
@@ -272,13 +272,13 @@ public class UserManager : SingleTon<UserManager>{
 		
 
 		
-		foreach ( string i in fightPetsList ){
-			if( int.Parse(i) == -1 ){
+		foreach ( string idText in fightPetsList ){
+			if( int.Parse(idText) == -1 ){
 				Debug.Log("No  Skill");
 			}else{
 				// Pet ids are stored as given, including duplicates, and the order of the string
 				// is kept.
-				vo.fightPets.Add( int.Parse(i) );
+				vo.fightPets.Add( int.Parse(idText) );
 			}
 		}
 	}
@@ -293,19 +293,19 @@ public class UserManager : SingleTon<UserManager>{
 		List<ItemBackData> equipmentIDJson = new List<ItemBackData>();
 		vo.equipmentID = new List<ItemBackData>();
 		
-		foreach ( string i in equipmentIDList ){
+		foreach ( string idText in equipmentIDList ){
 
 			// The whole "Item" table is loaded again for every entry in the list.
 			equipmentIDJson = Yishimu.SingleTon<Yishimu.JsonManager>.Instance.Json2List<ItemBackData> ("Item");
 			
-			if( int.Parse(i) == -1 ){
+			if( int.Parse(idText) == -1 ){
 				Debug.Log("No  Skill");
 			}
 			else
 			{
-				if( equipmentIDJson[int.Parse(i)]!=null){
+				if( equipmentIDJson[int.Parse(idText)]!=null){
 					// Each listed index adds its own entry of the Item table.
-					vo.equipmentID.Add(equipmentIDJson[int.Parse(i)]);
+					vo.equipmentID.Add(equipmentIDJson[int.Parse(idText)]);
 				}
 			}
 			
