@@ -268,7 +268,6 @@ public class UserManager : SingleTon<UserManager>{
 		
 		string[] fightPetsList = fightPets.Split(',');
 
-		List<PetData> fightPetsJson = new List<PetData>();
 		
 
 		
