@@ -19,10 +19,10 @@ public class PetChangePanel : SingleTonMono<PetChangePanel>
     int changeID;
     int usingID;
     string userSpriteName;
-    string userSkillName;
+    string userPetName;
     public Text introduceText;
     int lastID = -1;
-    List<int> s = new List<int>();
+    List<int> listedPets = new List<int>();
     void GetChangePet()
     {
     }
@@ -55,13 +55,13 @@ public class PetChangePanel : SingleTonMono<PetChangePanel>
                 petParents.transform.localPosition = new Vector3(-417 + 160 * count + 40 * (count - 1), 0f, 0f);
                 for (int i = 0; i < count; i++)
                 {
-                    GameObject temp = Instantiate(petInstance, petParents.transform) as GameObject;
-                    temp.name = SingleTonMono<RefreshSkillPet>.Instance.petChangePanel[i].ToString();
+                    GameObject card = Instantiate(petInstance, petParents.transform) as GameObject;
+                    card.name = SingleTonMono<RefreshSkillPet>.Instance.petChangePanel[i].ToString();
 
-                    petName = SingleTon<JsonDataManager>.Instance.petData[int.Parse(temp.name)].name;
-                    temp.transform.GetChild(2).GetComponent<Text>().text = petName;
-                    spriteName = SingleTon<JsonDataManager>.Instance.petData[int.Parse(temp.name)].icorn;
-                    temp.transform.GetChild(1).GetComponent<Image>().sprite = Resources.Load<Sprite>("Textures/new/store/" + spriteName);
+                    petName = SingleTon<JsonDataManager>.Instance.petData[int.Parse(card.name)].name;
+                    card.transform.GetChild(2).GetComponent<Text>().text = petName;
+                    spriteName = SingleTon<JsonDataManager>.Instance.petData[int.Parse(card.name)].icorn;
+                    card.transform.GetChild(1).GetComponent<Image>().sprite = Resources.Load<Sprite>("Textures/new/store/" + spriteName);
                 }
             }
 
@@ -70,9 +70,9 @@ public class PetChangePanel : SingleTonMono<PetChangePanel>
         if (SingleTon<UserManager>.Instance.upDB.Count - SingleTon<JsonDataManager>.Instance.playerList[SingleTon<UserManager>.Instance.vo.level].petgird > count)
         {
 
-            s.Clear();
-            s.AddRange(SingleTonMono<RefreshSkillPet>.Instance.usingPets);
-            s.AddRange(SingleTonMono<RefreshSkillPet>.Instance.petChangePanel);
+            listedPets.Clear();
+            listedPets.AddRange(SingleTonMono<RefreshSkillPet>.Instance.usingPets);
+            listedPets.AddRange(SingleTonMono<RefreshSkillPet>.Instance.petChangePanel);
 
             count = SingleTon<UserManager>.Instance.upDB.Count - SingleTon<JsonDataManager>.Instance.playerList[SingleTon<UserManager>.Instance.vo.level].petgird;
 
@@ -81,16 +81,16 @@ public class PetChangePanel : SingleTonMono<PetChangePanel>
 
             for (int i = 0; i < SingleTonMono<RefreshSkillPet>.Instance.pets.Count; i++ )
             {
-                if (!s.Contains(SingleTonMono<RefreshSkillPet>.Instance.pets[i])){
+                if (!listedPets.Contains(SingleTonMono<RefreshSkillPet>.Instance.pets[i])){
                     SingleTonMono<RefreshSkillPet>.Instance.petChangePanel.Add(SingleTonMono<RefreshSkillPet>.Instance.pets[i]);
 
-                    GameObject temp = Instantiate(petInstance, petParents.transform) as GameObject;
-                    temp.name = SingleTonMono<RefreshSkillPet>.Instance.pets[i].ToString();
+                    GameObject card = Instantiate(petInstance, petParents.transform) as GameObject;
+                    card.name = SingleTonMono<RefreshSkillPet>.Instance.pets[i].ToString();
 
-                    petName = SingleTon<JsonDataManager>.Instance.petData[int.Parse(temp.name)].name;
-                    temp.transform.GetChild(2).GetComponent<Text>().text = petName;
-                    spriteName = SingleTon<JsonDataManager>.Instance.petData[int.Parse(temp.name)].icorn;
-                    temp.transform.GetChild(1).GetComponent<Image>().sprite = Resources.Load<Sprite>("Textures/new/store/" + spriteName);
+                    petName = SingleTon<JsonDataManager>.Instance.petData[int.Parse(card.name)].name;
+                    card.transform.GetChild(2).GetComponent<Text>().text = petName;
+                    spriteName = SingleTon<JsonDataManager>.Instance.petData[int.Parse(card.name)].icorn;
+                    card.transform.GetChild(1).GetComponent<Image>().sprite = Resources.Load<Sprite>("Textures/new/store/" + spriteName);
                 }
             }
         }
@@ -117,7 +117,7 @@ public class PetChangePanel : SingleTonMono<PetChangePanel>
     {
         // Builds the active team as comma-separated IDs, such as "4,1,7", for the fightPets
         // column.
-        string a = null;
+        string fightPetIds = null;
         int usingPetIndex = SingleTonMono<UserPanel>.Instance.petChangeIndex;
         usingID = SingleTonMono<RefreshSkillPet>.Instance.usingPets[usingPetIndex];
         // The swap keeps both lists the same size: the old active pet takes the bench slot of the
@@ -128,15 +128,15 @@ public class PetChangePanel : SingleTonMono<PetChangePanel>
         {
             if (i == 0)
             {
-                a += SingleTonMono<RefreshSkillPet>.Instance.usingPets[i].ToString();
+                fightPetIds += SingleTonMono<RefreshSkillPet>.Instance.usingPets[i].ToString();
             }
             else
             {
-                a = a + "," + SingleTonMono<RefreshSkillPet>.Instance.usingPets[i].ToString();
+                fightPetIds = fightPetIds + "," + SingleTonMono<RefreshSkillPet>.Instance.usingPets[i].ToString();
             }
         }
         SingleTon<DBManager>.Instance.db.UpdateValues("user", new string[] { "fightPets" },
-                                                          new string[] { a }, "id", "=", "1");
+                                                          new string[] { fightPetIds }, "id", "=", "1");
         
         // The bench card at the same index is renamed and redrawn so its name still parses to the
         // ID it now shows.
@@ -152,9 +152,9 @@ public class PetChangePanel : SingleTonMono<PetChangePanel>
 
         SingleTonMono<UserPanel>.Instance.pets[usingPetIndex].transform.name = changeID.ToString();
         userSpriteName = SingleTon<JsonDataManager>.Instance.petData[changeID].icorn;
-        userSkillName = SingleTon<JsonDataManager>.Instance.petData[changeID].name;
+        userPetName = SingleTon<JsonDataManager>.Instance.petData[changeID].name;
         SingleTonMono<UserPanel>.Instance.petNameText[usingPetIndex].gameObject.SetActive(true);
-        SingleTonMono<UserPanel>.Instance.petNameText[usingPetIndex].text = userSkillName;
+        SingleTonMono<UserPanel>.Instance.petNameText[usingPetIndex].text = userPetName;
         SingleTonMono<UserPanel>.Instance.pets[usingPetIndex].GetComponent<Image>().color = new Color(1, 1, 1, 1);
         SingleTonMono<UserPanel>.Instance.pets[usingPetIndex].GetComponent<Image>().sprite = Resources.Load<Sprite>("Textures/new/store/"+ userSpriteName);
         this.gameObject.SetActive(false);
