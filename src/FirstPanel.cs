@@ -17,8 +17,8 @@ public class FirstPanel : MonoBehaviour
     /// -1 means no choice yet. 0 loads the boy sprite and 1 the girl sprite on completion.
     /// </summary>
     int sex = -1;
-    int j = -1;
-    int k = -1;
+    int firstNameIndex = -1;
+    int secondNameIndex = -1;
     // Use this for initialization 
     void Start()
     {
@@ -140,14 +140,14 @@ public class FirstPanel : MonoBehaviour
 
     public void RangeName()
     {
-        // j and k are drawn separately and can match. nameData must hold at least one entry,
+        // firstNameIndex and secondNameIndex are drawn separately and can match. nameData must hold at least one entry,
         // because Random.Range(0, 0) returns 0.
-        j = Random.Range(0, SingleTon<JsonDataManager>.Instance.nameData.Count);
-        k = Random.Range(0, SingleTon<JsonDataManager>.Instance.nameData.Count);
+        firstNameIndex = Random.Range(0, SingleTon<JsonDataManager>.Instance.nameData.Count);
+        secondNameIndex = Random.Range(0, SingleTon<JsonDataManager>.Instance.nameData.Count);
         // Set through the parent InputField so that the field's own value changes, not just the
         // displayed Text.
         nameText.transform.parent.GetComponent<InputField>().text =
-            SingleTon<JsonDataManager>.Instance.nameData[j].firstName + "的" + SingleTon<JsonDataManager>.Instance.nameData[k].secondName;
+            SingleTon<JsonDataManager>.Instance.nameData[firstNameIndex].firstName + "的" + SingleTon<JsonDataManager>.Instance.nameData[secondNameIndex].secondName;
     }
 
 }

@@ -19,7 +19,7 @@ public class GameControl : SingleTonMono<GameControl>
     float times;
     public string energyRemindTime;//体力倒计时
     int lastTime;
-    int lerpTime;
+    int elapsedSeconds;
 
     [HideInInspector]
     public int totalST;
@@ -95,15 +95,15 @@ public class GameControl : SingleTonMono<GameControl>
             + SingleTon<UserManager>.Instance.vo.rewardST;
 
         // A stored 0 means no stamp yet. Below the cap, every tick rewrites the stamp, so this
-        // branch also handles online ticks, with lerpTime about 1.
+        // branch also handles online ticks, with elapsedSeconds about 1.
         if (PlayerPrefs.GetInt("lastTimes", 0) != 0 && energy < totalST)
         {
             // Seconds since a 2017 origin, counting 365-day years. Example: stamp 1000, now 1300
             // gives 300 seconds elapsed.
-            lerpTime = 31536000 * (DateTime.Now.Year - 2017) + 86400 * DateTime.Now.DayOfYear
+            elapsedSeconds = 31536000 * (DateTime.Now.Year - 2017) + 86400 * DateTime.Now.DayOfYear
                 + 3600 * DateTime.Now.Hour + 60 * DateTime.Now.Minute + DateTime.Now.Second - PlayerPrefs.GetInt("lastTimes", 0);
              
-            energyTime += lerpTime;
+            energyTime += elapsedSeconds;
 
             // Example: energyTime 200 adds 2 points and keeps 20 seconds toward the next one.
             if (energyTime > waitTimes)

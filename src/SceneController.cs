@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// </summary>
 public class SceneController : MonoBehaviour
 {
-    AsyncOperation ass;
+    AsyncOperation loadOperation;
     public GameObject someThing;
     public Slider slider;
     bool isCan;
@@ -25,23 +25,23 @@ public class SceneController : MonoBehaviour
     {
         // The load progress stops at 0.9 until activation is allowed, so dividing by 0.8 fills the
         // slider before the load finishes. Slider.value clamps the value to the slider's range.
-        slider.value = ass.progress / 0.8f;
+        slider.value = loadOperation.progress / 0.8f;
 	}
 
     IEnumerator loadScene()
     {
 
 
-        ass = SceneManager.LoadSceneAsync("Main",LoadSceneMode.Additive);
+        loadOperation = SceneManager.LoadSceneAsync("Main",LoadSceneMode.Additive);
         // Activation is held back, so the scene stays loaded but inactive until AllowActive is
         // called.
-        ass.allowSceneActivation = false;
-        yield return ass;
+        loadOperation.allowSceneActivation = false;
+        yield return loadOperation;
         someThing.SetActive(false);
     }
 
     void AllowActive()
     {
-        ass.allowSceneActivation = true;
+        loadOperation.allowSceneActivation = true;
     }
 }
