@@ -33,14 +33,14 @@ public class ButtonPanel : MonoBehaviour, IEndDragHandler
         float nowHorizontalValue = scrollRect.horizontalNormalizedPosition;
         int nowIndex = 0;
         // Nearest stop wins. On a tie the lower index is kept.
-        float max = Mathf.Abs(countList[nowIndex] - nowHorizontalValue);
+        float nearestDistance = Mathf.Abs(countList[nowIndex] - nowHorizontalValue);
         for (int i = 1; i < countList.Count; i++)
         {
-            float drag = Mathf.Abs(countList[i] - nowHorizontalValue);
-            if (drag < max)
+            float distance = Mathf.Abs(countList[i] - nowHorizontalValue);
+            if (distance < nearestDistance)
             {
                 nowIndex = i;
-                max = drag;
+                nearestDistance = distance;
             }
         }
         scrollRect.horizontalNormalizedPosition = countList[nowIndex];

@@ -82,11 +82,11 @@ public class BuyPanelCon : SingleTonMono<BuyPanelCon>
     /// Waits out the 0.3 s tween, then hides the outgoing panel and resets it to the origin for its
     /// next From tween.
     /// </summary>
-    IEnumerator DelayTime(GameObject o)
+    IEnumerator DelayTime(GameObject panel)
     {
         yield return new WaitForSeconds(0.3f);
-        o.SetActive(false);
-        o.transform.localPosition = new Vector3(0, 0, 0);
+        panel.SetActive(false);
+        panel.transform.localPosition = new Vector3(0, 0, 0);
     }
     void IsComplete()
     {

@@ -34,11 +34,11 @@ public class BuyStPanel : MonoBehaviour
     }
 
     // 一键购买体力
-    public void BuySt(int j)
+    public void BuySt(int offer)
     {
         // Any value other than 1, 2 or 3 leaves id, stNum and cost as set by the previous call
         // (all zero before the first call).
-        switch (j)
+        switch (offer)
         {
             case 1:
                 id = 3;

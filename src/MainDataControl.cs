@@ -76,7 +76,7 @@ public class MainDataControl : SingleTonMono<MainDataControl> {
         // inspector images as set.
         if (Utils.GetInt("WEEKID") == 1) {
             for (int i = 0; i < 7; i++) {
-                int num = SingleTon<JsonDataManager>.Instance.signData[i + 8].reward[0].id;
+                int rewardId = SingleTon<JsonDataManager>.Instance.signData[i + 8].reward[0].id;
                 switch (SingleTon<JsonDataManager>.Instance.signData[i + 8].reward[0].type) {
                     case 0:
                         // A type-0 day with several rewards shows the bundle icon list0 rather
@@ -84,15 +84,15 @@ public class MainDataControl : SingleTonMono<MainDataControl> {
                         if (SingleTon<JsonDataManager>.Instance.signData[i + 8].reward.Count > 1) {
                             spriteName = "list0";
                         } else {
-                            spriteName = SingleTon<JsonDataManager>.Instance.itemList[num].sprite;
+                            spriteName = SingleTon<JsonDataManager>.Instance.itemList[rewardId].sprite;
                         }
                         break;
                     case 1:
-                        spriteName = SingleTon<JsonDataManager>.Instance.skillList[num].sprite;
+                        spriteName = SingleTon<JsonDataManager>.Instance.skillList[rewardId].sprite;
                         signImage[i].rectTransform.sizeDelta = new Vector2(155, 155);
                         break;
                     case 2:
-                        spriteName = SingleTon<JsonDataManager>.Instance.petData[num].icorn;
+                        spriteName = SingleTon<JsonDataManager>.Instance.petData[rewardId].icorn;
                         signImage[i].rectTransform.sizeDelta = new Vector2(185, 155);
                         break;
                     case 3:

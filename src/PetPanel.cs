@@ -89,11 +89,11 @@ public class PetPage : MonoBehaviour, UnityEngine.EventSystems.IBeginDragHandler
         float offset = Mathf.Abs(countList[index] - posX);
         for (int i = 1; i < countList.Count; i++)
         {
-            float temp = Mathf.Abs(countList[i] - posX);
-            if (temp < offset)
+            float distance = Mathf.Abs(countList[i] - posX);
+            if (distance < offset)
             {
                 index = i;
-                offset = temp;
+                offset = distance;
             }
         }
         nowPage.text = (index + 1) + "" + "/" + SingleTon<UserManager>.Instance.upDB.Count;

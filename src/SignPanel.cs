@@ -147,7 +147,7 @@ public class SignPanel : MonoBehaviour
     /// A second click is blocked by the stTime comparison, which sets vo.stTime right after the
     /// reward is paid.
     /// </summary>
-    private void Sign(int t)
+    private void Sign(int today)
     {
         string todayTime = strTodayTime;
 
@@ -159,9 +159,9 @@ public class SignPanel : MonoBehaviour
         //检查是否签过到
         if (todayTime != null && todayTime != SingleTon<UserManager>.Instance.vo.stTime)
         {
-            day[t - 1].transform.GetChild(1).gameObject.SetActive(false);
-            day[t - 1].transform.GetChild(3).gameObject.SetActive(true);
-            day[t - 1].transform.GetChild(6).gameObject.SetActive(true);            
+            day[today - 1].transform.GetChild(1).gameObject.SetActive(false);
+            day[today - 1].transform.GetChild(3).gameObject.SetActive(true);
+            day[today - 1].transform.GetChild(6).gameObject.SetActive(true);            
             SignReward();
             // DATA is saved only after a successful sign-in, which is why OnEnableCover adds 1 to
             // it for the next day.
