@@ -167,7 +167,7 @@ public class MainDataControl : SingleTonMono<MainDataControl> {
                 SingleTon<DBManager>.Instance.db.InsertValues("untreated", new string[] { "id" }, new string[] { instantiateList[i].ToString() });
             }
 
-            GameObject insobject = Instantiate(robotRequestGrids, robotRequestParents) as GameObject;
+            GameObject insobject = Instantiate(robotRequestGrids, robotRequestParents);
             insobject.name = instantiateList[i].ToString();
             string spriteName = SingleTon<JsonDataManager>.Instance.robotData[instantiateList[i]].sprite.ToString();
             insobject.transform.GetChild(0).GetComponent<Image>().sprite = Resources.Load<Sprite>("Textures/Main/" + spriteName);
@@ -204,7 +204,7 @@ public class MainDataControl : SingleTonMono<MainDataControl> {
     public void Panel1Instantiate() {
         panel1Parents.GetComponent<RectTransform>().sizeDelta = new Vector2(769, (218 * panel1List.Count) - 10);
         for (int i = 0; i < panel1List.Count; i++) {
-            GameObject insobject = Instantiate(panel1Grids, panel1Parents) as GameObject;
+            GameObject insobject = Instantiate(panel1Grids, panel1Parents);
             insobject.name = panel1List[i].ToString();
             string spriteName = SingleTon<JsonDataManager>.Instance.robotData[panel1List[i]].sprite.ToString();
             insobject.transform.GetChild(0).GetComponent<Image>().sprite = Resources.Load<Sprite>("Textures/Main/" + spriteName);
@@ -223,7 +223,7 @@ public class MainDataControl : SingleTonMono<MainDataControl> {
     public void Panel2Instantiate() {
         panel2Parents.GetComponent<RectTransform>().sizeDelta = new Vector2(769, (218 * panel2List.Count) - 10);
         for (int i = 0; i < panel2List.Count; i++) {
-            GameObject insobject = Instantiate(panel2Grids, panel2Parents) as GameObject;
+            GameObject insobject = Instantiate(panel2Grids, panel2Parents);
             insobject.name = panel2List[i].ToString();
             string spriteName = SingleTon<JsonDataManager>.Instance.robotData[panel2List[i]].sprite.ToString();
             insobject.transform.GetChild(0).GetComponent<Image>().sprite = Resources.Load<Sprite>("Textures/Main/" + spriteName);

@@ -55,7 +55,7 @@ public class PetChangePanel : SingleTonMono<PetChangePanel>
                 petParents.transform.localPosition = new Vector3(-417 + 160 * count + 40 * (count - 1), 0f, 0f);
                 for (int i = 0; i < count; i++)
                 {
-                    GameObject card = Instantiate(petInstance, petParents.transform) as GameObject;
+                    GameObject card = Instantiate(petInstance, petParents.transform);
                     card.name = SingleTonMono<RefreshSkillPet>.Instance.petChangePanel[i].ToString();
 
                     petName = SingleTon<JsonDataManager>.Instance.petData[int.Parse(card.name)].name;
@@ -84,7 +84,7 @@ public class PetChangePanel : SingleTonMono<PetChangePanel>
                 if (!listedPets.Contains(SingleTonMono<RefreshSkillPet>.Instance.pets[i])){
                     SingleTonMono<RefreshSkillPet>.Instance.petChangePanel.Add(SingleTonMono<RefreshSkillPet>.Instance.pets[i]);
 
-                    GameObject card = Instantiate(petInstance, petParents.transform) as GameObject;
+                    GameObject card = Instantiate(petInstance, petParents.transform);
                     card.name = SingleTonMono<RefreshSkillPet>.Instance.pets[i].ToString();
 
                     petName = SingleTon<JsonDataManager>.Instance.petData[int.Parse(card.name)].name;

@@ -120,7 +120,7 @@ public class TestPet : SingleTonMono<TestPet>
         nowTimes = 31536000 * (DateTime.Now.Year-2017) + 86400 * DateTime.Now.DayOfYear + 3600 * DateTime.Now.Hour + 60 * DateTime.Now.Minute + DateTime.Now.Second;
         // Remaining time is totalTime hours minus the time elapsed. For example, totalTime 2 with
         // 600 s elapsed leaves 6600 s, shown as 01:50:00.
-        laveTime = totalTime * 3600 - (int)(nowTimes - startTime);
+        laveTime = totalTime * 3600 - (nowTimes - startTime);
         if (laveTime <= 0)
         {
             laveTime = 0;
