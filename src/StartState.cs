@@ -28,7 +28,7 @@ public class StartState : StateMachine
         }
 
         //如果在场景中点击返回键
-        if (STATE_DEFINE.State == "STATE_MISSION")
+        if (STATE_DEFINE.State == STATE_DEFINE.STATE_MISSION)
         {
             _state.SetState(new MainState(_state));
             STATE_DEFINE.State = string.Empty;
