@@ -59,7 +59,7 @@ public class InputUtils
             float min = minDistance > 0 ? minDistance : DEFAULT_MIN_DISTANCE;
             if (Mathf.Abs(dx) >= min && Mathf.Abs(dx) > Mathf.Abs(dy))
             {
-                callBack(dx < 0 ? (uint)enumInputState.InputState_left : (uint)enumInputState.InputState_right);
+                callBack(dx < 0 ? InputState.Left : InputState.Right);
             }
         }
     }
