@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using static MissionHelp;
 
-/// <summary>Job 8: boss skills fire, water, nose, heal, and ice (BossManager, BossSkillManager, GridManager).</summary>
+/// <summary>Boss skills fire, water, nose, heal, and ice (BossManager, BossSkillManager, GridManager).</summary>
 public class BoardBossSkillTests
 {
     /// <summary>Starts the level and links three times: the boss (skill chance p = 3) then uses its skill.</summary>

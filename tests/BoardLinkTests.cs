@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 using static MissionHelp;
 
-/// <summary>Job 7: linking tiles by a mouse drag, damaging the boss, skills charging (ElimMouseMoveControl, BossManager).</summary>
+/// <summary>Linking tiles by a mouse drag, damaging the boss, skills charging (ElimMouseMoveControl, BossManager).</summary>
 public class BoardLinkTests
 {
     [Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static MissionHelp;
 
-/// <summary>Job 9: player skills (BossManager.UseSkill, PlayerSkillManager, MissionPanelCon).</summary>
+/// <summary>Player skills (BossManager.UseSkill, PlayerSkillManager, MissionPanelCon).</summary>
 public class BoardPlayerSkillTests
 {
     [Fact]

@@ -5,7 +5,7 @@ using Xunit;
 using Yishimu;
 using static MissionHelp;
 
-/// <summary>Job 6: the board built from levelData, filled and refilled (LoadLevel, GridManager).</summary>
+/// <summary>The board built from levelData, filled and refilled (LoadLevel, GridManager).</summary>
 public class BoardTests
 {
     [Fact]

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 11: eggs refreshed by server time, bought, opened, rewards saved (DrawPanel).</summary>
+/// <summary>Eggs refreshed by server time, bought, opened, rewards saved (DrawPanel).</summary>
 public class EggsTests
 {
     static readonly int[] Cost = { 300, 800, 1500 };

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 14: friend requests and stamina gifts (MainDataControl, RobotPanel, PetButton).</summary>
+/// <summary>Friend requests and stamina gifts (MainDataControl, RobotPanel, PetButton).</summary>
 public class FriendsTests
 {
     // Until the menu bar is built, the panel is opened as its button opens it.

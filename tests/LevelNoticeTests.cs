@@ -4,7 +4,7 @@ using Xunit;
 using Yishimu;
 using static MissionHelp;
 
-/// <summary>Job 5: level select, the level notice, boosters, and starting a level for stamina.</summary>
+/// <summary>Level select, the level notice, boosters, and starting a level for stamina.</summary>
 public class LevelNoticeTests
 {
     [Fact]

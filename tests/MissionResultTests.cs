@@ -4,7 +4,7 @@ using Object = UnityEngine.Object;
 using Xunit;
 using static MissionHelp;
 
-/// <summary>Job 10: victory, defeat, continue, pause and level up, played from the map.</summary>
+/// <summary>Victory, defeat, continue, pause and level up, played from the map.</summary>
 public class MissionResultTests
 {
     /// <summary>Beats level 1's boss (100) with two chains of six, the first holding skill 1's links, and lets the rewards count.</summary>

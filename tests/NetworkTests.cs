@@ -3,7 +3,7 @@ using System.IO;
 using System.Threading;
 using Xunit;
 
-/// <summary>Job 18: string content from the game's server, reachability (NetWorkManager, TestPools).</summary>
+/// <summary>String content from the game's server, reachability (NetWorkManager, TestPools).</summary>
 public class NetworkTests
 {
     /// <summary>Starts the game and runs frames until the log holds the line (at most 5 s of waiting); gives the log.</summary>

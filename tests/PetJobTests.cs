@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Xunit;
 using Yishimu;
 
-/// <summary>Job 16: the pet screen: pets bought, pages turned, a pet's page and details (NewPetPanel, LastButton, NextButton, PetPage, PetPanel, TestPet).</summary>
+/// <summary>The pet screen: pets bought, pages turned, a pet's page and details (NewPetPanel, LastButton, NextButton, PetPage, PetPanel, TestPet).</summary>
 public class PetJobTests
 {
     /// <summary>The map, then its button to the pet screen.</summary>

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 13: daily sign-in (SignPanel, SignTimeManager).</summary>
+/// <summary>Daily sign-in (SignPanel, SignTimeManager).</summary>
 public class SignInTests
 {
     /// <summary>A part of a day card: 1 today's mark, 3 the signed mark (child 0 of the panel is its backdrop).</summary>

@@ -2,7 +2,7 @@ using System.Linq;
 using Xunit;
 using static MissionHelp;
 
-/// <summary>Job 17: the music by screen, the effects and the volume sliders, as the start prints them.</summary>
+/// <summary>The music by screen, the effects and the volume sliders, as the start prints them.</summary>
 public class SoundTests
 {
     [Fact]

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using Y = Yishimu;
 
-/// <summary>Job 12: the stamina potions, the stamina shop and its swiped pages, from the map; and the map's waiting panel.</summary>
+/// <summary>The stamina potions, the stamina shop and its swiped pages, from the map; and the map's waiting panel.</summary>
 public class StaminaShopTests
 {
     /// <summary>A returning player (first panel seen, guide done) on the map, with the saved stamina and potions 3, 4, 5.</summary>
