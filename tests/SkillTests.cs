@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class SkillJobTests
+public class SkillTests
 {
     static ShowSkillPanel Shop { get { return ShowSkillPanel.Instance; } }
 

@@ -4,7 +4,7 @@ using Xunit;
 using Yishimu;
 
 /// <summary>The pet screen: pets bought, pages turned, a pet's page and details (NewPetPanel, LastButton, NextButton, PetPage, PetPanel, TestPet).</summary>
-public class PetJobTests
+public class PetTests
 {
     /// <summary>The map, then its button to the pet screen.</summary>
     static NewPetPanel PetScreen(int gold)
