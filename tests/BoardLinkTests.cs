@@ -39,14 +39,14 @@ public class BoardLinkTests
         Map();
         Play(0);
         Paint(new string('0', 49));
-        GameObject a = Tile(0, 0), c = Tile(4, 1), last = Tile(6, 6);
+        GameObject first = Tile(0, 0), dropped = Tile(4, 1), last = Tile(6, 6);
         Drag(0, 0, 0, 1);
-        Assert.Equal(a, Tile(0, 0));
-        Assert.Equal(S.elimControl.colorLump[0], a.GetComponent<Image>().sprite);
+        Assert.Equal(first, Tile(0, 0));
+        Assert.Equal(S.elimControl.colorLump[0], first.GetComponent<Image>().sprite);
         Assert.Equal(15, S.bossManager.chances);
         // Two cells away is no step; stepping back onto the tile before drops the last one.
         Drag(3, 0, 3, 2, 3, 1, 4, 1, 3, 1, 3, 2);
-        Assert.Equal(c, Tile(4, 1));
+        Assert.Equal(dropped, Tile(4, 1));
         Assert.Null(Tile(3, 0));
         Assert.Null(Tile(3, 1));
         Assert.Null(Tile(3, 2));

@@ -156,16 +156,16 @@ public class BoardPlayerSkillTests
         Wait(2);
         // With "0" carried over, a step back onto an iced block goes on with the drag.
         Type("Q");
-        int f = Cells(300, 400)[0];
-        int[] p = Triples().First(t => Enumerable.Range(0, 3).Any(m => t[2 * m] * 7 + t[2 * m + 1] == f));
-        int n = p[2] * 7 + p[3] == f ? p[0] * 7 + p[1] : p[2] * 7 + p[3];
-        Drag(f / 7, f % 7, n / 7, n % 7, f / 7, f % 7);
+        int iced = Cells(300, 400)[0];
+        int[] path = Triples().First(t => Enumerable.Range(0, 3).Any(m => t[2 * m] * 7 + t[2 * m + 1] == iced));
+        int neighbour = path[2] * 7 + path[3] == iced ? path[0] * 7 + path[1] : path[2] * 7 + path[3];
+        Drag(iced / 7, iced % 7, neighbour / 7, neighbour % 7, iced / 7, iced % 7);
         // A row without ice or a rope across it.
-        int r = new[] { 0, 2, 3, 4, 5, 6 }.First(i => Cells(300, 400).All(k => k / 7 != i));
-        Paint(new string('.', 7 * r) + "5432");
+        int row = new[] { 0, 2, 3, 4, 5, 6 }.First(i => Cells(300, 400).All(k => k / 7 != i));
+        Paint(new string('.', 7 * row) + "5432");
         int hp = Hp, moves = S.bossManager.chances;
-        Drag(r, 0, r, 1, r, 2, r, 3);
-        Assert.Null(Tile(r, 0));
+        Drag(row, 0, row, 1, row, 2, row, 3);
+        Assert.Null(Tile(row, 0));
         Assert.Equal(hp + 40, Hp);
         Assert.Equal(moves - 1, S.bossManager.chances);
         Wait(1);
