@@ -20,19 +20,16 @@ public class BossSkillManager
         List<int> l_col = new List<int>();
 
 
-        int tag = 0;
 
         for (int i = 0; i < r; i++)
         {
             // Random.Range with ints excludes the upper bound, so row and column indices fall in
             // 0..6; duplicates can occur.
-            tag = Random.Range(0, 7);
-            l_row.Add(tag);
+            l_row.Add(Random.Range(0, 7));
         }
         for (int i = 0; i < c; i++)
         {
-            tag = Random.Range(0, 7);
-            l_col.Add(tag);
+            l_col.Add(Random.Range(0, 7));
         }
         Yishimu.SingleTonMono<GridManager>.Instance.BossSkillWater(l_row, l_col);
         // The board change is applied before its visual effect is played on the same row and
@@ -47,12 +44,12 @@ public class BossSkillManager
 
     public static void BossSkillAddBlood(int n = 1)
     {
-        int tag = 0;
+        int removedCount = 0;
         // Picks one of the first six colours (indices 0..5).
         string color = COLOR_DEFINE.Color[Random.Range(0, 6)];
-        // The grid reports a value through tag, which is then passed to Cure to heal the boss.
-        Yishimu.SingleTonMono<GridManager>.Instance.BossSkillAddBlood(color, out tag);
-        Yishimu.SingleTonMono<BossManager>.Instance.Cure(tag);
+        // The grid reports a value through removedCount, which is then passed to Cure to heal the boss.
+        Yishimu.SingleTonMono<GridManager>.Instance.BossSkillAddBlood(color, out removedCount);
+        Yishimu.SingleTonMono<BossManager>.Instance.Cure(removedCount);
     }
 
     public static void BossSkillIce(int n = 1)

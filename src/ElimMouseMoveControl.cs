@@ -46,18 +46,18 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
     string[] skillName;
     TweenParms tp;
     Sequence sequence;
-    string str;
+    string chainStr;
     bool isCasual;
     public int skillUsed;
     int skillUsedTem;
 
-    string storeStr22 = string.Empty;
-    string s22 = string.Empty;
+    string previewStr = string.Empty;
+    string dragStr = string.Empty;
     string storeStr = string.Empty;
 
     Dictionary<int, bool> isOverSkill = new Dictionary<int, bool>();
     string skillStrCasual = string.Empty;
-    Dictionary<int, string> dic = new Dictionary<int, string>();
+    Dictionary<int, string> usedSkillSnapshot = new Dictionary<int, string>();
     //used to back edge
     [HideInInspector]
     public List<Vector2> posPutOut = new List<Vector2>();
@@ -97,8 +97,7 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
             // The 512 here is the ray length, not a layer mask. Layer filtering happens afterwards
             // through the layer checks: 9 is ordinary link tiles, and the skills also accept layer
             // 10.
-            int i = 512;
-            if (Physics.Raycast(ray, out hit, i))
+            if (Physics.Raycast(ray, out hit, 512))
             {                
                 if (hit.transform.gameObject.layer == 9 || hit.transform.gameObject.layer == 10)
                 {
@@ -117,8 +116,7 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
         {
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
             RaycastHit hit;
-            int i = 512;
-            if (Physics.Raycast(ray, out hit, i))
+            if (Physics.Raycast(ray, out hit, 512))
             {
                 if (hit.transform.gameObject.layer == 9 || hit.transform.gameObject.layer == 10)
                 {
@@ -187,8 +185,7 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
         {
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
             RaycastHit hit;
-            int i = 512;
-            if (Physics.Raycast(ray, out hit, i))
+            if (Physics.Raycast(ray, out hit, 512))
             {
                 if (hit.transform.gameObject.layer == 9)
                 {
@@ -300,13 +297,13 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
             }
             go.gameObject.GetComponent<Image>().sprite = lightLump[CheckedColorIs(go)];
             HOTween.To(go.transform, 0.5f, new TweenParms().Prop("localScale", new Vector3(1.2f, 1.2f, 1.2f)));      
-            // storeStr22 is the string carried over from previous chains plus this drag. For
+            // previewStr is the string carried over from previous chains plus this drag. For
             // example, storeStr "12" with movements "3","4" gives "1234", which feeds the live
             // skill preview.
-            s22 = string.Join(string.Empty, movements.ToArray());
-            storeStr22 = string.Format("{0}{1}", storeStr, s22);
+            dragStr = string.Join(string.Empty, movements.ToArray());
+            previewStr = string.Format("{0}{1}", storeStr, dragStr);
             skillDic.Clear();
-            SkillCheck(storeStr22);
+            SkillCheck(previewStr);
             BossManager.Instance.ShowSkill(skillDic);
         }
         else if (count <= MovementsForm.Instance.ElimLength + MovementsForm.Instance.ExtraElimLength + MovementsForm.Instance.petExtraElimLength && count >= 2 && moveObj[count - 2] == go)
@@ -321,8 +318,8 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
             // After the decrement, count is at least 1, so the index count-1 into the scale is
             // never negative.
             AudioManager.Instance.SoundPlay(AUDIO_DEFINE.AUDIO_MUSIC_SCALE[count - 1]);
-            s22 = string.Join(string.Empty, movements.ToArray());
-            storeStr22 = string.Format("{0}{1}", storeStr, s22);
+            dragStr = string.Join(string.Empty, movements.ToArray());
+            previewStr = string.Format("{0}{1}", storeStr, dragStr);
             skillDic.Clear();
             if (GridManager.Instance.gridData[int.Parse(go.transform.parent.parent.name.Substring(3, 1)) - 1, int.Parse(go.transform.parent.name.Substring(6, 1)) - 1] > 300)
             {
@@ -332,7 +329,7 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
             }
             else
             {
-                HasCompleteIsBroken(storeStr22);
+                HasCompleteIsBroken(previewStr);
             }
             BossManager.Instance.ShowSkill(skillDic);
         }
@@ -367,10 +364,10 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
                         AudioManager.Instance.SoundPlay(AUDIO_DEFINE.AUDIO_MUSIC_SCALE[count - 1]);
                         go.gameObject.GetComponent<Image>().sprite = lightLump[CheckedColorIs(go)];
                         HOTween.To(go.transform, 0.5f, new TweenParms().Prop("localScale", new Vector3(1.2f, 1.2f, 1.2f)));
-                        s22 = string.Join(string.Empty, movements.ToArray());
-                        storeStr22 = string.Format("{0}{1}", storeStr, s22);
+                        dragStr = string.Join(string.Empty, movements.ToArray());
+                        previewStr = string.Format("{0}{1}", storeStr, dragStr);
                         skillDic.Clear();
-                        SkillCheck(storeStr22);
+                        SkillCheck(previewStr);
                         BossManager.Instance.ShowSkill(skillDic);
                     }
                 }
@@ -398,7 +395,7 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
     /// CheckRope. It then resets lightRotation to -1; a -1 that reaches the switch leaves the
     /// rotation at 0.
     /// </summary>
-    void lightControl(GameObject a, GameObject b, GameObject store)
+    void lightControl(GameObject a, GameObject b, GameObject parent)
     {
         Vector3 rotation = new Vector3(0, 0, 0);
         switch (lightRotation)
@@ -429,14 +426,14 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
                 break;
         }
 
-        Vector3 vts3 = new Vector3((a.transform.position.x + b.transform.position.x) / 2, (a.transform.position.y + b.transform.position.y) / 2, 0);
+        Vector3 midpoint = new Vector3((a.transform.position.x + b.transform.position.x) / 2, (a.transform.position.y + b.transform.position.y) / 2, 0);
         lightLink.transform.rotation = new Quaternion(lightLink.transform.rotation.x, lightLink.transform.rotation.y, 0.5f, lightLink.transform.rotation.w);
         Quaternion quaternion = Quaternion.Euler(rotation);
-        GameObject go = Instantiate(lightLink, vts3, quaternion, store.transform);
+        GameObject link = Instantiate(lightLink, midpoint, quaternion, parent.transform);
         // Z is forced to 0 in local space, so the link sits in the parent's plane whatever the
         // world z of the tiles.
-        go.transform.localPosition = new Vector3(go.transform.localPosition.x, go.transform.localPosition.y, 0);
-        lightLinks.Add(go);
+        link.transform.localPosition = new Vector3(link.transform.localPosition.x, link.transform.localPosition.y, 0);
+        lightLinks.Add(link);
         lightRotation = -1;
     }
 
@@ -533,12 +530,12 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
     /// </summary>
     int CheckedColorIs(GameObject go)
     {
-        int a = Array.IndexOf(COLOR_DEFINE.Color, go.name);
-        if (a < 0 || a > 5)
+        int index = Array.IndexOf(COLOR_DEFINE.Color, go.name);
+        if (index < 0 || index > 5)
         {
             return 0;
         }
-        return a;
+        return index;
     }
 
     void StoreColor(GameObject go)
@@ -563,9 +560,9 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
     /// </summary>
     void MovementManager(GameObject go)
     {        
-        str = string.Join(string.Empty, movements.ToArray());
-        storeStr = string.Format("{0}{1}", storeStr, str);
-        DamagePerK(str);
+        chainStr = string.Join(string.Empty, movements.ToArray());
+        storeStr = string.Format("{0}{1}", storeStr, chainStr);
+        DamagePerK(chainStr);
         movements.Clear();
         // The sort is by movement length, longest first, and the loop walks from the end. Shorter
         // patterns are therefore tested first.
@@ -575,7 +572,7 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
         {
             // Short patterns (length <= SkillLength) only count when they occur inside this
             // chain's string, and each match adds its damage.
-            if (str.IndexOf(MovementsForm.Instance.moveList[i].movement) != -1 && MovementsForm.Instance.moveList[i].movement.ToString().Length <= MovementsForm.Instance.SkillLength)
+            if (chainStr.IndexOf(MovementsForm.Instance.moveList[i].movement) != -1 && MovementsForm.Instance.moveList[i].movement.ToString().Length <= MovementsForm.Instance.SkillLength)
             {
                 Debug.Log("Damage1 :  " + MovementsForm.Instance.moveList[i].damage + MovementsForm.Instance.moveList[i].MMname);
                 damage += MovementsForm.Instance.moveList[i].damage;
@@ -626,7 +623,7 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
 
     public void SkillDicClear()
     {
-        dic.Clear();
+        usedSkillSnapshot.Clear();
         UseSkillId = -1;
     }
 
@@ -645,15 +642,15 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
         {
             if (MovementsForm.Instance.moveList[i].MMid == UseSkillId)//上一步走中含有技能
             {
-                // dic keeps the storeStr snapshot from when UseSkillId was taken. It is refreshed
+                // usedSkillSnapshot keeps the storeStr snapshot from when UseSkillId was taken. It is refreshed
                 // whenever skillUsed changes, and progress is measured only on the text after it.
-                if (!dic.Keys.Contains(UseSkillId) || skillUsedTem != skillUsed)
+                if (!usedSkillSnapshot.Keys.Contains(UseSkillId) || skillUsedTem != skillUsed)
                 {
-                    dic[UseSkillId] = storeStr;
+                    usedSkillSnapshot[UseSkillId] = storeStr;
                     skillUsedTem = skillUsed;
                 }
                 // A snapshot longer than str (cut by another skill since) no longer applies.
-                skillStr = dic[UseSkillId].Length <= str.Length ? dic[UseSkillId] : string.Empty;
+                skillStr = usedSkillSnapshot[UseSkillId].Length <= str.Length ? usedSkillSnapshot[UseSkillId] : string.Empty;
                 if (skillStr.Length < str.Length && str.Substring(skillStr.Length).IndexOf(MovementsForm.Instance.moveList[i].movement) != -1)
                 {
                     AddOrUpSkillDic(MovementsForm.Instance.moveList[i].MMid, (MovementsForm.Instance.moveList[i].movement.Length));
@@ -778,12 +775,12 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
     {
         for (int i = 0; i < str.Length; i++)
         {
-            int col = -1;
-            int.TryParse(str[i].ToString(), out col);
+            int colorIndex = -1;
+            int.TryParse(str[i].ToString(), out colorIndex);
 
             if (str[i].ToString() != "X")
             {
-                damage += COLOR_DEFINE.Damage[col];
+                damage += COLOR_DEFINE.Damage[colorIndex];
             }
         }
     }
@@ -792,10 +789,10 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
     /// The short wait lets the Destroy calls take effect before the grid refills. Each chain hands
     /// over its own copy of moveObjPos, which is emptied at once for the next chain.
     /// </summary>
-    IEnumerator DelayCheck(float t, List<string> m)
+    IEnumerator DelayCheck(float t, List<string> positions)
     {
         yield return new WaitForSeconds(t);
-        GridManager.Instance.RefreshGridS2B(m);
+        GridManager.Instance.RefreshGridS2B(positions);
     }
 
     public bool FireIsEvolve
@@ -913,17 +910,17 @@ public class ElimMouseMoveControl : SingleTonMono<ElimMouseMoveControl>
     {
         if (dic != null && dic.Count > 0)
         {
-            foreach (int a in dic.Keys)
+            foreach (int id in dic.Keys)
             {
                 // Lengths are read from JsonDataManager here but from MovementsForm elsewhere. The
                 // two lists must agree for every id.
-                if (dic[a] / (float)JsonDataManager.Instance.skillList[a].movement.Length == 1)
+                if (dic[id] / (float)JsonDataManager.Instance.skillList[id].movement.Length == 1)
                 {
 
-                    isOverSkill[a] = true;
+                    isOverSkill[id] = true;
                     break;
                 }
-                isOverSkill[a] = false;
+                isOverSkill[id] = false;
                 skillStrCasual = string.Empty;
                 isCasual = false;
             }

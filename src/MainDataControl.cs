@@ -76,7 +76,7 @@ public class MainDataControl : SingleTonMono<MainDataControl> {
         // inspector images as set.
         if (Utils.GetInt("WEEKID") == 1) {
             for (int i = 0; i < 7; i++) {
-                int num = SingleTon<JsonDataManager>.Instance.signData[i + 8].reward[0].id;
+                int rewardId = SingleTon<JsonDataManager>.Instance.signData[i + 8].reward[0].id;
                 switch (SingleTon<JsonDataManager>.Instance.signData[i + 8].reward[0].type) {
                     case 0:
                         // A type-0 day with several rewards shows the bundle icon list0 rather
@@ -84,15 +84,15 @@ public class MainDataControl : SingleTonMono<MainDataControl> {
                         if (SingleTon<JsonDataManager>.Instance.signData[i + 8].reward.Count > 1) {
                             spriteName = "list0";
                         } else {
-                            spriteName = SingleTon<JsonDataManager>.Instance.itemList[num].sprite;
+                            spriteName = SingleTon<JsonDataManager>.Instance.itemList[rewardId].sprite;
                         }
                         break;
                     case 1:
-                        spriteName = SingleTon<JsonDataManager>.Instance.skillList[num].sprite;
+                        spriteName = SingleTon<JsonDataManager>.Instance.skillList[rewardId].sprite;
                         signImage[i].rectTransform.sizeDelta = new Vector2(155, 155);
                         break;
                     case 2:
-                        spriteName = SingleTon<JsonDataManager>.Instance.petData[num].icorn;
+                        spriteName = SingleTon<JsonDataManager>.Instance.petData[rewardId].icorn;
                         signImage[i].rectTransform.sizeDelta = new Vector2(185, 155);
                         break;
                     case 3:
@@ -167,7 +167,7 @@ public class MainDataControl : SingleTonMono<MainDataControl> {
                 SingleTon<DBManager>.Instance.db.InsertValues("untreated", new string[] { "id" }, new string[] { instantiateList[i].ToString() });
             }
 
-            GameObject insobject = Instantiate(robotRequestGrids, robotRequestParents) as GameObject;
+            GameObject insobject = Instantiate(robotRequestGrids, robotRequestParents);
             insobject.name = instantiateList[i].ToString();
             string spriteName = SingleTon<JsonDataManager>.Instance.robotData[instantiateList[i]].sprite.ToString();
             insobject.transform.GetChild(0).GetComponent<Image>().sprite = Resources.Load<Sprite>("Textures/Main/" + spriteName);
@@ -204,7 +204,7 @@ public class MainDataControl : SingleTonMono<MainDataControl> {
     public void Panel1Instantiate() {
         panel1Parents.GetComponent<RectTransform>().sizeDelta = new Vector2(769, (218 * panel1List.Count) - 10);
         for (int i = 0; i < panel1List.Count; i++) {
-            GameObject insobject = Instantiate(panel1Grids, panel1Parents) as GameObject;
+            GameObject insobject = Instantiate(panel1Grids, panel1Parents);
             insobject.name = panel1List[i].ToString();
             string spriteName = SingleTon<JsonDataManager>.Instance.robotData[panel1List[i]].sprite.ToString();
             insobject.transform.GetChild(0).GetComponent<Image>().sprite = Resources.Load<Sprite>("Textures/Main/" + spriteName);
@@ -223,7 +223,7 @@ public class MainDataControl : SingleTonMono<MainDataControl> {
     public void Panel2Instantiate() {
         panel2Parents.GetComponent<RectTransform>().sizeDelta = new Vector2(769, (218 * panel2List.Count) - 10);
         for (int i = 0; i < panel2List.Count; i++) {
-            GameObject insobject = Instantiate(panel2Grids, panel2Parents) as GameObject;
+            GameObject insobject = Instantiate(panel2Grids, panel2Parents);
             insobject.name = panel2List[i].ToString();
             string spriteName = SingleTon<JsonDataManager>.Instance.robotData[panel2List[i]].sprite.ToString();
             insobject.transform.GetChild(0).GetComponent<Image>().sprite = Resources.Load<Sprite>("Textures/Main/" + spriteName);

@@ -3,8 +3,8 @@ using UnityEngine.UI;
 using Xunit;
 using Yishimu;
 
-/// <summary>Job 16: the pet screen: pets bought, pages turned, a pet's page and details (NewPetPanel, LastButton, NextButton, PetPage, PetPanel, TestPet).</summary>
-public class PetJobTests
+/// <summary>The pet screen: pets bought, pages turned, a pet's page and details (NewPetPanel, LastButton, NextButton, PetPage, PetPanel, TestPet).</summary>
+public class PetTests
 {
     /// <summary>The map, then its button to the pet screen.</summary>
     static NewPetPanel PetScreen(int gold)
