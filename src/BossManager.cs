@@ -524,8 +524,8 @@ public class BossManager :SingleTonMono<BossManager>{
     /// 技能使用,技能减少
     /// </summary>
     /// <param name="dic">键：技能索引，值：染色次数</param>
-    /// <param name="isTrue">交互时减少的值为真</param>
-    public void ShowSkill(Dictionary<int,int> dic, bool isTrue=false)
+    /// <param name="chainEnded">交互时减少的值为真</param>
+    public void ShowSkill(Dictionary<int,int> dic, bool chainEnded=false)
     {
         for (int i = 0; i < UserManager.Instance.vo.skill.Count; i++)
         {
@@ -547,7 +547,7 @@ public class BossManager :SingleTonMono<BossManager>{
                 {
                     angle += 360;
                 }
-                if (skills[i].transform.GetChild(0).GetComponent<Image>().fillAmount == 0 && isTrue)
+                if (skills[i].transform.GetChild(0).GetComponent<Image>().fillAmount == 0 && chainEnded)
                 {
                     SkillLights[i].gameObject.SetActive(false);
                 }
@@ -567,10 +567,10 @@ public class BossManager :SingleTonMono<BossManager>{
                     HOTween.To(SkillLights[i], 0.5f, new TweenParms().Prop("eulerAngles", new Vector3(0, 0, 0)));
                 }
             }
-            // Only an actual interaction (isTrue) marks a slot fully charged, and each slot is
+            // Only a released chain (chainEnded) marks a slot fully charged, and each slot is
             // added only once. A covered slot is left out, as fillAmountNew still holds its fill
             // from before the cover.
-            if (isTrue && dic.ContainsKey(int.Parse(skills[i].name)) && fillAmountNew.ContainsKey(i) && fillAmountNew[i] <= 0 && !finishedIndex.Contains(i) && !bossSkillIndex.Contains(i))
+            if (chainEnded && dic.ContainsKey(int.Parse(skills[i].name)) && fillAmountNew.ContainsKey(i) && fillAmountNew[i] <= 0 && !finishedIndex.Contains(i) && !bossSkillIndex.Contains(i))
             {
                 finishedIndex.Add(i);
             }

@@ -781,12 +781,12 @@ public class DrawPanel : SingleTonMono<DrawPanel>
                     }
                     break;
                 case 2:
-                    // upDB holds the ids of pets that are already owned. A new pet is added both
+                    // petList holds the ids of pets that are already owned. A new pet is added both
                     // to it and to the "pet" table, so a second draw of that pet in the same egg
                     // counts as a duplicate.
-                    for (int j = 0; j < Yishimu.SingleTon<UserManager>.Instance.upDB.Count; j++)
+                    for (int j = 0; j < Yishimu.SingleTon<UserManager>.Instance.petList.Count; j++)
                     {
-                        if (reward[i].id == Yishimu.SingleTon<UserManager>.Instance.upDB[j])
+                        if (reward[i].id == Yishimu.SingleTon<UserManager>.Instance.petList[j])
                         {
                             reward[i].had = true;
                             break;
@@ -799,7 +799,7 @@ public class DrawPanel : SingleTonMono<DrawPanel>
                     }
                     else
                     {
-                        Yishimu.SingleTon<UserManager>.Instance.upDB.Add(reward[i].id);
+                        Yishimu.SingleTon<UserManager>.Instance.petList.Add(reward[i].id);
                         Yishimu.SingleTon<DBManager>.Instance.db.InsertValues("pet", new string[] { "ID" }, new string[] { reward[i].id + "" });
                         Yishimu.SingleTonMono<RefreshSkillPet>.Instance.AddtPet(reward[i].id);
                     }

@@ -36,9 +36,9 @@ public class Mission1 : MonoBehaviour
     public void Sprite3()
     {
         SingleTonMono<GuideManager>.Instance.OnClick(SingleTonMono<GuideManager>.Instance.UIArray[20], false);
-        // Grants pet 0 to the pet table, to upDB and to RefreshSkillPet.
+        // Grants pet 0 to the pet table, to petList and to RefreshSkillPet.
         SingleTon<DBManager>.Instance.db.InsertValues(DBPetData.Pet_TABEL, new string[] { DBPetData.Pet_ID }, new string[] { 0.ToString() });
-        SingleTon<UserManager>.Instance.upDB.Add(0);
+        SingleTon<UserManager>.Instance.petList.Add(0);
         SingleTonMono<RefreshSkillPet>.Instance.AddtPet(0);
     }
     //显示提示界面

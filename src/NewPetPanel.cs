@@ -90,9 +90,9 @@ public class NewPetPanel : SingleTonMono<NewPetPanel>
         load = 0;
 
         // Moves unlocked companions to the front in unlock order and shows them as unlocked.
-        for (int i = 0; i < SingleTon<UserManager>.Instance.upDB.Count; i++)
+        for (int i = 0; i < SingleTon<UserManager>.Instance.petList.Count; i++)
         {
-            int id = SingleTon<UserManager>.Instance.upDB[i];
+            int id = SingleTon<UserManager>.Instance.petList[i];
             pets[id].transform.SetSiblingIndex(i);
             pets[id].transform.GetChild(0).GetChild(0).GetComponent<Image>().color = new Color(1, 1, 1, 1);
             pets[id].transform.GetChild(1).gameObject.SetActive(false);
@@ -160,8 +160,8 @@ public class NewPetPanel : SingleTonMono<NewPetPanel>
             SingleTon<DBManager>.Instance.db.UpdateValues("user", new string[] { "gold" },
                                                           new string[] { SingleTon<UserManager>.Instance.vo.money.ToString() }, "id", "=", "1");
 
-            // upDB is added to without a duplicate check.
-            SingleTon<UserManager>.Instance.upDB.Add(petID);
+            // petList is added to without a duplicate check.
+            SingleTon<UserManager>.Instance.petList.Add(petID);
 
             SingleTon<DBManager>.Instance.db.InsertValues("pet", new string[] { "ID"}, new string[] { petID.ToString()});
 

@@ -67,14 +67,14 @@ public class PetChangePanel : SingleTonMono<PetChangePanel>
 
         // When more companions are unlocked than the level's active slots and the list is short,
         // the new ones are appended as cards.
-        if (SingleTon<UserManager>.Instance.upDB.Count - SingleTon<JsonDataManager>.Instance.playerList[SingleTon<UserManager>.Instance.vo.level].petgird > count)
+        if (SingleTon<UserManager>.Instance.petList.Count - SingleTon<JsonDataManager>.Instance.playerList[SingleTon<UserManager>.Instance.vo.level].petgird > count)
         {
 
             listedPets.Clear();
             listedPets.AddRange(SingleTonMono<RefreshSkillPet>.Instance.usingPets);
             listedPets.AddRange(SingleTonMono<RefreshSkillPet>.Instance.petChangePanel);
 
-            count = SingleTon<UserManager>.Instance.upDB.Count - SingleTon<JsonDataManager>.Instance.playerList[SingleTon<UserManager>.Instance.vo.level].petgird;
+            count = SingleTon<UserManager>.Instance.petList.Count - SingleTon<JsonDataManager>.Instance.playerList[SingleTon<UserManager>.Instance.vo.level].petgird;
 
             petParents.GetComponent<RectTransform>().sizeDelta = new Vector2(160 * count + 40 * (count - 1), 273);
             petParents.transform.localPosition = new Vector3(-417 + 160 * count + 40 * (count - 1), 0f, 0f);

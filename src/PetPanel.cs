@@ -61,14 +61,14 @@ public class PetPage : MonoBehaviour, UnityEngine.EventSystems.IBeginDragHandler
     {
         current.text = "1" + "";
         countList.Clear();
-        for (float i = 0; i < SingleTon<UserManager>.Instance.upDB.Count; i++)
+        for (float i = 0; i < SingleTon<UserManager>.Instance.petList.Count; i++)
         {
             // Page i sits at normalized position i/(n-1). For example, 5 pages give 0, 0.25, 0.5,
             // 0.75, 1. A single page sits at 0.
-            countList.Add(i / System.Math.Max(1, SingleTon<UserManager>.Instance.upDB.Count-1));
+            countList.Add(i / System.Math.Max(1, SingleTon<UserManager>.Instance.petList.Count-1));
             print(countList[(int)i]);
         }
-        nowPage.text = "1" + "/" + SingleTon<UserManager>.Instance.upDB.Count;
+        nowPage.text = "1" + "/" + SingleTon<UserManager>.Instance.petList.Count;
     }
     void Update ()
     {
@@ -96,7 +96,7 @@ public class PetPage : MonoBehaviour, UnityEngine.EventSystems.IBeginDragHandler
                 offset = distance;
             }
         }
-        nowPage.text = (index + 1) + "" + "/" + SingleTon<UserManager>.Instance.upDB.Count;
+        nowPage.text = (index + 1) + "" + "/" + SingleTon<UserManager>.Instance.petList.Count;
         scrollRect.horizontalNormalizedPosition = countList[index];
         current.text = (index + 1) + "";
     }

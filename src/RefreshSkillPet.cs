@@ -127,7 +127,7 @@ public class RefreshSkillPet : SingleTonMono<RefreshSkillPet>
             usingPets.Add(petID);
         }
 
-        foreach (int petID in SingleTon<UserManager>.Instance.upDB)
+        foreach (int petID in SingleTon<UserManager>.Instance.petList)
         {
             pets.Add(petID);
         }

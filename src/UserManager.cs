@@ -16,7 +16,7 @@ public class UserManager : SingleTon<UserManager>{
 	/// </summary>
 	SqliteDataReader reader;
 	public UserData vo = new UserData();
-	public List<int> upDB = new List<int>();
+	public List<int> petList = new List<int>();
 	public List<ItemData> itemList = new List<ItemData>();
 
 	//技能表 列表
@@ -140,13 +140,13 @@ public class UserManager : SingleTon<UserManager>{
 		//数据库有数据 连接也存在
 		if(DBManager.Instance.conn != null && DBManager.Instance.db != null)
 		{
-			upDB.Clear();
+			petList.Clear();
 			reader = DBManager.Instance.db.ReadFullTable("pet");
 			while (reader.Read())
 			{
 				int id = reader.GetInt32(reader.GetOrdinal("ID"));
 				
-				upDB.Add(id);
+				petList.Add(id);
 			}
 			reader.Close();
 		}

@@ -21,7 +21,7 @@ public class EggsTests
         Daily.U.InitItemData();
         Daily.U.InitSkillData();
         Daily.U.InitPetData();
-        return Daily.U.itemList.Sum(i => i.quantity) + Daily.U.skillList.Count + Daily.U.upDB.Count;
+        return Daily.U.itemList.Sum(i => i.quantity) + Daily.U.skillList.Count + Daily.U.petList.Count;
     }
 
     // Until the menu bar is built, the store is opened as its button opens it.

@@ -84,7 +84,7 @@ public class GuideTests
         // Started again once done, the guide stays closed.
         s.guide.Init(-1);
         Assert.False(s.guide.maskTra.gameObject.activeSelf || s.guide.Guide.activeSelf || s.guide.GuideSprite.activeSelf);
-        Assert.Contains(0, Y.SingleTon<UserManager>.Instance.upDB);
+        Assert.Contains(0, Y.SingleTon<UserManager>.Instance.petList);
         Scene.Play("Sprite1");
         Assert.Equal(21, PlayerPrefs.GetInt(GuideManager.GUIDE_ID, 0));
 
@@ -92,6 +92,6 @@ public class GuideTests
         s = Scene.Start();
         Scene.Play("R\nwait 0.5");
         Assert.False(s.guide.maskTra.gameObject.activeSelf);
-        Assert.Contains(0, Y.SingleTon<UserManager>.Instance.upDB);
+        Assert.Contains(0, Y.SingleTon<UserManager>.Instance.petList);
     }
 }

@@ -48,7 +48,7 @@ public class PetTests
         Daily.U.InitUserData();
         Daily.U.InitPetData();
         Assert.Equal(0, Daily.U.vo.money);
-        Assert.Equal(new[] { 1, 0 }, Daily.U.upDB);
+        Assert.Equal(new[] { 1, 0 }, Daily.U.petList);
         // Level 1 has one pet slot: the first pet bought fights, the second waits.
         Assert.Equal(new[] { 1 }, Daily.U.vo.fightPets);
 
@@ -121,7 +121,7 @@ public class PetTests
         Daily.U.InitUserData();
         Daily.U.InitPetData();
         Assert.Equal(999, Daily.U.vo.money);
-        Assert.Empty(Daily.U.upDB);
+        Assert.Empty(Daily.U.petList);
     }
 
     [Theory]
