@@ -24,9 +24,9 @@ public class BoardBossSkillTests
     public void FireBossSetsThreeBlocksBurningAChainBesideOnePutsItOutOthersIgniteThenSpread()
     {
         ThreeChains(3);
-        Assert.True(S.bossManager.nullImage.activeSelf);
+        Assert.True(Game.bossManager.nullImage.activeSelf);
         Wait(1.5f);
-        Assert.False(S.bossManager.nullImage.activeSelf);
+        Assert.False(Game.bossManager.nullImage.activeSelf);
         Assert.Equal(3, Cells(100, 200).Count);
         Assert.All(Cells(100, 200), k => Assert.Equal("fire(Clone)", Tile(k / 7, k % 7).name));
         Assert.All(Cells(100, 200), k => Assert.Equal(1, Cell(k / 7, k % 7).transform.childCount));
@@ -98,7 +98,7 @@ public class BoardBossSkillTests
         Paint(string.Concat(Enumerable.Range(0, 49).Select(k => k % 6)));
         Wait(3);
         Assert.InRange(Hp, 0, 10);
-        Assert.Equal(Hp + "/200", S.bossManager.bossHP.text);
+        Assert.Equal(Hp + "/200", Game.bossManager.bossHP.text);
     }
 
     [Fact]
@@ -115,27 +115,27 @@ public class BoardBossSkillTests
         Assert.Equal(0f, Fill(0));
         Drag(4, 0, 4, 1, 4, 2, 4, 3, 4, 4, 4, 5, 4, 6, 5, 6, 5, 5, 5, 4);
         Wait(4.5f);
-        Assert.Equal(1, S.bossManager.j);
+        Assert.Equal(1, Game.bossManager.j);
         for (int n = 0; n < 3; n++)
         {
             Wait(2.5f);
             Drag(Triples().First());
         }
         Wait(1.5f);
-        Assert.True(S.bossManager.nianYe[0].activeSelf);
+        Assert.True(Game.bossManager.nianYe[0].activeSelf);
         Assert.Equal(1f, Fill(0));
-        Assert.Empty(S.bossManager.finishedIndex);
+        Assert.Empty(Game.bossManager.finishedIndex);
         Wait(2);
         Paint(".0011");
         Drag(0, 1, 0, 2, 0, 3, 0, 4);
         Wait(1);
         Assert.Equal(1f, Fill(0));
         // Covered, it is not charged, so a board left without a chain is still a defeat.
-        Assert.Empty(S.bossManager.finishedIndex);
-        Assert.True(S.bossManager.nianYe[0].activeSelf);
+        Assert.Empty(Game.bossManager.finishedIndex);
+        Assert.True(Game.bossManager.nianYe[0].activeSelf);
         Wait(1.5f);
         Drag(Triples().First());
-        Assert.False(S.bossManager.nianYe[0].activeSelf);
+        Assert.False(Game.bossManager.nianYe[0].activeSelf);
         Assert.Equal(160, Hp);
         // The slot's cover is reported by itself, once shown and once closed.
         Assert.Equal(new[] { "1/SkillCover: shown", "1/SkillCover: closed" }, Regex.Matches(Log, @"\S*SkillCover: \w+").Select(m => m.Value));
@@ -177,7 +177,7 @@ public class BoardBossSkillTests
         Map();
         Play(0);
         // An ignited corner whose two neighbours wait for their refill, as a chain just left them.
-        S.gridManager.gridData[0, 0] = 204;
+        Game.gridManager.gridData[0, 0] = 204;
         Object.DestroyImmediate(Tile(0, 1));
         Object.DestroyImmediate(Tile(1, 0));
         Paint("..........................................000");

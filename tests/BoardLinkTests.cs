@@ -13,22 +13,22 @@ public class BoardLinkTests
         Map();
         Save("user", "skillID", "0,1,2,3");
         Play(0);
-        Assert.Equal("0 /100", S.bossManager.bossHP.text);
+        Assert.Equal("0 /100", Game.bossManager.bossHP.text);
         Click("Boss");
-        Assert.Equal("无技能", S.bossManager.tips.text);
+        Assert.Equal("无技能", Game.bossManager.tips.text);
         Click("CloseBossTips");
         Assert.False(Shown("BossTips"));
         Paint("0011222");
         Drag(0, 0, 0, 1, 0, 2, 0, 3);
         for (int j = 0; j < 4; j++) Assert.Null(Tile(0, j));
-        Assert.Equal(14, S.bossManager.chances);
+        Assert.Equal(14, Game.bossManager.chances);
         Wait(2.5f);
         // 4 tiles of 10: the bar counts damage up to the boss's blood.
-        Assert.Equal("40/100", S.bossManager.bossHP.text);
-        Assert.Equal(0.4f, S.bossManager.bgSlider.value, 3);
+        Assert.Equal("40/100", Game.bossManager.bossHP.text);
+        Assert.Equal(0.4f, Game.bossManager.bgSlider.value, 3);
         // Blue blue red red is skill 1's pattern ("0011"), in slot 1: charged; the others stay empty.
         Assert.Equal(new[] { 1f, 0f, 1f, 1f }, Enumerable.Range(0, 4).Select(Fill));
-        Assert.Equal(new[] { 1 }, S.bossManager.finishedIndex);
+        Assert.Equal(new[] { 1 }, Game.bossManager.finishedIndex);
         for (int j = 0; j < 7; j++) Assert.Contains(Tile(0, j).name, COLOR_DEFINE.Color);
         NoThrow();
     }
@@ -42,8 +42,8 @@ public class BoardLinkTests
         GameObject first = Tile(0, 0), dropped = Tile(4, 1), last = Tile(6, 6);
         Drag(0, 0, 0, 1);
         Assert.Equal(first, Tile(0, 0));
-        Assert.Equal(S.elimControl.colorLump[0], first.GetComponent<Image>().sprite);
-        Assert.Equal(15, S.bossManager.chances);
+        Assert.Equal(Game.elimControl.colorLump[0], first.GetComponent<Image>().sprite);
+        Assert.Equal(15, Game.bossManager.chances);
         // Two cells away is no step; stepping back onto the tile before drops the last one.
         Drag(3, 0, 3, 2, 3, 1, 4, 1, 3, 1, 3, 2);
         Assert.Equal(dropped, Tile(4, 1));
@@ -54,7 +54,7 @@ public class BoardLinkTests
         Drag(6, 0, 6, 1, 6, 2, 6, 3, 6, 4, 6, 5, 6, 6);
         Assert.Equal(last, Tile(6, 6));
         Assert.Null(Tile(6, 5));
-        Assert.Equal(13, S.bossManager.chances);
+        Assert.Equal(13, Game.bossManager.chances);
         Assert.Equal(90, Hp);
     }
 
@@ -73,13 +73,13 @@ public class BoardLinkTests
         Assert.NotNull(Tile(1, 1));
         Drag(1, 5, 2, 5, 3, 5);
         Assert.Equal(below, Tile(2, 5));
-        Assert.Equal(20, S.bossManager.chances);
+        Assert.Equal(20, Game.bossManager.chances);
         // Along the other axis the same cells link.
         Drag(1, 1, 2, 1, 3, 1);
         Assert.Null(Tile(1, 1));
         Drag(1, 4, 1, 5, 1, 6);
         Assert.Null(Tile(1, 5));
-        Assert.Equal(18, S.bossManager.chances);
+        Assert.Equal(18, Game.bossManager.chances);
     }
 
     [Fact]
@@ -93,11 +93,11 @@ public class BoardLinkTests
         Drag(0, 0, 0, 1, 0, 2);
         Wait(1);
         Assert.Equal(0.5f, Fill(0), 3);
-        Assert.Empty(S.bossManager.finishedIndex);
+        Assert.Empty(Game.bossManager.finishedIndex);
         Drag(1, 0, 1, 1, 1, 2);
         Wait(1);
         Assert.Equal(0f, Fill(0));
-        Assert.Contains(0, S.bossManager.finishedIndex);
+        Assert.Contains(0, Game.bossManager.finishedIndex);
         Assert.Equal(60, Hp);
         Drag(2, 0, 2, 1, 2, 2);
         Assert.Equal(120, Hp);

@@ -19,26 +19,26 @@ public class BoardPlayerSkillTests
         // Not while a finger is on the board.
         Input.MouseDown(Cell(5, 5).transform.position);
         Scene.Frames(1);
-        Click(S.bossManager.skills[0].name);
+        Click(Game.bossManager.skills[0].name);
         Assert.Equal(0f, Fill(0));
         Input.MouseUp(Cell(5, 5).transform.position);
         Scene.Frames(1);
-        Click(S.bossManager.skills[0].name);
+        Click(Game.bossManager.skills[0].name);
         Assert.True(Shown("SkillShade"));
-        Assert.Equal(1, S.elimControl.skillType);
+        Assert.Equal(1, Game.elimControl.skillType);
         Assert.Equal(1f, Fill(0));
-        Assert.Empty(S.bossManager.finishedIndex);
+        Assert.Empty(Game.bossManager.finishedIndex);
         GameObject hit = Tile(3, 3), other = Tile(3, 4);
         Click("Row4/Column4");
         Assert.True(hit == null);
         Wait(2);
-        Assert.Equal(0, S.elimControl.skillType);
+        Assert.Equal(0, Game.elimControl.skillType);
         Assert.NotNull(Tile(3, 3));
         Assert.Equal(other, Tile(3, 4));
         Assert.False(Shown("ShadeTop"));
         // 40 from the chain, skill 1's 80; a skill spends no move.
         Assert.Equal(120, Hp);
-        Assert.Equal(14, S.bossManager.chances);
+        Assert.Equal(14, Game.bossManager.chances);
         // The click let the mouse go where it pressed, though the tap took its tile.
         Click("Pause");
         Assert.True(Shown("PausePanel"));
@@ -56,20 +56,20 @@ public class BoardPlayerSkillTests
         Wait(1);
         // Skill 2 is "12345": 3 of 5 linked.
         Assert.Equal(0.4f, Fill(0), 3);
-        Click(S.bossManager.skills[0].name);
-        Assert.False(S.bossManager.showLinkPanel.activeSelf);
+        Click(Game.bossManager.skills[0].name);
+        Assert.False(Game.bossManager.showLinkPanel.activeSelf);
         Assert.False(Shown("SkillShade"));
-        string slot = S.bossManager.skills[0].name;
+        string slot = Game.bossManager.skills[0].name;
         Type("press " + slot);
         Wait(0.3f);
-        Assert.True(S.bossManager.showLinkPanel.activeSelf);
-        Assert.Equal(new[] { true, true, true, true, true, false }, S.bossManager.movements.Select(m => m.gameObject.activeSelf));
-        Assert.Equal(S.bossManager.clips.Skip(1), S.bossManager.movements.Take(5).Select(m => m.sprite));
-        Assert.Equal(new[] { 1f, 1f, 1f, 0.5f, 0.5f }, S.bossManager.movements.Take(5).Select(m => m.color.a));
-        Assert.Equal(770, S.bossManager.showLinkPanel.transform.GetChild(1).GetChild(0).GetComponent<RectTransform>().sizeDelta.x);
+        Assert.True(Game.bossManager.showLinkPanel.activeSelf);
+        Assert.Equal(new[] { true, true, true, true, true, false }, Game.bossManager.movements.Select(m => m.gameObject.activeSelf));
+        Assert.Equal(Game.bossManager.clips.Skip(1), Game.bossManager.movements.Take(5).Select(m => m.sprite));
+        Assert.Equal(new[] { 1f, 1f, 1f, 0.5f, 0.5f }, Game.bossManager.movements.Take(5).Select(m => m.color.a));
+        Assert.Equal(770, Game.bossManager.showLinkPanel.transform.GetChild(1).GetChild(0).GetComponent<RectTransform>().sizeDelta.x);
         Type("release " + slot);
         Wait(0.5f);
-        Assert.False(S.bossManager.showLinkPanel.activeSelf);
+        Assert.False(Game.bossManager.showLinkPanel.activeSelf);
         Assert.Equal(0.4f, Fill(0), 3);
     }
 
@@ -84,28 +84,28 @@ public class BoardPlayerSkillTests
         Paint("12345");
         Drag(0, 0, 0, 1, 0, 2, 0, 3, 0, 4);
         Wait(2.5f);
-        Click(S.bossManager.skills[0].name);
-        Assert.Equal(2, S.elimControl.skillType);
+        Click(Game.bossManager.skills[0].name);
+        Assert.Equal(2, Game.elimControl.skillType);
         GameObject[] before = Snapshot();
         TapCell(0, 6);
         Wait(1);
         Assert.Equal(new[] { 5, 6, 12, 13 }, Enumerable.Range(0, 49).Where(k => before[k] == null));
         Assert.Equal(49, Snapshot().Count(t => t != null));
-        Assert.Equal(0, S.elimControl.skillType);
+        Assert.Equal(0, Game.elimControl.skillType);
         // The skill's 100 beats the first boss (150); the second comes, the board held while it enters.
         Wait(5);
-        Assert.Equal(1, S.bossManager.j);
+        Assert.Equal(1, Game.bossManager.j);
         Assert.Equal(0, Hp);
         Paint("......................2323");
         Drag(3, 1, 3, 2, 3, 3, 3, 4);
         Wait(2.5f);
         before = Snapshot();
-        Click(S.bossManager.skills[1].name);
+        Click(Game.bossManager.skills[1].name);
         Scene.Frames(1);
         Assert.Equal(5, before.Count(t => t == null));
         Wait(1);
         Assert.Equal(49, Snapshot().Count(t => t != null));
-        Assert.Equal(0, S.elimControl.skillType);
+        Assert.Equal(0, Game.elimControl.skillType);
         NoThrow();
     }
 
@@ -122,7 +122,7 @@ public class BoardPlayerSkillTests
         string reds = "2222122221222212222122222222222222222222222222222";
         Paint(reds);
         GameObject[] before = Snapshot();
-        Click(S.bossManager.skills[0].name);
+        Click(Game.bossManager.skills[0].name);
         Wait(1);
         var changed = Enumerable.Range(0, 49).Where(k => before[k] == null).ToList();
         Assert.Equal(Enumerable.Range(0, 49).Where(k => reds[k] == '1'), changed);
@@ -135,7 +135,7 @@ public class BoardPlayerSkillTests
         string blues = "1111111111111100000000111111111111111111111111111";
         Paint(blues);
         before = Snapshot();
-        Click(S.bossManager.skills[1].name);
+        Click(Game.bossManager.skills[1].name);
         Scene.Frames(1);
         Assert.Equal(6, before.Count(t => t == null));
         Assert.All(Enumerable.Range(0, 49).Where(k => before[k] == null), k => Assert.Equal('0', blues[k]));
@@ -152,7 +152,7 @@ public class BoardPlayerSkillTests
         Paint("23230");
         Drag(0, 0, 0, 1, 0, 2, 0, 3, 0, 4);
         Wait(2.5f);
-        Click(S.bossManager.skills[0].name);
+        Click(Game.bossManager.skills[0].name);
         Wait(2);
         // With "0" carried over, a step back onto an iced block goes on with the drag.
         Type("Q");
@@ -163,11 +163,11 @@ public class BoardPlayerSkillTests
         // A row without ice or a rope across it.
         int row = new[] { 0, 2, 3, 4, 5, 6 }.First(i => Cells(300, 400).All(k => k / 7 != i));
         Paint(new string('.', 7 * row) + "5432");
-        int hp = Hp, moves = S.bossManager.chances;
+        int hp = Hp, moves = Game.bossManager.chances;
         Drag(row, 0, row, 1, row, 2, row, 3);
         Assert.Null(Tile(row, 0));
         Assert.Equal(hp + 40, Hp);
-        Assert.Equal(moves - 1, S.bossManager.chances);
+        Assert.Equal(moves - 1, Game.bossManager.chances);
         Wait(1);
         Assert.Equal(0f, Fill(1));
         NoThrow();
@@ -181,7 +181,7 @@ public class BoardPlayerSkillTests
         Paint("0011");
         Drag(0, 0, 0, 1, 0, 2, 0, 3);
         Wait(1);
-        Click(S.bossManager.skills[0].name);
+        Click(Game.bossManager.skills[0].name);
         // Before the skill hits, only (5,1) is left with (6,0) and (6,2) below it on both sides.
         for (int k = 0; k < 49; k++) if (k != 36 && k != 42 && k != 44 && Tile(k / 7, k % 7) != null) Object.DestroyImmediate(Tile(k / 7, k % 7));
         Wait(2);

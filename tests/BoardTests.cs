@@ -89,7 +89,7 @@ public class BoardTests
         Level(0);
         Type("Start");
         // A layout holding code 10 at row 7, column 4.
-        S.gridManager.gridData[6, 3] = 10;
+        Game.gridManager.gridData[6, 3] = 10;
         Wait(1.5f);
         Assert.Contains(Tile(6, 3).name, COLOR_DEFINE.Color);
         Assert.Equal("ice(Clone)", Cell(6, 3).transform.GetChild(1).name);

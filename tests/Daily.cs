@@ -9,7 +9,7 @@ using Yishimu;
 static class Daily
 {
     public static string Today { get { return DateTime.Now.ToString("yyyy-MM-dd"); } }
-    public static UserManager U { get { return SingleTon<UserManager>.Instance; } }
+    public static UserManager UserManager { get { return SingleTon<UserManager>.Instance; } }
     public static SQLiteHelper Db { get { return SingleTon<DBManager>.Instance.db; } }
 
     /// <summary>The stand-in server on a free port, with http_proxy pointing at it.</summary>

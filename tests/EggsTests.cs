@@ -18,10 +18,10 @@ public class EggsTests
 
     static int Owned()
     {
-        Daily.U.InitItemData();
-        Daily.U.InitSkillData();
-        Daily.U.InitPetData();
-        return Daily.U.itemList.Sum(i => i.quantity) + Daily.U.skillList.Count + Daily.U.petList.Count;
+        Daily.UserManager.InitItemData();
+        Daily.UserManager.InitSkillData();
+        Daily.UserManager.InitPetData();
+        return Daily.UserManager.itemList.Sum(i => i.quantity) + Daily.UserManager.skillList.Count + Daily.UserManager.petList.Count;
     }
 
     // Until the menu bar is built, the store is opened as its button opens it.
@@ -39,7 +39,7 @@ public class EggsTests
         using (Daily.Online())
         {
             GameScene s = Daily.Map();
-            int stamina = Daily.U.vo.stamina;
+            int stamina = Daily.UserManager.vo.stamina;
             DrawPanel d = Store(s);
             Daily.Wait(() => PlayerPrefs.HasKey("eggId2"));
             Assert.Equal(TodayKey, PlayerPrefs.GetInt("lastDay"));
@@ -59,10 +59,10 @@ public class EggsTests
             int draws = type == 2 ? 2 : 1;
             Assert.Equal(draws + 1, shown.Length);
             int duplicates = shown.Take(draws).Count(t => t.Contains("已拥有"));
-            Daily.U.InitUserData();
-            Assert.Equal(5000 - Cost[type] + duplicates * (int)(0.8f * Cost[type]), Daily.U.vo.money);
-            Assert.Equal(Daily.U.vo.money.ToString(), s.mainControl.goldText.text);
-            Assert.Equal(stamina + int.Parse(shown[draws].Substring(2)), Daily.U.vo.stamina);
+            Daily.UserManager.InitUserData();
+            Assert.Equal(5000 - Cost[type] + duplicates * (int)(0.8f * Cost[type]), Daily.UserManager.vo.money);
+            Assert.Equal(Daily.UserManager.vo.money.ToString(), s.mainControl.goldText.text);
+            Assert.Equal(stamina + int.Parse(shown[draws].Substring(2)), Daily.UserManager.vo.stamina);
             Assert.True(Owned() >= draws - duplicates);
             Scene.Play("CloseReward");
             Assert.Null(Engine.Find("ShowReward"));
@@ -77,7 +77,7 @@ public class EggsTests
         for (int i = 0; i < 3; i++) PlayerPrefs.SetInt("eggId" + i, ids[i]);
         PlayerPrefs.SetInt("open2", 2);
         GameScene s = Daily.Map();
-        int stamina = Daily.U.vo.stamina;
+        int stamina = Daily.UserManager.vo.stamina;
         DrawPanel d = Store(s);
         Scene.Frames(2);
         Assert.Equal("0,2,1", string.Join(",", d.eggs.Select(e => e.name)));
@@ -94,9 +94,9 @@ public class EggsTests
 
         Scene.Play("Slot0/0");
         Scene.Play("BuyEgg");
-        Daily.U.InitUserData();
-        Assert.Equal(700, Daily.U.vo.money);
-        Assert.InRange(Daily.U.vo.stamina, stamina + 1, stamina + 2);
+        Daily.UserManager.InitUserData();
+        Assert.Equal(700, Daily.UserManager.vo.money);
+        Assert.InRange(Daily.UserManager.vo.stamina, stamina + 1, stamina + 2);
         Assert.Equal(1, Owned());
         Assert.Equal(2, PlayerPrefs.GetInt("open0"));
     }
@@ -106,7 +106,7 @@ public class EggsTests
     {
         MissionHelp.Map();
         MissionHelp.Type("OpenMenu\nOpenStore\nRefreshEggs\nSureRefresh");
-        Assert.Equal("2", MissionHelp.S.mainControl.goldText.text);
+        Assert.Equal("2", MissionHelp.Game.mainControl.goldText.text);
     }
 
     [Fact]
@@ -130,14 +130,14 @@ public class EggsTests
             Scene.Play("RefreshEggs");
             Scene.Play("SureRefresh");
             Assert.True(s.goldNotice.activeSelf);
-            Daily.U.vo.money = 1000;
+            Daily.UserManager.vo.money = 1000;
             Scene.Play("SureRefresh");
             Assert.Equal(1, PlayerPrefs.GetInt("open0"));
             Assert.False(d.refreshButton.activeSelf);
             Assert.Null(Engine.Find("RefreshSure"));
             Assert.Equal(2, PlayerPrefs.GetInt("refreshButton"));
-            Daily.U.InitUserData();
-            Assert.Equal(2, Daily.U.vo.money);
+            Daily.UserManager.InitUserData();
+            Assert.Equal(2, Daily.UserManager.vo.money);
 
             PlayerPrefs.SetInt("lastDay", 0);
             Daily.Wait(() => d.refreshButton.activeSelf);

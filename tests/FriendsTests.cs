@@ -44,25 +44,25 @@ public class FriendsTests
         {
             GameScene s = Daily.Map();
             MainDataControl m = s.mainData;
-            int stamina = Daily.U.vo.stamina;
+            int stamina = Daily.UserManager.vo.stamina;
             Open(s);
             Assert.Equal(Daily.Today, PlayerPrefs.GetString("lastRobot", "0"));
-            Daily.U.InitUntreated();
-            Daily.U.InitUnreceived();
-            Assert.Equal(Daily.U.UntreateddList.Count, m.robotRequestParents.childCount);
+            Daily.UserManager.InitUntreated();
+            Daily.UserManager.InitUnreceived();
+            Assert.Equal(Daily.UserManager.UntreateddList.Count, m.robotRequestParents.childCount);
             Assert.Equal("0", m.robotRequestParents.GetChild(0).name);
-            Assert.Equal(Daily.U.UnreceivedList.Count, m.panel1Parents.childCount);
+            Assert.Equal(Daily.UserManager.UnreceivedList.Count, m.panel1Parents.childCount);
             Assert.Equal("2,3", Names(m.panel2Parents));
-            Assert.All(Daily.U.robotList, r => Assert.Equal(0, r.sent));
+            Assert.All(Daily.UserManager.robotList, r => Assert.Equal(0, r.sent));
 
             int requests = m.robotRequestParents.childCount;
             Click(m.robotRequestParents, 0, "Agree");
             Assert.Equal(requests - 1, m.robotRequestParents.childCount);
             Assert.Equal(218 * (requests - 1) - 10, ((RectTransform)m.robotRequestParents).sizeDelta.y);
-            Daily.U.InitUntreated();
-            Daily.U.InitRobotData();
-            Assert.DoesNotContain(0, Daily.U.UntreateddList);
-            Assert.Contains(0, Daily.U.robotIdList);
+            Daily.UserManager.InitUntreated();
+            Daily.UserManager.InitRobotData();
+            Assert.DoesNotContain(0, Daily.UserManager.UntreateddList);
+            Assert.Contains(0, Daily.UserManager.robotIdList);
 
             // A tab shows its list and hides the others.
             Scene.Play("GiftsTab");
@@ -74,16 +74,16 @@ public class FriendsTests
             Assert.Null(Engine.Find("GiftsPanel"));
             Click(m.panel2Parents, 0, "Send");
             // A gift received and one sent each add one to the stamina shown.
-            Assert.Equal(stamina + 2, Daily.U.vo.stamina);
-            Daily.U.InitUserData();
-            Daily.U.InitUnreceived();
-            Daily.U.InitRobotData();
+            Assert.Equal(stamina + 2, Daily.UserManager.vo.stamina);
+            Daily.UserManager.InitUserData();
+            Daily.UserManager.InitUnreceived();
+            Daily.UserManager.InitRobotData();
             // Both are saved at once: a reload keeps them.
-            Assert.Equal(stamina + 2, Daily.U.vo.stamina);
-            Assert.Equal(1, Daily.U.vo.receiveSt);
-            Assert.Equal(1, Daily.U.vo.sendSt);
-            Assert.DoesNotContain(gift, Daily.U.UnreceivedList);
-            Assert.Equal(1, Daily.U.robotList.Single(r => r.id == 2).sent);
+            Assert.Equal(stamina + 2, Daily.UserManager.vo.stamina);
+            Assert.Equal(1, Daily.UserManager.vo.receiveSt);
+            Assert.Equal(1, Daily.UserManager.vo.sendSt);
+            Assert.DoesNotContain(gift, Daily.UserManager.UnreceivedList);
+            Assert.Equal(1, Daily.UserManager.robotList.Single(r => r.id == 2).sent);
             Assert.Equal("3", Names(m.panel2Parents));
         }
     }
@@ -107,12 +107,12 @@ public class FriendsTests
             Assert.Equal("1", Names(m.robotRequestParents));
             Click(m.robotRequestParents, 0, "Agree");
             Assert.True(m.requestTips.activeSelf);
-            Daily.U.InitUntreated();
-            Daily.U.InitRobotData();
-            Assert.Empty(Daily.U.UntreateddList);
-            Assert.Equal(new[] { 2, 3, 4, 1 }, Daily.U.robotIdList);
+            Daily.UserManager.InitUntreated();
+            Daily.UserManager.InitRobotData();
+            Assert.Empty(Daily.UserManager.UntreateddList);
+            Assert.Equal(new[] { 2, 3, 4, 1 }, Daily.UserManager.robotIdList);
 
-            int stamina = Daily.U.vo.stamina;
+            int stamina = Daily.UserManager.vo.stamina;
             Scene.Play("GiftsTab");
             Click(m.panel1Parents, 0, "Receive");
             Click(m.panel1Parents, 0, "Receive");
@@ -125,13 +125,13 @@ public class FriendsTests
             Click(m.panel2Parents, 0, "Send");
             Assert.Equal("4", Names(m.panel2Parents));
             Assert.True(robots.panel1Tips.activeSelf);
-            Assert.Equal(stamina + 2, Daily.U.vo.stamina);
-            Daily.U.InitUserData();
-            Daily.U.InitUnreceived();
-            Daily.U.InitRobotData();
-            Assert.Equal(new[] { 5, 8 }, new[] { Daily.U.vo.receiveSt, Daily.U.vo.sendSt });
-            Assert.Equal(new[] { 3 }, Daily.U.UnreceivedList);
-            Assert.Equal(new[] { 1, 1, 0, 0 }, Daily.U.robotList.Select(r => r.sent));
+            Assert.Equal(stamina + 2, Daily.UserManager.vo.stamina);
+            Daily.UserManager.InitUserData();
+            Daily.UserManager.InitUnreceived();
+            Daily.UserManager.InitRobotData();
+            Assert.Equal(new[] { 5, 8 }, new[] { Daily.UserManager.vo.receiveSt, Daily.UserManager.vo.sendSt });
+            Assert.Equal(new[] { 3 }, Daily.UserManager.UnreceivedList);
+            Assert.Equal(new[] { 1, 1, 0, 0 }, Daily.UserManager.robotList.Select(r => r.sent));
         }
     }
 
@@ -149,7 +149,7 @@ public class FriendsTests
         Assert.True(m.requestTips.activeInHierarchy);
         Assert.Equal("0", Names(m.panel1Parents));
         Assert.Equal("", Names(m.panel2Parents));
-        Daily.U.InitUserData();
-        Assert.Equal(new[] { 5, 8 }, new[] { Daily.U.vo.receiveSt, Daily.U.vo.sendSt });
+        Daily.UserManager.InitUserData();
+        Assert.Equal(new[] { 5, 8 }, new[] { Daily.UserManager.vo.receiveSt, Daily.UserManager.vo.sendSt });
     }
 }

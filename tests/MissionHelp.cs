@@ -14,7 +14,7 @@ using Yishimu;
 /// </summary>
 public static class MissionHelp
 {
-    public static GameScene S;
+    public static GameScene Game;
     static StringWriter log;
 
     /// <summary>
@@ -31,9 +31,9 @@ public static class MissionHelp
             SingleTon<DBManager>.Instance.db.UpdateValues("user", new[] { pair.Split('=')[0] }, new[] { pair.Split('=')[1] }, "id", "=", "1");
         log = new StringWriter();
         Console.SetOut(log);
-        S = Scene.Start();
+        Game = Scene.Start();
         Type("R\nwait 0.1");
-        return S;
+        return Game;
     }
 
     /// <summary>What the scripts printed since Map, exceptions they threw among it.</summary>
@@ -82,10 +82,10 @@ public static class MissionHelp
     public static void Level(int i)
     {
         // A level still locked is opened first, as the wins before it would have.
-        if (S.mainData.locks[i].activeSelf)
+        if (Game.mainData.locks[i].activeSelf)
         {
             Save("user", "missionID", i + 1);
-            S.mainData.DestroyMask();
+            Game.mainData.DestroyMask();
         }
         Type(i + "\nwait 0.6");
     }
@@ -97,12 +97,12 @@ public static class MissionHelp
         Type("Start\nwait 1.5");
     }
 
-    public static GameObject Cell(int i, int j) { return S.gridManager.grids[i][j]; }
+    public static GameObject Cell(int i, int j) { return Game.gridManager.grids[i][j]; }
 
     /// <summary>The colour block of a cell (child 0), or null.</summary>
     public static GameObject Tile(int i, int j) { return Cell(i, j).transform.childCount > 0 ? Cell(i, j).transform.GetChild(0).gameObject : null; }
 
-    public static int Code(int i, int j) { return S.gridManager.gridData[i, j]; }
+    public static int Code(int i, int j) { return Game.gridManager.gridData[i, j]; }
 
     /// <summary>A drag over the cells (row, column, row, column ...) by their paths, a frame each, released on the last.</summary>
     public static void Drag(params int[] path)
@@ -120,14 +120,14 @@ public static class MissionHelp
     /// <summary>The damage the boss has taken, as its bar counts it; set as earlier chains would have dealt it.</summary>
     public static int Hp
     {
-        get { return (int)CurrentHp.GetValue(S.bossManager); }
-        set { CurrentHp.SetValue(S.bossManager, value); }
+        get { return (int)CurrentHp.GetValue(Game.bossManager); }
+        set { CurrentHp.SetValue(Game.bossManager, value); }
     }
 
     static readonly FieldInfo CurrentHp = typeof(BossManager).GetField("currentHp", BindingFlags.Instance | BindingFlags.NonPublic);
 
     /// <summary>The skill slot's fill: 1 empty, 0 charged.</summary>
-    public static float Fill(int slot) { return S.bossManager.skills[slot].transform.GetChild(0).GetComponent<Image>().fillAmount; }
+    public static float Fill(int slot) { return Game.bossManager.skills[slot].transform.GetChild(0).GetComponent<Image>().fillAmount; }
 
     /// <summary>The rope slots holding a rope, as slot * 10 + column (slots from 0).</summary>
     public static List<int> Ropes()

@@ -20,7 +20,7 @@ public class MissionResultTests
     /// <summary>Spends all moves but one as earlier chains would have, then a chain of three that leaves the boss standing.</summary>
     static void LastMoveFails()
     {
-        S.bossManager.chances = 1;
+        Game.bossManager.chances = 1;
         Paint("000");
         Drag(0, 0, 0, 1, 0, 2);
         Wait(0.6f);

@@ -45,12 +45,12 @@ public class PetTests
         Assert.Equal(Color.white, shop.pets[1].transform.GetChild(0).GetChild(0).GetComponent<Image>().color);
         Assert.Equal(0.05f, MovementsForm.Instance.petExtraMoney);
         Buy(0);
-        Daily.U.InitUserData();
-        Daily.U.InitPetData();
-        Assert.Equal(0, Daily.U.vo.money);
-        Assert.Equal(new[] { 1, 0 }, Daily.U.petList);
+        Daily.UserManager.InitUserData();
+        Daily.UserManager.InitPetData();
+        Assert.Equal(0, Daily.UserManager.vo.money);
+        Assert.Equal(new[] { 1, 0 }, Daily.UserManager.petList);
         // Level 1 has one pet slot: the first pet bought fights, the second waits.
-        Assert.Equal(new[] { 1 }, Daily.U.vo.fightPets);
+        Assert.Equal(new[] { 1 }, Daily.UserManager.vo.fightPets);
 
         Scene.Play("QuitPets\nwait 0.1");
         Assert.True(s.basicScene.main.activeSelf);
@@ -118,10 +118,10 @@ public class PetTests
         Assert.True(Locked(shop, 0));
         Scene.Play("CancelPet");
         Assert.False(shop.buyPanel.activeSelf);
-        Daily.U.InitUserData();
-        Daily.U.InitPetData();
-        Assert.Equal(999, Daily.U.vo.money);
-        Assert.Empty(Daily.U.petList);
+        Daily.UserManager.InitUserData();
+        Daily.UserManager.InitPetData();
+        Assert.Equal(999, Daily.UserManager.vo.money);
+        Assert.Empty(Daily.UserManager.petList);
     }
 
     [Theory]

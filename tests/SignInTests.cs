@@ -22,8 +22,8 @@ public class SignInTests
 
     static long Gold()
     {
-        Daily.U.InitUserData();
-        return Daily.U.vo.money;
+        Daily.UserManager.InitUserData();
+        return Daily.UserManager.vo.money;
     }
 
     [Fact]
@@ -39,7 +39,7 @@ public class SignInTests
             Scene.Play("Sign1");
             Assert.Equal(1200, Gold());
             Assert.Equal("1200", s.mainControl.goldText.text);
-            Assert.Equal(Daily.Today, Daily.U.vo.stTime);
+            Assert.Equal(Daily.Today, Daily.UserManager.vo.stTime);
             Assert.Equal(1, PlayerPrefs.GetInt("DATA"));
             Assert.True(Part(s, 1, 3).activeSelf);
             Assert.True(Engine.Find("ShowReward") != null);
@@ -73,7 +73,7 @@ public class SignInTests
         log += Scene.Play("Sign1");
         Assert.Contains("网络不佳不可以签到", log);
         Assert.Equal(1000, Gold());
-        Assert.Equal("", Daily.U.vo.stTime);
+        Assert.Equal("", Daily.UserManager.vo.stTime);
         Assert.False(PlayerPrefs.HasKey("DATA"));
         Assert.Null(Engine.Find("ShowReward"));
     }
@@ -91,8 +91,8 @@ public class SignInTests
             Open(s);
             Scene.Play("Sign7");
             Assert.Equal(1300, Gold());
-            Daily.U.InitSkillData();
-            Assert.Equal(new[] { 1 }, Daily.U.skillList);
+            Daily.UserManager.InitSkillData();
+            Assert.Equal(new[] { 1 }, Daily.UserManager.skillList);
             Assert.Equal(1, PlayerPrefs.GetInt("WEEKID"));
             Open(s);
             Assert.Equal(1, PlayerPrefs.GetInt("WEEKID"));
