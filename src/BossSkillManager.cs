@@ -20,7 +20,6 @@ public class BossSkillManager
         List<int> l_col = new List<int>();
 
 
-
         for (int i = 0; i < r; i++)
         {
             // Random.Range with ints excludes the upper bound, so row and column indices fall in

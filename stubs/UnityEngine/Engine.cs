@@ -79,18 +79,6 @@ namespace UnityEngine
             for (int i = 0; i < frames && !QuitRequested; i++) Step();
         }
 
-        /// <summary>Clicks an object as a pointer would: pointer down, up and click handlers, a Button's onClick among them.</summary>
-        public static void Click(GameObject go)
-        {
-            EventSystems.PointerEventData data = new EventSystems.PointerEventData(EventSystems.EventSystem.current);
-            foreach (Component c in go.components.ToArray())
-                if (c is EventSystems.IPointerDownHandler && ((Behaviour)c).isActiveAndEnabled) ((EventSystems.IPointerDownHandler)c).OnPointerDown(data);
-            foreach (Component c in go.components.ToArray())
-                if (c is EventSystems.IPointerUpHandler && ((Behaviour)c).isActiveAndEnabled) ((EventSystems.IPointerUpHandler)c).OnPointerUp(data);
-            foreach (Component c in go.components.ToArray())
-                if (c is EventSystems.IPointerClickHandler && ((Behaviour)c).isActiveAndEnabled) ((EventSystems.IPointerClickHandler)c).OnPointerClick(data);
-        }
-
         /// <summary>The first active object of that name, or null.</summary>
         public static GameObject Find(string name)
         {
